@@ -157,6 +157,18 @@ public class AchievementManager : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Reports progress to Play Games: isSet gives the running total as the step count, otherwise
+	/// value is added to the steps there.
+	/// </summary>
+	public void IncrementAchievement(string strID, int value, bool isSet = false)
+	{
+		if(isSet)
+			Prime31.PlayGameServices.setAchievementSteps(strID, value);
+		else
+			Prime31.PlayGameServices.incrementAchievement(strID, value);
+	}
+
 	#region things to manage achievements
 
 	/// <summary>

@@ -299,7 +299,7 @@ public class GEnemy : GClient
 	/// Returns 1 only on the hit that kills; hits on a dead or disabled enemy, or after the hero
 	/// has died, are ignored and return 0.
 	/// </summary>
-	public int SetDamage(long p, bool isDmgAct)
+	public int SetDamage(long p, bool isDmgAct = true)
 	{	
 		int r = 0;
 		if(m_isDead

@@ -39,6 +39,7 @@ public class GPlayer : GClient
 		Appearance,		
 		Battle,
 		EnemyKilled,
+		PERFECT_STOP,	// states after this one (leaving the stage, dying) are on their way out of the fight
 		OutBattle,
 		Died,			
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Security.Cryptography;
-using Utils;
 
 public partial class UIPanelCheat : UIPanelBasic {
 

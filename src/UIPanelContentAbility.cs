@@ -227,7 +227,7 @@ public class UIPanelContentAbility : MonoBehaviour {
     {
         // Promotion is blocked while the player state is past PERFECT_STOP or while a fade is
         // running.
-        if(GPlayer.Instance.currentState > GPlayer.eState.PERFECT_STOP)
+        if(GPlayer.Instance.currentState > GPlayer.ePleyType.PERFECT_STOP)
         {
             return;
         }

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.Advertisements;
 using System;
-using P31RestKit;
 using System.Text;
 
 #if UNITY_IPHONE

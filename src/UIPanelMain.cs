@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using GameDefine;
 using MiniJSON;
-using P31RestKit;
 using Prime31;
 using StaticData;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using Json = MiniJSON.Json;
 
 public class UIPanelMain : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Prime31;
-using Utility;
 using GameDefine;
 
 public class UIPanelPause : UIPanelBasic

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Utility;
 using GameDefine;
 
 public class UIPanelPauseStory : UIPanelBasic

@@ -3,19 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System;
-using Heyzap;
-using Soomla;
-using Soomla.Schedule;
-using Soomla.Store;
-using CodeStage.AntiCheat.Detectors;
-using CodeStage.AntiCheat.ObscuredTypes;
 using System.IO;
-using System.Runtime.Remoting.Messaging;
 using System.Security.Cryptography;
 using System.Linq;
-using Sprite.Mount;
-using Sprite.Talent;
-using PnixWebTransport.UnityUi;
 
 namespace GameDefine
 {
@@ -249,8 +239,6 @@ namespace GameDefine
             UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
 
             _OSType = eTYPE_OS.ANDROID;
-            _isEnableVideo = true;
-            _isEnableBanner = true;
             initialize();
         }
 

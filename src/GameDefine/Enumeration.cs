@@ -73,11 +73,24 @@ namespace GameDefine
 		ArmySelfAttackSpeed,// 병영 자체 공격 속도(%).
 		BossHPDecrease,		// 돈폭, 보스 몬스터에게 주는 피해량 증가(%).
 		AtOnceDeath,		// 즉사 (percent).
+		RobAlarm,			// 25: skill, enemy-targeting (UISkillButton); its clip stops when it ends.
+		AtOnceAttack,		// 26: skill; when it ends the ally holding it attacks at once.
+		Poison,				// 27: skill, enemy-targeting (UISkillButton).
 
 		/// <summary>
-		/// Must stay last: it equals the number of members before it, 25, counting None.
+		/// Must stay last: it equals the number of members before it, 28, counting None.
 		/// </summary>
 		Count
+	}
+
+	/// <summary>
+	/// Rows of the ability table, the index into Define._abilityLv. Only the rows the code names
+	/// are listed; row 12 is the one the upgrade reports as "TimePosion", row 10 is inferred.
+	/// </summary>
+	public enum eAbilityType
+	{
+		WeaponCost			= 10,		// evolution cost cut (%)
+		IncreaseKeepTime	= 12,		// skill duration (%)
 	}
 
 	public enum eGameMode

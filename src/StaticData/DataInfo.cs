@@ -59,13 +59,13 @@ namespace StaticData
 			long Result = Cost.Long;
 			// WeaponCost level times its UpdradePoint is a percent off; level 3 at 5 points takes
 			// 15% off, so 1000 becomes 850.
-			if(GameDefine.Define._abilityLv.At((int)GameDefine.Define.FIELD_Ability.WeaponCost) > 0) 
+			if(GameDefine.Define._abilityLv.At((int)GameDefine.eAbilityType.WeaponCost) > 0) 
 			{
 				// The float product is truncated to long, so large costs lose precision and the
 				// discount rounds toward zero.
 				Less = (long)((float)Result * 
-					((float)(GameDefine.Define._abilityLv.At((int)GameDefine.Define.FIELD_Ability.WeaponCost) * 
-						AbilityData.Instance.GetArrAbility[(int)GameDefine.Define.FIELD_Ability.WeaponCost].UpdradePoint) * 0.01f));
+					((float)(GameDefine.Define._abilityLv.At((int)GameDefine.eAbilityType.WeaponCost) * 
+						AbilityData.Instance.GetArrAbility[(int)GameDefine.eAbilityType.WeaponCost].UpdradePoint) * 0.01f));
 				Result -= Less;
 			}
 			// Clamp for a discount over 100%, which would otherwise give a negative cost.

@@ -1,0 +1,7 @@
+// Stands in for the Google Mobile Ads plug-in's AdRequest and AdSize, the types src/GoogleMobileAds names.
+namespace GoogleMobileAds.Api
+{
+	public class AdRequest { }
+
+	public class AdSize { }
+}

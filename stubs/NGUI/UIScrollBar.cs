@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UIScrollBar: a slider.
+public class UIScrollBar : UISlider
+{
+}

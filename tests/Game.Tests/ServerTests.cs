@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameDefine;
+using UnityEngine;
+using Xunit;
+
+// Login at start: GameLogo asks the game server stand-in and goes on to the next scene whatever the answer.
+[Collection("Engine")]
+public class ServerTests : IDisposable
+{
+	const string KeyPID = "CggI_tXHmwoQAhBT";	// the PID key GameLogo reads and clears
+
+	// The flags outlive a world; the tests that follow start from their first values.
+	public void Dispose()
+	{
+		Define._isEnableBanner = Define._isEnableVideo = true;
+	}
+
+	static string NewDataDir()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "servertests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// Starts on a data folder whose preferences already hold a PID.
+	static void StartWithPID(string dir, string pid)
+	{
+		Engine.Reset(dir);
+		PlayerPrefs.SetString(KeyPID, pid);
+		GameLogo._arrGameMoreInfos.Clear();
+		GameHost.Start(dir);
+	}
+
+	[Fact]
+	public void LoginSetsTheFlagsFromTheServersAnswer()
+	{
+		string dir = NewDataDir();
+		long opened = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * 60 * 60;
+		File.WriteAllText(Path.Combine(dir, "gameserver.json"), "{\"EventOrigin\":" + opened + ",\"Banner\":false,\"Video\":false,\"NoticKey\":\"n7\"," +
+			"\"GameLinker\":[{\"isServiceEnable\":true,\"Title\":\"OtherGame\",\"AppID\":\".example.other\",\"ImageURL\":\"\"}," +
+			"{\"isServiceEnable\":false,\"Title\":\"OldGame\",\"AppID\":\".example.old\",\"ImageURL\":\"\"}]," +
+			"\"Players\":{\"10000001\":{\"UserName\":\"Tester\",\"RewardCnt\":2,\"RewardStone\":400,\"RewardRebirth\":1}}}");
+		StartWithPID(dir, "10000001");
+
+		GameHost.Wait(1f);
+
+		Assert.Equal("GameLogo", Application.loadedLevelName);
+		Assert.False(Define._isEnableBanner);
+		Assert.False(Define._isEnableVideo);
+		Assert.True(Define._isCanReward);
+		Assert.Equal(2, Define._ExistRewardCnt);
+		Assert.Equal("n7", Define._NoticKey);
+		Assert.InRange(Define._RemainRankingEventTime, 3 * 60 * 60 - 10, 3 * 60 * 60);	// the 5 h event opened 2 h ago
+		// The disabled entry and the game's own entry (added by its login) are left out.
+		Assert.Equal(new[] { "OtherGame" }, GameLogo._arrGameMoreInfos.Select(g => g.Title));
+		Assert.Equal("10000001", PlayerPrefs.GetString(KeyPID));
+		Assert.Empty(Engine.Exceptions);
+
+		// The answer still holds in the next scene, whose first use of Define makes a new one.
+		GameHost.Wait(4f);
+		Assert.Equal("GamePrologue", Application.loadedLevelName);
+		Assert.False(Define._isEnableBanner);
+		Assert.False(Define._isEnableVideo);
+	}
+
+	[Fact]
+	public void AnUnknownPlayerHasItsStoredPIDCleared()
+	{
+		string dir = NewDataDir();
+		StartWithPID(dir, "10000042");	// the server has no players yet: error 214
+
+		GameHost.Wait(1f);
+		Assert.Equal("", PlayerPrefs.GetString(KeyPID));
+		Assert.Empty(Engine.Exceptions);
+
+		GameHost.Wait(4f);
+		Assert.Equal("GamePrologue", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheLogoGoesOnWhenTheServerIsUnreachable()
+	{
+		string dir = NewDataDir();
+		GameHost.Start(dir);
+		WWW.RegisterHost(new Uri(Define._HostURL).Host, (url, postData, headers) => throw new IOException("Cannot connect to destination host"));
+
+		GameHost.Wait(5f);
+
+		Assert.Equal("GamePrologue", Application.loadedLevelName);
+		Assert.False(File.Exists(Path.Combine(dir, "gameserver.json")));
+	}
+}
