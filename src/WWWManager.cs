@@ -103,7 +103,7 @@ public class WWWManager : MonoBehaviour {
 			yield return null;
 		}
 
-		if (m_listLoading.Remove(wwwobject) && wwwobject.isTimeOut == false && wwwobject.callback != null)
+		if (m_listLoading.Remove(wwwobject) && wwwobject.callback != null)
 		{
 			wwwobject.callback(wwwobject);
 		}
