@@ -1,6 +1,7 @@
 // The host side of the game: starts the engine stand-in on scene GameLogo and feeds it time, clicks and keys; the start program and the tests both drive the game through it.
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -10,7 +11,24 @@ public static class GameHost
 	public static void Start(string dataDir = null)
 	{
 		Engine.Reset(dataDir);
+		// As at a new start of the program, every static of the game and of the plug-ins starts from its initial value.
+		foreach (Type t in new[] { typeof(Server).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()))
+			if (t.TypeInitializer != null && !t.ContainsGenericParameters && t.Namespace != "UnityEngine")
+				t.TypeInitializer.Invoke(null, null);
+		// As at a new start of the program, the server's request queue of the last world is gone.
+		typeof(Server).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		// Likewise the day quest's reset check runs on its first call again and no click hold-off is left (their clocks start
+		// at 0 anew).
+		UIEventListener._OnClickEnabledTime = 0f;
+		typeof(UIPanelDayQuest).GetField("_CheckTimer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -30f);
+		// Nor is a cloud save of the last world, whose answer never came, still running (it would refuse every save).
+		typeof(UIPanelPause).GetField("_isSaveRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		// Nor does a static event still call the last world's objects, whose OnDisable never ran (a purchase would be delivered to each).
+		foreach (Type t in new[] { typeof(Server).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()))
+			foreach (EventInfo e in t.GetEvents(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+				t.GetField(e.Name, BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
 		Engine.SceneValue = SceneValues.Get;
+		Engine.PrefabParts = SceneValues.PrefabParts;
 		GameServer.Servers.Register();
 		Application.LoadLevel("GameLogo");
 	}
@@ -29,6 +47,12 @@ public static class GameHost
 		GameObject target = active.FirstOrDefault(go => ("/" + Engine.PathOf(go)).EndsWith("/" + name))
 			?? active.FirstOrDefault(go => Engine.PathOf(go).EndsWith(name));
 		if (target == null) return false;
+		// A drop on the field is tapped where the game layer's camera shows it (GItemObject.cs:82 reads the touch through it).
+		if (target.tag == "ItemObject")
+		{
+			Vector3 v = GameObject.FindWithTag("CameraLayer1").GetComponent<Camera>().WorldToViewportPoint(target.transform.position);
+			Engine.Touch(new Vector3(v.x * Screen.width, v.y * Screen.height, 0f));
+		}
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
@@ -44,6 +68,12 @@ public static class GameHost
 		return true;
 	}
 
+	// Text typed on the on-screen keyboard the game has open (the nickname entry); false when none is open.
+	public static bool Type(string text)
+	{
+		return Engine.TypeText(text);
+	}
+
 	// Every active label as "path: text", one a line (line breaks in a text shown as \n).
 	public static string Show()
 	{
@@ -51,6 +81,12 @@ public static class GameHost
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			sb.Append(Engine.PathOf(label.gameObject)).Append(": ").Append((label.text ?? "").Replace("\n", "\\n")).Append('\n');
 		return sb.ToString();
+	}
+
+	// The player leaves the game (the home button): the game hears it is paused, as on a phone, before the program ends.
+	public static void Leave()
+	{
+		Engine.ApplicationPause(true);
 	}
 
 	public static bool Quit { get { return Engine.QuitRequested; } }

@@ -416,7 +416,7 @@ public class GColleague : GClient
 			{
 				// Coin skill scales from level 1, so level 1 pays exactly NormalPoint times the
 				// stage coin value.
-				long amount = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) * (data.NormalPoint + (data.UpgradePoint * (lv-1)));
+				long amount = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) * (data.NormalPoint + (data.UpgradePoint * lv));
 				
         GameObject obj = GameRuns.Instance.GetMemPoolObjectFromResource("Prefabs/ItemCoinBig"); 
         obj.transform.localPosition = Vector3.zero;

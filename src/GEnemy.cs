@@ -329,6 +329,8 @@ public class GEnemy : GClient
       {
         bool isBossDie = isBigBossEnemy();
         GameRuns.Instance.play_wave(isBossDie ? "bossdie" : "enemydie", false);
+        // A big boss kill offers the photo; its id is the floor, as the share text "Cleared {0}F" reads it.
+        if(isBossDie) GameRuns.Instance.GetPanel<UIPanelPhotograph>("PanelPhotograph", true).Show(UIPanelPhotograph.eType.KillBoss, GameDefine.Define._stage.Int + 1);
       }
       else
       { 

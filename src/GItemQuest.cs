@@ -57,6 +57,7 @@ public class GItemQuest : GItemObject
 				{
 					// The mission is a copy, so changes count only after it is written back into
 					// the list below.
+					int oldV = _mission.progress;
 					_mission.progress++;
 
                     // The state of mission which was completed at this stage.
@@ -77,7 +78,9 @@ public class GItemQuest : GItemObject
                         if (_mission.progress >= StaticData.QuestData.Instance.GetArrQuest[_mission.idnr].TypeNum)
                         {
                             UIPanelForeground.Instance.obNoticQuest.SetActive(true);
-                            UIPanelDayQuest.IncreaseDayQuest(UIPanelDayQuest.eType.NormalQuest);
+                            // Counted once, on the pickup that reaches the target, as the kill path does.
+                            if (oldV < StaticData.QuestData.Instance.GetArrQuest[_mission.idnr].TypeNum)
+                                UIPanelDayQuest.IncreaseDayQuest(UIPanelDayQuest.eType.NormalQuest);
                         }
                     }
 					

@@ -1142,7 +1142,7 @@ public class GPlayer : GClient
 			}
 			
 			// 업적( 루나의 사명 )
-			AchievementManager.Instance.IncrementAchievement( "YOUR_ACHIEVEMENT_ID" , 1 , false );
+			AchievementManager.Instance.IncrementAchievement( AchievementManager.Dieonetime , 1 , false );
 		}else{
 			// This fires only when health crosses half in this hit, not on each later hit below
 			// half.
@@ -1284,7 +1284,7 @@ public class GPlayer : GClient
 			if( GameRuns.Instance.m_gameMode == GameDefine.eGameMode.Normal ){
 				int probability = PlayerPrefs.HasKey( "CggI_tXHmwoQAhAR" ) ? 10 : 5;
 				if( UnityEngine.Random.Range(0,100) < probability ) {
-					int value = Mathf.RoundToInt( GameRuns.Instance.GetCoinValue( GameDefine.Define._stage.Int ) * 0.5f );
+					long value = (long)Mathf.Round( GameRuns.Instance.GetCoinValue( GameDefine.Define._stage.Int ) * 0.5f );
 					GameRuns.Instance.CreateCoin( value , 1 );
 				}
 			}

@@ -25,7 +25,7 @@ public class GameRuns : GameBasic
 	public MemoryPoolPrefabs mempoolCoin;
 	public MemoryPoolPrefabs mempoolStone;
 
-	// Scene parts that no script reaches through this class, listed so the scene holds them.
+	// The scene's other parts; the scripts reach them through their own Instance.
 	[SerializeField] private GPlayer m_player;
 	[SerializeField] private UIPanelForeground m_panelForeground;
 	[SerializeField] private UIPanelEffect m_panelEffect;
@@ -369,12 +369,12 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: 4% more a level, a little faster than the 3% a floor of the enemies, which keeps
-	/// level 999 (Define.MAX_UPGRADELV) within a long.
+	/// Inferred: the same curve as the enemies' health (CommonDefine), with the level in place of
+	/// the floor, so a hero of level n meets the enemy of floor n at a quarter of its health.
 	/// </summary>
 	public long GetAttackPowerFromLv(int lv)
 	{
-		return (long)(10.0 * Math.Pow(1.04, lv));
+		return (long)(5.0 * (lv + 1) * Math.Pow(1.03, lv));
 	}
 
 	/// <summary>
@@ -382,7 +382,7 @@ public class GameRuns : GameBasic
 	/// </summary>
 	public long GetHealthPointFromLv(int lv)
 	{
-		return (long)(100.0 * Math.Pow(1.04, lv));
+		return 10L * GetAttackPowerFromLv(lv);
 	}
 
 	/// <summary>

@@ -265,8 +265,7 @@ public class Server {
 		if( m_isNoneRetry == true )
 		{
 			//Protocol Callback 에서 NetError에 리턴을 하거나 CloseConnection를 다시 접속시킬수있음.
-			m_isNoneRetry = false;
-			return true;
+			return false;
 		}
 
 		if( mRetryCount > 0 )

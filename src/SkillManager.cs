@@ -244,7 +244,7 @@ public class SkillManager : MonoBehaviour
                         GameRuns.Instance.GetSkillButton(index).initialize(0f, m_timer_cool[i], false);
                         // Cooldown finished: re-evaluate whether the button can be pressed in the
                         // current player state.
-                        GameRuns.Instance.GetSkillButton(index).ChangeButtonEnable(i, GPlayer.Instance.currentState);
+                        GameRuns.Instance.GetSkillButton(index).ChangeButtonEnable(index, GPlayer.Instance.currentState);
                     }
                 }
             }

@@ -106,8 +106,7 @@ public class UIPanelAccessoryMix : UIPanelBasic
 
         for (int i = 0; i < m_slotMaterial.Length; ++i)
         {
-            // -1 marks an unused slot; a cleared slot is later set to 0, which is also a valid
-            // inventory index.
+            // -1 marks an unused slot.
             m_slotMaterial[i].Identity = -1;
             m_slotMaterial[i].gameObject.SetActive(false);
         }
@@ -161,9 +160,10 @@ public class UIPanelAccessoryMix : UIPanelBasic
                     {
                         content.UnSelected();
                         
-                        m_slotMaterial[i].Identity = 0;
+                        m_slotMaterial[i].Identity = -1;
                         m_slotMaterial[i].empty();
                         m_slotMaterial[i].gameObject.SetActive(false);
+                        GameDefine.Define.Instance.SetButtonEnable(m_btnMixOK, false);
                         break;
                     }
                 }
@@ -197,9 +197,10 @@ public class UIPanelAccessoryMix : UIPanelBasic
             }
             
             AccessoryManager.iAccessory newItem = new AccessoryManager.iAccessory();
-            AccessoryManager.Instance.CreateItem(grade, isNeck, ref newItem);
+            int index = AccessoryManager.Instance.CreateItem(grade, isNeck, ref newItem);
             
             UIPanelAccessory acc = GameRuns.Instance.GetPanel<UIPanelAccessory>("PanelAccessory");
+            acc.Selected = index;
             acc.RestoreScrollView();
             acc.UpdateItemInfo(newItem);
             // Results of grade 4 or more also prompt a server save.

@@ -302,7 +302,7 @@ public class UIPanelContentAbility : MonoBehaviour {
         }
 
         // Saving happens last, so the save holds both the spent currency and the new level.
-        GameDefine.Define.Instance.save_information(GameDefine.eSaveType.AbilityUp);
+        GameDefine.Define.Instance.save_information(m_data.GoldType == 0 ? GameDefine.eSaveType.AbilityUp : GameDefine.eSaveType.None);
         if(m_data.ID == 11)
         {
             GoogleAnalytics.SendEvent(new string[] { "GameAction", "Ability", "GoldSpoon"});

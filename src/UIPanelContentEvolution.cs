@@ -22,26 +22,28 @@ public class UIPanelContentEvolution : MonoBehaviour
 	[SerializeField] private UILabel m_strCost;
 	[SerializeField] private GameObject m_btnUpgrade;
 
-	private long m_lastCoin = -1;
+	// -1 until the button state is first set.
+	private int m_isEnable = -1;
 
 	void Awake()
 	{
 		Define.Instance.AddClickEventListener(m_btnUpgrade, onClickUpgrade);
 	}
 
-	// The button follows the gold, which every coin picked up changes.
+	// The button follows the gold and souls, which every pickup changes.
 	void Update()
 	{
-		if (m_lastCoin != Define._coin.Long)
+		int enable = isEnableUpgrade() ? 1 : 0;
+		if (m_isEnable != enable)
 		{
-			m_lastCoin = Define._coin.Long;
-			Define.Instance.SetButtonEnable(m_btnUpgrade, isEnableUpgrade());
+			m_isEnable = enable;
+			Define.Instance.SetButtonEnable(m_btnUpgrade, enable == 1);
 		}
 	}
 
 	public void initialize()
 	{
-		m_lastCoin = -1;
+		m_isEnable = -1;
 		if (m_type == eType.Evolution)
 		{
 			m_strLevel.text = Localization.Get("Evolution") + " " + Define._evolutionLv.Int;
@@ -85,12 +87,12 @@ public class UIPanelContentEvolution : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Inferred: the gold to go from lv to lv + 1 is twice the attack of that level
-	/// (GameRuns.GetAttackPowerFromLv), so it grows by the same 4% a level.
+	/// Inferred: the gold to go from lv to lv + 1 is that of four coins of floor lv + 1
+	/// (GameRuns.GetCoinValue), so it keeps pace with the gold the floors give.
 	/// </summary>
 	static long GetLvUpCost(int lv)
 	{
-		return (long)(20.0 * System.Math.Pow(1.04, lv));
+		return 4L * GameRuns.Instance.GetCoinValue(lv);
 	}
 
 	bool isLastEvolution()
@@ -121,7 +123,7 @@ public class UIPanelContentEvolution : MonoBehaviour
 
 	void onClickUpgrade(GameObject go)
 	{
-		// Checked again, since the button is refreshed only when the gold changes.
+		// Checked again, since the button is refreshed only on the next frame.
 		if (!isEnableUpgrade())
 		{
 			return;

@@ -17,6 +17,7 @@ public class UIPanelContentQuest : MonoBehaviour
 	[SerializeField] private GameObject m_btnComplete;
 
 	private int m_idnr;
+	private int m_lastProgress;
 
 	public int Idnr
 	{
@@ -26,6 +27,15 @@ public class UIPanelContentQuest : MonoBehaviour
 	void Awake()
 	{
 		Define.Instance.AddClickEventListener(m_btnComplete, onClickComplete);
+	}
+
+	// Kills and quest items move the progress on while the row is shown.
+	void Update()
+	{
+		if (m_lastProgress != GameRuns.Instance.m_panelMain.GetMissionProgress(m_idnr))
+		{
+			initialize();
+		}
 	}
 
 	public void initialize()
@@ -40,7 +50,8 @@ public class UIPanelContentQuest : MonoBehaviour
 	{
 		m_idnr = idnr;
 		iQuest data = QuestData.Instance.GetArrQuest[idnr];
-		int progress = Mathf.Min(GameRuns.Instance.m_panelMain.GetMissionProgress(idnr), data.TypeNum);
+		m_lastProgress = GameRuns.Instance.m_panelMain.GetMissionProgress(idnr);
+		int progress = Mathf.Min(m_lastProgress, data.TypeNum);
 
 		m_texPortrait.mainTexture = data.GetIcon();
 		m_strName.text = Localization.Get(data.Name);

@@ -70,6 +70,8 @@ public class UIPanelDayQuestResult : UIPanelBasic
 		// Raises the prize flag above 0, which marks today's box as claimed and keeps it from
 		// being opened again.
 		UIPanelDayQuest.IncreaseDayQuest(UIPanelDayQuest.eType.isPrize);
+		// Saved with the flag, or a restart would keep the box claimed and lose its reward.
+		GameDefine.Define.Instance.save_information();
 
 		StartCoroutine(OpenGacha(index));
 	}

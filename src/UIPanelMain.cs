@@ -909,6 +909,7 @@ public class UIPanelMain : MonoBehaviour
 				ism.isNew = 0;
 				ism.progress = 0;
 				ism.clearstage = 0;
+				ism.typeNum = db.TypeNum;
 				m_arrCurrentQuest[i] = ism;
 				SortQuestData();
 				break;
@@ -1144,15 +1145,13 @@ public class UIPanelMain : MonoBehaviour
 
 					ism.progress++;
 					ism.clearstage = Define._stage.Int;
-					m_arrCurrentQuest[i] = ism;
 
-					// The capped progress is only applied to the local copy after it was stored
-					// back into the list, so the stored entry may exceed typeNum.
 					if (ism.progress >= ism.typeNum)
 					{
 						ism.progress = ism.typeNum;
 						isClear = true;
 					}
+					m_arrCurrentQuest[i] = ism;
 					SortQuestData();
 					SaveMissionData();
 

@@ -39,6 +39,8 @@ public class UIPanelMoreGameContents : MonoBehaviour {
 		while(true){
 			WWW www = new WWW(url);
 			yield return www;
+			// A failed download keeps the placeholder and is not cached, so the next showing tries again.
+			if( !string.IsNullOrEmpty(www.error) ) break;
 				
 			www.LoadImageIntoTexture((Texture2D)m_tex.mainTexture);
 

@@ -350,7 +350,7 @@ public class UIPanelPause : UIPanelBasic
 		// Ver 2.03 추가 사도
 		SkillManager.Instance.FromJsonStringCooltime ( dicGameData[ "CggI_tXHmwoQAhBA" ].ToString() );
 		SkillManager.Instance.FromJsonStringKeeptime ( dicGameData[ "CggI_tXHmwoQAhBB" ].ToString() );
-		GPlayer.Instance.healthPoint	= int.Parse( dicGameData[ "CggI_tXHmwoQAhBC" ].ToString() );
+		GPlayer.Instance.healthPoint	= long.Parse( dicGameData[ "CggI_tXHmwoQAhBC" ].ToString() );
 
 		// Ver 2.04 사도계승
 		Define._talentPoint.SetArray ( dicGameData[ "CggI_tXHmwoQAhCA" ].ToString () );
@@ -395,9 +395,9 @@ public class UIPanelPause : UIPanelBasic
 
 		// SetBaselineData, NextQuestTime, ChangeBaselineTime
 		
-		string strBaselineData		= PlayerPrefs.GetString ( "CggI_kXHmwoQAhAP", "0");
-		string strNextQuestTime		= PlayerPrefs.GetString ( "CggI_kXHmwoQAhAQ", "0");
-		string strChangeBaselineTime	= PlayerPrefs.GetString ( "CggI_tXHmwoQAhAR", "0");
+		string strBaselineData		= dicGameData[ "CggI_kXHmwoQAhAP" ].ToString ();
+		string strNextQuestTime		= dicGameData[ "CggI_kXHmwoQAhAQ" ].ToString ();
+		string strChangeBaselineTime	= dicGameData[ "CggI_tXHmwoQAhAR" ].ToString ();
 		
 		PlayerPrefs.DeleteKey( "CggI_kXHmwoQAhAP" );
 		PlayerPrefs.DeleteKey( "CggI_kXHmwoQAhAQ" );

@@ -64,10 +64,10 @@ public class UIPanelRankingResult : UIPanelBasic {
 			Server.Instance.ReqEndGameOfRanking(GameDefine.Define._PID, point, UIPanelRankingMain.Instance.totalKillCount, EndGameOfRankingCallback);
 		}
 
-		m_strTotalPoint.text = point.ToString();
+		m_strCurrPoint.text = point.ToString();
 		m_strBonusSealNum.text = "x0";
 		if(UIPanelRankingMain._arrRankMe.Count > 0) {
-			m_strCurrPoint.text = UIPanelRankingMain._arrRankMe[0].Point.ToString();
+			m_strTotalPoint.text = UIPanelRankingMain._arrRankMe[0].Point.ToString();
 		}
 
 		int b_count = PlayerPrefs.GetInt("RankingCount", 0) + 1;

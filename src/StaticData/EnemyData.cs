@@ -4,8 +4,8 @@ namespace StaticData
 {
 	/// <summary>
 	/// Enemy rows keyed by enemy ID. Type 0 is a normal enemy, 1 the boss of every 10th stage and
-	/// 2 the big boss of every 100th; AppearanceType0 99 marks the day quest's enemy and 100000
-	/// the lucky one.
+	/// 2 the big boss of every 100th, 3 a ranking battle mob (Rm00-Rm05; 62 is its boss, GEnemy
+	/// counts 15 points for it); AppearanceType0 99 marks the day quest's enemy and 100000 the lucky one.
 	/// </summary>
 	public class EnemyData
 	{

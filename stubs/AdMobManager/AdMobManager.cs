@@ -18,5 +18,12 @@ public class AdMobManager : MonoBehaviour
 		}
 	}
 
-	public void ShowFullPageAd() { }
+	// How many interstitials the game asked for (tests read it).
+	public static int fullPageAds;
+
+	public void ShowFullPageAd()
+	{
+		fullPageAds++;
+		Debug.Log("AdMob: no ad network here, full-page ad not shown");
+	}
 }

@@ -1,8 +1,10 @@
-// Stands in for the game's native Android bridge NativeBinding: no other app is installed beside this program.
+// Stands in for the game's native Android bridge NativeBinding: the apps installed beside this program are the two whose stand-ins are built in (Facebook, Twitter).
 public static class NativeBinding
 {
+	static readonly string[] m_installed = { "com.facebook.katana", "com.twitter.android" };
+
 	public static bool AppInstalled(string packageName)
 	{
-		return false;
+		return System.Array.IndexOf(m_installed, packageName) >= 0;
 	}
 }

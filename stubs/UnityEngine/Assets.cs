@@ -1,4 +1,4 @@
-// Stands in for Unity's asset types (TextAsset, Texture, Texture2D, RenderTexture, Material, Shader, AudioClip, AnimationClip, Sprite): blank, nothing is drawn or played.
+// Stands in for Unity's asset types (TextAsset, Texture, Texture2D, RenderTexture, Material, Shader, AudioClip, AnimationClip with its AnimationEvents, Sprite): blank, nothing is drawn or played.
 namespace UnityEngine
 {
 	public class TextAsset : Object
@@ -70,7 +70,16 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
+		internal readonly System.Collections.Generic.List<AnimationEvent> m_events = new System.Collections.Generic.List<AnimationEvent>();
 		public float length { get { return 1f; } }
+		public void AddEvent(AnimationEvent evt) { m_events.Add(evt); }
+	}
+
+	// A call by name that a clip makes on its object at a time of the clip.
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
 	}
 
 	public class Sprite : Object { }

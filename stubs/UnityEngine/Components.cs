@@ -70,12 +70,24 @@ namespace UnityEngine
 		public float normalizedTime { get; set; }
 	}
 
-	// Legacy animation: a clip "plays" for its length and then stops, as a non-looping clip does.
-	public class Animation : Behaviour
+	// Legacy animation: a clip "plays" for its length and then stops, as a non-looping clip does; it plays automatically when
+	// enabled, and its clip's events reach the object's scripts as their times pass (a MonoBehaviour here, so frames reach it).
+	public class Animation : MonoBehaviour
 	{
 		readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
 		float m_startTime = -1f;
+		float m_eventsSent = -1f;   // the clip time up to which events were sent
 		public AnimationClip clip { get; set; }
+		public bool playAutomatically { get; set; } = true;
+		void OnEnable() { if (playAutomatically && clip != null) Play(); }
+		void Update()
+		{
+			if (m_startTime < 0f || clip == null) return;
+			float t = Mathf.Min(Time.time - m_startTime, clip.length), from = m_eventsSent;
+			m_eventsSent = t;
+			foreach (AnimationEvent e in clip.m_events.ToArray())
+				if (e.time > from && e.time <= t) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+		}
 		public AnimationState this[string name]
 		{
 			get
@@ -87,7 +99,7 @@ namespace UnityEngine
 			}
 		}
 		public bool isPlaying { get { return m_startTime >= 0f && clip != null && Time.time - m_startTime < clip.length; } }
-		public bool Play() { if (clip == null) clip = new AnimationClip { name = name }; m_startTime = Time.time; return true; }
+		public bool Play() { if (clip == null) clip = new AnimationClip { name = name }; m_startTime = Time.time; m_eventsSent = -1f; return true; }
 		public void Stop() { m_startTime = -1f; }
 	}
 

@@ -41,6 +41,7 @@ namespace UnityEngine
 		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly List<Object> s_toDestroy = new List<Object>();
 		internal static readonly List<WWW> s_requests = new List<WWW>();
+		internal static TouchScreenKeyboard s_keyboard;	// the on-screen keyboard opened last
 		static string s_pendingScene;
 		static bool s_inFrame;
 
@@ -82,6 +83,24 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
+		// The app goes to the background (true) or comes back (false): every running behaviour hears OnApplicationPause.
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour b in Behaviours())
+			{
+				MethodInfo m = FindMethod(b.GetType(), "OnApplicationPause", true);
+				if (m != null && Runs(b)) Invoke(b, m, m.GetParameters().Length == 1 ? new object[] { paused } : null);
+			}
+		}
+		// A finger on the screen at this point for the next frame, read as Unity's first mouse button.
+		public static void Touch(Vector3 screenPoint) { Input.mousePosition = screenPoint; Input.Press(KeyCode.Mouse0); }
+		// The player types on the on-screen keyboard, if one is open.
+		public static bool TypeText(string text)
+		{
+			if (s_keyboard == null || !s_keyboard.active) return false;
+			s_keyboard.text = text;
+			return true;
+		}
 		public static int PlaceIndex(GameObject go) { return go.m_placeIndex; }
 		public static string PathOf(GameObject go) { return go.transform.Path; }
 		public static IEnumerable<GameObject> SceneObjects() { return s_objects.Where(g => !g.m_asset && !g.m_destroyed).ToList(); }
@@ -100,6 +119,7 @@ namespace UnityEngine
 			Input.BeginFrame();
 			foreach (WWW w in s_requests.ToList()) if (w.Answer()) s_requests.Remove(w);
 			foreach (MonoBehaviour b in Behaviours()) if (Runs(b) && !b.m_started) CallStart(b);
+			foreach (MonoBehaviour b in Behaviours()) if (Runs(b) && b.m_started) Call(b, "FixedUpdate");	// one fixed step a frame
 			foreach (MonoBehaviour b in Behaviours()) if (Runs(b)) { if (!b.m_started) CallStart(b); if (Runs(b)) Call(b, "Update"); }
 			ResumeCoroutines(false);
 			RunInvokes();
@@ -390,9 +410,13 @@ namespace UnityEngine
 		}
 
 		// ---- placeholders: what a scene or prefab would have wired into serialized fields ----
+		// What a prefab carries that no script asks it for (player/SceneValues.cs): the component types for a prefab's name.
+		public static Func<string, IEnumerable<Type>> PrefabParts;
 		internal static GameObject NewPrefab(string name)
 		{
-			return new GameObject(name, true) { m_anyComponent = true };
+			var go = new GameObject(name, true) { m_anyComponent = true };
+			foreach (Type t in PrefabParts?.Invoke(name) ?? Type.EmptyTypes) go.AddComponent(t);
+			return go;
 		}
 
 		static bool IsUnityObject(Type t) { return typeof(Object).IsAssignableFrom(t); }

@@ -116,7 +116,7 @@ namespace UnityEngine
 	{
 		public string text { get; set; } = string.Empty;
 		public bool active { get; set; }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return new TouchScreenKeyboard { text = text, active = true }; }
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return Engine.s_keyboard = new TouchScreenKeyboard { text = text, active = true }; }
 	}
 	public enum TouchScreenKeyboardType { Default }
 
