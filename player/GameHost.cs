@@ -2,6 +2,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using UnityEngine;
 
@@ -11,22 +12,21 @@ public static class GameHost
 	public static void Start(string dataDir = null)
 	{
 		Engine.Reset(dataDir);
-		// As at a new start of the program, every static of the game and of the plug-ins starts from its initial value.
-		foreach (Type t in new[] { typeof(Server).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()))
-			if (t.TypeInitializer != null && !t.ContainsGenericParameters && t.Namespace != "UnityEngine")
-				t.TypeInitializer.Invoke(null, null);
-		// As at a new start of the program, the server's request queue of the last world is gone.
-		typeof(Server).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		// Likewise the day quest's reset check runs on its first call again and no click hold-off is left (their clocks start
-		// at 0 anew).
-		UIEventListener._OnClickEnabledTime = 0f;
-		typeof(UIPanelDayQuest).GetField("_CheckTimer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -30f);
-		// Nor is a cloud save of the last world, whose answer never came, still running (it would refuse every save).
-		typeof(UIPanelPause).GetField("_isSaveRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		// Nor does a static event still call the last world's objects, whose OnDisable never ran (a purchase would be delivered to each).
-		foreach (Type t in new[] { typeof(Server).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()))
-			foreach (EventInfo e in t.GetEvents(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
-				t.GetField(e.Name, BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
+		// As at a new start of the program, every static of the game and of the plug-ins starts from its initial value (the
+		// server's queue, the click hold-off, the saved values, events still pointing at the last world...): each is cleared,
+		// then each type initializer runs again, called through emitted code since reflection does not run one twice.
+		foreach (System.Type t in new[] { typeof(Server).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()))
+		{
+			if (t.ContainsGenericParameters || t.Namespace == "UnityEngine") continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer == null) continue;
+			var cctor = new DynamicMethod("cctor", null, System.Type.EmptyTypes, t.Module, true);
+			ILGenerator il = cctor.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			((Action)cctor.CreateDelegate(typeof(Action)))();
+		}
 		Engine.SceneValue = SceneValues.Get;
 		Engine.PrefabParts = SceneValues.PrefabParts;
 		GameServer.Servers.Register();

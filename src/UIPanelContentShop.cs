@@ -456,6 +456,8 @@ public class UIPanelContentShop : MonoBehaviour
 	void ShowUnityAdsVideoSuccess()
 	{
 		GameRuns.Instance.ShowLoadingBar(false);
+		GameRuns.Instance.SetGamePause(false);
+		AudioManager.Instance.ResumeBGA();
 		//성공시 버튼 비활성화 
 		GameDefine.Define.Instance.SetButtonEnable(m_btnFree, false);
 		m_strRemainVideoTime.gameObject.SetActive(true);

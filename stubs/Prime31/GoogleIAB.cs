@@ -1,6 +1,7 @@
 // Stands in for Prime31's Google Play billing plug-in (GoogleIAB, GooglePurchase, GoogleSkuInfo): nothing is sold here, so a purchase is cancelled unless a test sets it paid.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -15,7 +16,15 @@ namespace Prime31
 
 		static readonly byte[] m_signingKey = RandomNumberGenerator.GetBytes(32);
 		static readonly HashSet<string> m_issued = new HashSet<string>();
-		static readonly List<GooglePurchase> m_owned = new List<GooglePurchase>();   // paid and not yet consumed
+		static readonly JsonSerializerOptions m_fields = new JsonSerializerOptions { IncludeFields = true };
+
+		// Paid and not yet consumed: Play keeps them for the account, so they outlive the program (a file beside the Play Games id).
+		static string OwnedFile() { return Path.Combine(Path.GetDirectoryName(UnityEngine.Application.persistentDataPath), "playbilling.json"); }
+		static List<GooglePurchase> Owned()
+		{
+			return File.Exists(OwnedFile()) ? JsonSerializer.Deserialize<List<GooglePurchase>>(File.ReadAllText(OwnedFile()), m_fields) : new List<GooglePurchase>();
+		}
+		static void Keep(List<GooglePurchase> owned) { File.WriteAllText(OwnedFile(), JsonSerializer.Serialize(owned, m_fields)); }
 
 		// True only for a purchase token this stand-in issued; the purchase-check server stand-in asks it.
 		public static bool IsIssued(string purchaseToken)
@@ -30,7 +39,7 @@ namespace Prime31
 
 		public static void queryInventory(string[] skus)
 		{
-			List<GooglePurchase> purchases = new List<GooglePurchase>(m_owned);
+			List<GooglePurchase> purchases = Owned();
 			List<GoogleSkuInfo> infos = skus.Select(sku => new GoogleSkuInfo { productId = sku }).ToList();
 			AbstractManager.Later(() => GoogleIABManager.queryInventorySucceeded(purchases, infos));
 		}
@@ -43,7 +52,8 @@ namespace Prime31
 				AbstractManager.Later(() => GoogleIABManager.purchaseFailed("User canceled.", 1));
 				return;
 			}
-			if (m_owned.Exists(p => p.productId == sku))
+			List<GooglePurchase> owned = Owned();
+			if (owned.Exists(p => p.productId == sku))
 			{
 				AbstractManager.Later(() => GoogleIABManager.purchaseFailed("Item Already Owned", 7));
 				return;
@@ -55,19 +65,22 @@ namespace Prime31
 				{ "purchaseState", 0 }, { "developerPayload", developerPayload }, { "purchaseToken", purchase.purchaseToken } });
 			purchase.signature = Convert.ToBase64String(HMACSHA256.HashData(m_signingKey, Encoding.UTF8.GetBytes(purchase.originalJson)));
 			m_issued.Add(purchase.purchaseToken);
-			m_owned.Add(purchase);
+			owned.Add(purchase);
+			Keep(owned);
 			AbstractManager.Later(() => GoogleIABManager.purchaseSucceeded(purchase));
 		}
 
 		public static void consumeProduct(string sku)
 		{
-			GooglePurchase purchase = m_owned.Find(p => p.productId == sku);
+			List<GooglePurchase> owned = Owned();
+			GooglePurchase purchase = owned.Find(p => p.productId == sku);
 			if (purchase == null)
 			{
 				AbstractManager.Later(() => GoogleIABManager.consumePurchaseFailed("Item not owned: " + sku));
 				return;
 			}
-			m_owned.Remove(purchase);
+			owned.Remove(purchase);
+			Keep(owned);
 			AbstractManager.Later(() => GoogleIABManager.consumePurchaseSucceeded(purchase));
 		}
 	}

@@ -14,12 +14,13 @@ public class AccessoryTests
 	// A fresh player past the prologue and the tutorial, in the main scene, with the given seals and stones.
 	static void Enter(int seals, int stones)
 	{
+		// As at a first launch, whatever the last test left in these statics.
 		Define._invenCount.Int = 15; Define._pendant.Int = 0; Define._ring.Int = 0;
 		Define._useWing.Int = 0; Define._haveWing.SetAt(new int[30]); Define._isPause = false;
 		GameHost.Start(Path.Combine(Path.GetTempPath(), "acctests-" + Guid.NewGuid().ToString("N")));
 		PlayerPrefs.SetInt("GamePrologue", 1);
 		PlayerPrefs.SetInt("TutorialNotic", 1);
-		for (int i = 0; i < 20 && GPlayer.Instance == null; i++) GameHost.Wait(1);
+		for (int i = 0; i < 20 && (Application.loadedLevelName != "GameRuns" || GPlayer.Instance == null); i++) GameHost.Wait(1);
 		GameHost.Wait(1);
 		Assert.Equal("GameRuns", Application.loadedLevelName);
 		Define._sealCount.Int = seals;

@@ -276,6 +276,7 @@ public class MainTabsTests
 		try { Click("m_grid/001/m_btnFree", 0.5f); }
 		finally { UnityAdsManager.testFinished = false; }
 		Assert.True(PlayerPrefs.HasKey(Define.KEY_VIDEOGOLD));
+		Assert.False(Define._isPause);
 
 		Click("m_grid/008/m_btnDollar", 1f);
 		Assert.Equal("The purchase failed.", MessageBox());

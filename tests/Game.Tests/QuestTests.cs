@@ -13,7 +13,7 @@ public class QuestTests
 {
 	static UIPanelMain Main { get { return GameRuns.Instance.m_panelMain; } }
 
-	// A player past the prologue and the tutorial, in the game; the day's record is checked on the first frame, as at a start.
+	// A player past the prologue and the tutorial, in the game.
 	// A still game has the fight held (no kills meanwhile).
 	static string Play(string dir = null, int stage = 0, bool still = true)
 	{
@@ -21,12 +21,8 @@ public class QuestTests
 		Engine.Reset(dir);
 		PlayerPrefs.SetInt("GamePrologue", 1);
 		PlayerPrefs.SetInt("TutorialNotic", 1);
-		Define.KEY_CHAIN = string.Empty;
-		Define._stage.Int = stage;
-		Define._coin.Long = Define._stoneCount.Int = Define._sealCount.Int = Define._questNumLv.Int = 0;
-		Define._armyLv.SetAt(new int[Define._armyLv.GetSize()]);
-		typeof(UIPanelDayQuest).GetField("_CheckTimer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -30f);
 		GameHost.Start(dir);
+		Define._stage.Int = stage;
 		UnityEngine.Random.seed = 1;
 		GameHost.Wait(5f);
 		Assert.Equal("GameRuns", Application.loadedLevelName);

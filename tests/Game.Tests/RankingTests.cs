@@ -12,7 +12,7 @@ public class RankingTests : IDisposable
 	const string KeyPID = "CggI_tXHmwoQAhBT", KeyName = "CggI_tXHmwoQAhBU", KeyBuff = "CggI_kXHmwoQAhAQ";
 	static readonly long Now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
-	// The game's statics outlive a world; the tests that follow start from their first values.
+	// The game's statics outlive a world (a fresh data folder loads nothing): each test starts, and leaves them, at 0.
 	public void Dispose()
 	{
 		Prime31.GoogleIAB.testPaid = false;
@@ -21,8 +21,6 @@ public class RankingTests : IDisposable
 		Define._abilityLv.SetAt(3, 0);
 		Define._curHP.Long = 0;
 		Define._haveWing.SetAt(new int[30]);
-		Define._isCanReward = false;
-		Define._ExistRewardCnt = 0;
 	}
 
 	static string NewDir(string serverState = null)
@@ -35,8 +33,9 @@ public class RankingTests : IDisposable
 	}
 
 	// The main scene past the prologue and the tutorial; with a pid, as a registered ranking player who saw the story.
-	static void Enter(string dir, string pid = null, string name = null)
+	void Enter(string dir, string pid = null, string name = null)
 	{
+		Dispose();
 		Engine.Reset(dir);
 		PlayerPrefs.SetInt("GamePrologue", 1);
 		PlayerPrefs.SetInt("TutorialNotic", 1);
@@ -115,7 +114,7 @@ public class RankingTests : IDisposable
 		int points = battle.GetCurrPoint(), seals = new[] { 20, 50, 100, 200, 500, 1000 }.Count(step => points >= step);
 		Assert.True(battle.totalKillCount > 0);
 		Assert.Equal(0, (points - 4 * battle.totalKillCount) % 11);	// 4 a kill, 15 for the boss
-		Assert.Equal(points.ToString(), Label("PanelRankingResult/m_strTotalPoint"));	// the season's total, this battle's alone
+		Assert.Equal(points.ToString(), Label("PanelRankingResult/m_strTotalPoint"));	// the season's total: this battle's points alone
 		Assert.Equal("x" + seals, Label("PanelRankingResult/m_strBonusSealNum"));
 		Assert.Equal(seals, Define._sealCount.Int);
 
@@ -216,7 +215,6 @@ public class RankingTests : IDisposable
 		string fresh = NewDir();
 		foreach (string file in new[] { "gameserver.json", "playgames_player_id.txt" })
 			File.Copy(Path.Combine(first, file), Path.Combine(fresh, file));
-		Dispose();
 		Enter(fresh);
 		GameRuns before = GameRuns.Instance;
 		Assert.Equal(0, Define._stage.Int);
