@@ -22,7 +22,7 @@ namespace Prime31
 	{
 		public static void logObject(object obj)
 		{
-			Debug.Log(JsonSerializer.Serialize(obj, new JsonSerializerOptions { IncludeFields = true, WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
+			Debug.Log(JsonSerializer.Serialize(obj, new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
 		}
 	}
 }

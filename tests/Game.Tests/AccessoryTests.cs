@@ -1,9 +1,8 @@
-using System;
-using System.IO;
 using System.Linq;
 using GameDefine;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Accessories (draw, drop, select, equip, sell, sort, new marks), mixing, bag expansion and wings.
 [Collection("Engine")]
@@ -14,76 +13,54 @@ public class AccessoryTests
 	// A fresh player past the prologue and the tutorial, in the main scene, with the given seals and stones.
 	static void Enter(int seals, int stones)
 	{
-		// As at a first launch, whatever the last test left in these statics.
-		Define._invenCount.Int = 15; Define._pendant.Int = 0; Define._ring.Int = 0;
-		Define._useWing.Int = 0; Define._haveWing.SetAt(new int[30]); Define._isPause = false;
-		GameHost.Start(Path.Combine(Path.GetTempPath(), "acctests-" + Guid.NewGuid().ToString("N")));
-		PlayerPrefs.SetInt("GamePrologue", 1);
-		PlayerPrefs.SetInt("TutorialNotic", 1);
+		Start();
 		for (int i = 0; i < 20 && (Application.loadedLevelName != "GameRuns" || GPlayer.Instance == null); i++) GameHost.Wait(1);
-		GameHost.Wait(1);
-		Assert.Equal("GameRuns", Application.loadedLevelName);
+		InGame(1);
 		Define._sealCount.Int = seals;
 		Define._stoneCount.Int = stones;
-	}
-
-	static void Open(string button)
-	{
-		Assert.True(GameHost.Click(button));
-		GameHost.Wait(0.5f);
-	}
-
-	static bool Active(string path)
-	{
-		return Engine.SceneObjects().Any(go => go.activeInHierarchy && Engine.PathOf(go).EndsWith(path));
-	}
-
-	static string Label(string path)
-	{
-		return GameHost.Show().Split('\n').First(l => l.StartsWith("GameRuns/m_camera[0]/" + path + ": ")).Split(": ", 2)[1];
 	}
 
 	[Fact]
 	public void DrawSelectEquipUnequipSellAndSortInTheBag()
 	{
 		Enter(300, 0);
-		Open("m_btnAccessory");
-		Open("m_btnGacha[1]");
+		Click("m_btnAccessory");
+		Click("m_btnGacha[1]");
 		GameHost.Wait(1);
 		Assert.Equal(100, Define._sealCount.Int);
 		var item = Bag.GetItem(0);
 		int grade = item.grade.Int;
 		Assert.InRange(grade, 2, 6);
 		Assert.Equal(Localization.Get(StaticData.ItemData.Instance.GetArrItem[item.itemID].NameCode), Label("PanelAccessoryMixResult/m_strName"));
-		Open("PanelAccessoryMixResult/m_btnExit");
+		Click("PanelAccessoryMixResult/m_btnExit");
 		Assert.True(Active("Cell00/m_obNew"));
 
-		Open("m_btnGacha[0]");
-		Open("PanelAccessoryMixResult/m_btnExit");
+		Click("m_btnGacha[0]");
+		Click("PanelAccessoryMixResult/m_btnExit");
 		Assert.Equal(50, Define._sealCount.Int);
 		Assert.Equal(2, Bag.GetItemCount());
 
-		Open("Cell00");
+		Click("Cell00");
 		Assert.False(Active("Cell00/m_obNew"));
 		Assert.False(PlayerPrefs.HasKey("NewItem0"));
 		long attack = GPlayer.Instance.GetLastAttackPoint();
-		Open("m_btnEquip");
+		Click("m_btnEquip");
 		bool neck = StaticData.ItemData.Instance.GetArrItem[item.itemID].Type == 2;
 		Assert.Equal(1, neck ? Define._pendant.Int : Define._ring.Int);
 		Assert.True(Active("Cell00/m_obCheck"));
 		int buff = Bag.GetItemBuffPoint(1, eBuffType.Attack_Point);
 		Assert.True(GPlayer.Instance.GetLastAttackPoint() >= attack + buff);
-		Open("m_btnUnEquip");
+		Click("m_btnUnEquip");
 		Assert.Equal(0, Define._pendant.Int + Define._ring.Int);
 
 		// Sell the first (Unequip leaves Sell grey until the item is chosen again), then sort: the second moves to the front.
 		var second = Bag.GetItem(1);
-		Open("Cell00");
-		Open("m_btnSell");
-		Open("PanelMessageBox/m_btnOK");
+		Click("Cell00");
+		Click("m_btnSell");
+		Click("PanelMessageBox/m_btnOK");
 		Assert.Equal(50 + new[] { 2, 4, 5, 16, 32, 64, 128 }[grade - 1], Define._sealCount.Int);
 		Assert.Equal(0, Bag.GetItem(0).itemID);
-		Open("m_btnBagSort");
+		Click("m_btnBagSort");
 		Assert.Same(second, Bag.GetItem(0));
 		Assert.Equal(Localization.Get(StaticData.ItemData.Instance.GetArrItem[second.itemID].NameCode), Label("PanelAccessory/m_strItemName"));
 	}
@@ -97,7 +74,7 @@ public class AccessoryTests
 		Assert.Equal(1, Bag.GetItemCount());
 		Assert.InRange(Bag.GetItem(0).grade.Int, 1, 3);
 		Assert.True(GameRuns.Instance.m_panelMain.m_obAccessoryNotic.activeSelf);
-		Open("m_btnAccessory");
+		Click("m_btnAccessory");
 		Assert.False(GameRuns.Instance.m_panelMain.m_obAccessoryNotic.activeSelf);
 		Assert.True(Active("Cell00/m_obFocus"));
 		Assert.Empty(Engine.Exceptions);
@@ -109,9 +86,9 @@ public class AccessoryTests
 		var made = new AccessoryManager.iAccessory();
 		Bag.CreateItem(1, false, ref made);
 		for (int i = 0; i < 5; i++) Bag.CreateItem(2, true, ref made);
-		Open("m_btnAccessory");
-		Open("Cell03");
-		Open("m_btnMix");
+		Click("m_btnAccessory");
+		Click("Cell03");
+		Click("m_btnMix");
 	}
 
 	[Fact]
@@ -119,9 +96,9 @@ public class AccessoryTests
 	{
 		Enter(0, 0);
 		FillForMix();
-		for (int i = 1; i <= 5; i++) Open("m_grid/" + i.ToString("D4"));
+		for (int i = 1; i <= 5; i++) Click("m_grid/" + i.ToString("D4"));
 		Assert.True(Active("m_slotMaterial[4]"));
-		Open("m_btnMixOK");
+		Click("m_btnMixOK");
 		GameHost.Wait(1);
 		Assert.Equal(2, Bag.GetItemCount());
 		var made = Bag.GetItem(1);
@@ -131,8 +108,8 @@ public class AccessoryTests
 		Assert.Equal("3", Label("PanelAccessoryMixResult/m_strGrade"));
 		Assert.False(Active("PanelAccessoryMix"));
 		// The new item (in slot 1) is the one chosen: Equip puts it on.
-		Open("PanelAccessoryMixResult/m_btnExit");
-		Open("m_btnEquip");
+		Click("PanelAccessoryMixResult/m_btnExit");
+		Click("m_btnEquip");
 		Assert.Equal(2, Define._pendant.Int);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -143,13 +120,13 @@ public class AccessoryTests
 	{
 		Enter(0, 0);
 		FillForMix();
-		for (int i = 1; i <= 5; i++) Open("m_grid/" + i.ToString("D4"));
-		Open("m_slotMaterial[2]");
-		Open("m_btnMixOK");
+		for (int i = 1; i <= 5; i++) Click("m_grid/" + i.ToString("D4"));
+		Click("m_slotMaterial[2]");
+		Click("m_btnMixOK");
 		Assert.Equal(6, Bag.GetItemCount());
 		Assert.True(Active("PanelAccessoryMix"));
-		Open("m_grid/0003");
-		Open("m_btnMixOK");
+		Click("m_grid/0003");
+		Click("m_btnMixOK");
 		Assert.Equal(2, Bag.GetItemCount());
 		Assert.Equal(1, Bag.GetItem(0).grade.Int);
 	}
@@ -158,10 +135,10 @@ public class AccessoryTests
 	public void TheAddCellBuysFiveMoreSlotsForStones()
 	{
 		Enter(0, 30);
-		Open("m_btnAccessory");
-		Open("Cell15");
+		Click("m_btnAccessory");
+		Click("Cell15");
 		Assert.Equal("x10", Label("PanelInvenAddAsk/m_strCost"));
-		Open("PanelInvenAddAsk/m_BtnOK");
+		Click("PanelInvenAddAsk/m_BtnOK");
 		Assert.Equal(20, Define._stoneCount.Int);
 		Assert.Equal(20, Define._invenCount.Int);
 		Assert.Equal(20, Bag.GetItems.Count);
@@ -175,24 +152,24 @@ public class AccessoryTests
 	public void AWingIsPreviewedBoughtEquippedAndUnequipped()
 	{
 		Enter(60, 100);
-		Open("m_btnWing");
-		Open("Content01");
+		Click("m_btnWing");
+		Click("Content01");
 		Assert.Equal("Bat Wings", Label("PanelWing/m_strWingName"));
-		Open("Content01/m_btnBuy");
+		Click("Content01/m_btnBuy");
 		Assert.Equal(0, Define._stoneCount.Int);
-		Open("m_content/m_btnBuy");
+		Click("m_content/m_btnBuy");
 		Assert.Equal(10, Define._sealCount.Int);
 		Assert.Equal(new[] { 1, 1, 0 }, Define._haveWing.ToIntArray().Take(3));
 
 		long attack = GPlayer.Instance.GetLastAttackPoint();
-		Open("m_content/m_btnEquip");
+		Click("m_content/m_btnEquip");
 		Assert.Equal(1, Define._useWing.Int);
 		Assert.True(Active("m_content/m_obSelected"));
 		Assert.Equal("Feather Wings", Label("PanelWing/m_strWingName"));
 		Assert.Equal(attack + 10, GPlayer.Instance.GetLastAttackPoint());
-		Open("Content01/m_btnEquip");
+		Click("Content01/m_btnEquip");
 		Assert.False(Active("m_content/m_obSelected"));
-		Open("Content01/m_btnUnEquip");
+		Click("Content01/m_btnUnEquip");
 		Assert.Equal(0, Define._useWing.Int);
 		Assert.Equal(attack, GPlayer.Instance.GetLastAttackPoint());
 		Assert.Empty(Engine.Exceptions);
@@ -203,24 +180,24 @@ public class AccessoryTests
 	public void RefusalsSpendNothing()
 	{
 		Enter(49, 9);
-		Open("m_btnAccessory");
-		foreach (string b in new[] { "m_btnGacha[0]", "m_btnGacha[1]", "m_btnGacha[2]", "m_btnGacha[3]", "Cell15" }) Open(b);
+		Click("m_btnAccessory");
+		foreach (string b in new[] { "m_btnGacha[0]", "m_btnGacha[1]", "m_btnGacha[2]", "m_btnGacha[3]", "Cell15" }) Click(b);
 		Assert.Equal(0, Bag.GetItemCount());
-		Assert.Equal(Localization.Get("ExtendBag", 10), Label("PanelMessageBox/m_strContent"));
-		Open("PanelMessageBox/m_btnCenterOK");
+		Assert.Equal(Localization.Get("ExtendBag", 10), MessageBox());
+		Click("PanelMessageBox/m_btnCenterOK");
 
 		Define._stoneCount.Int = 1000;
 		var made = new AccessoryManager.iAccessory();
 		for (int i = 0; i < 15; i++) Bag.CreateItem(1, false, ref made);
-		Open("m_btnGacha[3]");
+		Click("m_btnGacha[3]");
 		Assert.Equal(1000, Define._stoneCount.Int);
-		Assert.Equal(Localization.Get("BagFull"), Label("PanelMessageBox/m_strContent"));
-		Open("PanelMessageBox/m_btnCenterOK");
-		Open("m_btnExit");
+		Assert.Equal(Localization.Get("BagFull"), MessageBox());
+		Click("PanelMessageBox/m_btnCenterOK");
+		Click("m_btnExit");
 
-		Open("m_btnWing");
+		Click("m_btnWing");
 		Define._sealCount.Int = 49;
-		Open("m_content/m_btnBuy");
+		Click("m_content/m_btnBuy");
 		Assert.Equal(49, Define._sealCount.Int);
 		Assert.Equal(0, Define._haveWing.At(0));
 		Assert.Empty(Engine.Exceptions);
@@ -233,7 +210,7 @@ public class AccessoryTests
 	{
 		Enter(10000, 1250);
 		UnityEngine.Random.seed = 11;
-		Open("m_btnAccessory");
+		Click("m_btnAccessory");
 		var odds = new[] { new[] { 40, 30, 20, 10, 0, 0, 0 }, new[] { 0, 30, 39, 22, 6, 3, 0 } };
 		for (int b = 0; b < 4; b++)
 		{
@@ -295,15 +272,14 @@ public class AccessoryTests
 		Define._ring.Int = 6;
 		var pendant = Bag.GetItem(2);
 		var ring = Bag.GetItem(5);
-		Open("m_btnAccessory");
-		Open("m_btnBagSort");
+		Click("m_btnAccessory");
+		Click("m_btnBagSort");
 		Assert.Same(pendant, Bag.GetItem(1));
 		Assert.Same(ring, Bag.GetItem(3));
 		Assert.Equal(new[] { 2, 4 }, new[] { Define._pendant.Int, Define._ring.Int });
 		Assert.True(Active("Cell03/m_obCheck"));
 
 		string saved = Bag.toJsonString();
-		Define._pendant.Int = Define._ring.Int = 0;
 		GameHost.Start(Engine.DataDir);
 		GameHost.Wait(1);
 		Assert.Equal(saved, Bag.toJsonString());

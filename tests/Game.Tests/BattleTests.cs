@@ -1,55 +1,29 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using GameDefine;
 using Prime31;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The battle loop, drops, souls, rebirth, skills, achievements and speech, played from a fresh data folder.
 [Collection("Engine")]
-public class BattleTests : IDisposable
+public class BattleTests
 {
 	// A new game past the prologue and the tutorial, on the given floor (0-based), in the battle scene.
 	static string NewGame(int stage = 0, Action setup = null)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N"));
-		Engine.Reset(dir);
-		PlayerPrefs.SetInt("GamePrologue", 1);
-		PlayerPrefs.SetInt("TutorialNotic", 1);
-		PlayGameServices.achievementSteps.Clear();
-		PlayGameServices.leaderboardScores.Clear();
-		GameHost.Start(dir);
-		Fresh();
+		string dir = Start();
 		Define._stage.Int = stage;
 		setup?.Invoke();
 		Define.Instance.save_information();
 		GameHost.Start(dir);
-		GameHost.Wait(4f);
-		Assert.Equal("GameRuns", Application.loadedLevelName);
+		InGame(4f);
 		return dir;
 	}
 
-	public void Dispose() { Fresh(); }
-
-	// A new save: what a game of this process left in the game's statics is set back (before each game and after each test).
-	static void Fresh()
-	{
-		Define._isPause = false;
-		Define._coin.Long = Define._curHP.Long = 0;
-		Define._sealCount.Int = Define._stoneCount.Int = Define._evolutionLv.Int = Define._superRebirthNum.Int = 0;
-		Define._seoulCount.SetAt(new int[3]);
-		Define._abilityLv.SetAt(new int[14]);
-		Define._armyLv.SetAt(new int[16]);
-		Define._armyLv.SetAt(14, 1);
-		Define._armyslotidnr.SetAt(new[] { 15, 0, 0, 0 });
-		Define._stage.Int = 0;
-	}
-
-	static GameObject Find(string path) { return Engine.SceneObjects().First(g => Engine.PathOf(g).EndsWith(path)); }
-	static string Label(string path) { return Find(path).GetComponent<UILabel>().text; }
-	static int Seconds(string path) { return int.Parse(Label(path).Substring(3)); }
+	static int Seconds(string path) { return int.Parse(Text(path).Substring(3)); }
 	static GPlayer Hero { get { return GPlayer.Instance; } }
 	static void KillEnemy() { GEnemy.Instance.SetDamage(GEnemy.Instance.healthPoint, true); }
 
@@ -89,7 +63,7 @@ public class BattleTests : IDisposable
 
 		Hero.SetDamage(Hero.maxHealthPoint * 10);
 		GameHost.Wait(1.5f);
-		Assert.Equal("Master! Get up!", Label("m_speechBalloon/m_strDescExt"));
+		Assert.Equal("Master! Get up!", Text("m_speechBalloon/m_strDescExt"));
 		Assert.Equal(1, PlayGameServices.achievementSteps[AchievementManager.Dieonetime]);
 		GameHost.Wait(8f);
 		Assert.Equal(10, Define._stage.Int);
@@ -129,7 +103,7 @@ public class BattleTests : IDisposable
 		Assert.Equal(1, Define._stoneCount.Int);
 		Assert.Equal(accessories + 1, AccessoryManager.Instance.GetItemCount());
 		Assert.Equal(5, Define._seoulCount.At(0));
-		Assert.Equal("5/5", Label("m_obSoulGage[0]/UISoulGage[0]/m_strCount"));
+		Assert.Equal("5/5", Text("m_obSoulGage[0]/UISoulGage[0]/m_strCount"));
 		Assert.True(UIPanelForeground.Instance.obNoticEvolution.activeSelf);
 	}
 
@@ -140,7 +114,7 @@ public class BattleTests : IDisposable
 		GameHost.Click("m_btnTab[2]");
 		GameHost.Wait(0.5f);
 		GameHost.Click("m_btnPromotion");
-		Assert.Equal("Seals gained: 24", Label("PanelRebirthAsk/m_strGetSealNum"));
+		Assert.Equal("Seals gained: 24", Text("PanelRebirthAsk/m_strGetSealNum"));
 		GameHost.Click("PanelRebirthAsk/m_btnEvolution");
 		GameHost.Wait(6f);
 		Assert.Equal(0, Define._stage.Int);
@@ -183,7 +157,7 @@ public class BattleTests : IDisposable
 		GameHost.Click("m_obSkill[4]/m_btnSkill");
 		GameHost.Wait(2.5f);
 		Assert.Equal(27, Seconds("m_obSkill[0]/m_strRemainTime"));
-		Assert.StartsWith("00:0", Label("m_obSkill[4]/m_strRemainTime"));
+		Assert.StartsWith("00:0", Text("m_obSkill[4]/m_strRemainTime"));
 		Assert.False(Find("m_obSkill[4]/m_btnSkill").activeSelf);
 
 		GameHost.Wait(7.5f);
@@ -250,6 +224,6 @@ public class BattleTests : IDisposable
 		GameHost.Wait(3f);
 		KillEnemy();
 		GameHost.Wait(10f);
-		Assert.Equal("So this is the tower. Let us climb!", Label("m_speechBalloon/m_strDescExt"));
+		Assert.Equal("So this is the tower. Let us climb!", Text("m_speechBalloon/m_strDescExt"));
 	}
 }

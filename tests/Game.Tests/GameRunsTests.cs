@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using GameDefine;
 using UnityEngine;
 using Xunit;
@@ -12,7 +10,7 @@ public class GameRunsTests
 	public void AfterTheLogoTheHeroFightsTheFirstEnemy()
 	{
 		// A data folder that has seen the prologue, so the logo leads straight to the game.
-		string dir = Path.Combine(Path.GetTempPath(), "gameruns-" + Guid.NewGuid().ToString("N"));
+		string dir = Play.NewDir();
 		Engine.Reset(dir);
 		PlayerPrefs.SetInt("GamePrologue", 1);
 		GameHost.Start(dir);

@@ -1,10 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using GameDefine;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The main screen's tabs (level-ups, abilities, colleagues, shop), the idle-return gold and the stats sheet.
 [Collection("Engine")]
@@ -13,48 +13,14 @@ public class MainTabsTests
 	// A player past the prologue and the tutorial, in the game, with the fight held still (no gold or deaths meanwhile).
 	static string Play(string dir = null)
 	{
-		bool fresh = dir == null;
-		dir = dir ?? Path.Combine(Path.GetTempPath(), "maintabs-" + Guid.NewGuid().ToString("N"));
-		Engine.Reset(dir);
-		PlayerPrefs.SetInt("GamePrologue", 1);
-		PlayerPrefs.SetInt("TutorialNotic", 1);
-		Define.KEY_CHAIN = string.Empty;
-		GameHost.Start(dir);
-		Define._isPause = false;
-		if (fresh)
-		{
-			// A new save: what earlier games of this process left in the game's statics is set back.
-			Define._coin.Long = Define._ispurchase = 0;
-			Define._sealCount.Int = Define._stoneCount.Int = Define._stage.Int = Define._questNumLv.Int = Define._itemIdleTimeLv.Int = 0;
-			Define._attackLv.Int = Define._healthLv.Int = Define._attSklLv.Int = 1;
-			Define._beginnerPackage.Int = 0;
-			Define._abilityLv.SetAt(new int[14]);
-			Define._stoneItemCount.SetAt(new int[4]);
-			Define._armyLv.SetAt(new int[16]);
-			Define._armyLv.SetAt(14, 1);
-			Define._armyslotbuy.SetAt(new[] { 1, 1, 0, 0 });
-			Define._armyslotidnr.SetAt(new[] { 15, 0, 0, 0 });
-			Define.Instance.save_information();
-			GameHost.Start(dir);
-		}
-		GameHost.Wait(5f);
-		Assert.Equal("GameRuns", Application.loadedLevelName);
-		foreach (GObject o in UnityEngine.Object.FindObjectsOfType<GObject>()) o.enabled = false;
+		dir = Start(dir);
+		InGame(5f);
+		Still();
 		return dir;
 	}
 
-	static void Click(string name, float wait = 0.2f)
-	{
-		Assert.True(GameHost.Click(name), name);
-		GameHost.Wait(wait);
-	}
-
+	static void Click(string name, float wait = 0.2f) { global::Play.Click(name, wait); }
 	static void Tab(int i) { Click("m_btnTab[" + i + "]"); }
-
-	static GameObject Find(string path) { return Engine.SceneObjects().FirstOrDefault(g => Engine.PathOf(g).EndsWith(path)); }
-	static bool Shown(string path) { GameObject go = Find(path); return go != null && go.activeInHierarchy; }
-	static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
-	static string MessageBox() { return Shown("PanelMessageBox") ? Text("PanelMessageBox/m_strContent") : null; }
 
 	static void SetRuntime(float seconds)
 	{
@@ -79,7 +45,6 @@ public class MainTabsTests
 	public void AFullPageAdFollowsATabSwitchAfter15MinutesOnlyForAPlayerWhoNeverBought()
 	{
 		Play();
-		AdMobManager.fullPageAds = 0;
 		SetRuntime(15 * 60 - 1);
 		Tab(1);
 		Define._ispurchase = 1;
@@ -162,7 +127,6 @@ public class MainTabsTests
 		Define.Instance.save_information();
 		Tab(2);
 		Click("m_panelList[2]/m_grid/011/m_btnUpgrade");
-		Define.KEY_CHAIN = string.Empty;
 		GameHost.Start(dir);
 		Assert.Equal(0, Define._stoneCount.Int);
 		Assert.Equal(1, Define._abilityLv.At(11));
@@ -273,8 +237,7 @@ public class MainTabsTests
 		Assert.False(Define._isPause);
 		Click("PanelMessageBox/m_btnCenterOK");
 		UnityAdsManager.testFinished = true;
-		try { Click("m_grid/001/m_btnFree", 0.5f); }
-		finally { UnityAdsManager.testFinished = false; }
+		Click("m_grid/001/m_btnFree", 0.5f);
 		Assert.True(PlayerPrefs.HasKey(Define.KEY_VIDEOGOLD));
 		Assert.False(Define._isPause);
 

@@ -4,6 +4,7 @@ using System.Linq;
 using GameDefine;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The pause menu and its popups, the review request, message boxes, photo and share, account load.
 [Collection("Engine")]
@@ -13,37 +14,16 @@ public class PauseTests
 	// unless asked for. prepare may write into the folder first.
 	static string InGame(Action<string> prepare = null, bool rankingNoticeSeen = true)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "pausetests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
+		string dir = NewDir();
 		if (prepare != null) prepare(dir);
-		// Statics outlive a world; a new program would start with these.
-		GameLogo._arrGameMoreInfos.Clear();
-		Define._isPause = false;
-		Define._stage.Int = 0;
-		GameHost.Start(dir);
-		PlayerPrefs.SetInt("GamePrologue", 1);
-		PlayerPrefs.SetInt("TutorialNotic", 1);
-		if (rankingNoticeSeen) PlayerPrefs.SetString("RankingOpen", DateTime.Now.ToBinary().ToString());
-		GameHost.Wait(8f);
-		Assert.Equal("GameRuns", Application.loadedLevelName);
+		Start(dir, () => { if (rankingNoticeSeen) PlayerPrefs.SetString("RankingOpen", DateTime.Now.ToBinary().ToString()); });
+		Play.InGame(8f);
 		return dir;
 	}
 
 	static bool Up(string path)
 	{
 		return Engine.SceneObjects().Any(g => g.activeInHierarchy && ("/" + Engine.PathOf(g)).EndsWith("/" + path));
-	}
-
-	static string Label(string path)
-	{
-		UILabel label = UnityEngine.Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => Engine.PathOf(l.gameObject).EndsWith(path));
-		return label == null ? null : label.text;
-	}
-
-	static void Click(string path)
-	{
-		Assert.True(GameHost.Click(path), "no active " + path);
-		GameHost.Wait(0.5f);
 	}
 
 	static void WaitFor(Func<bool> done)
@@ -202,7 +182,7 @@ public class PauseTests
 	{
 		InGame();
 		GameHost.Key("Escape");
-		Assert.Equal("Are you sure Quit?", Label("PanelMessageBox/m_strContent"));
+		Assert.Equal("Are you sure Quit?", MessageBox());
 		Assert.True(Up("PanelMessageBox/m_btnOK") && Up("PanelMessageBox/m_btbCancel") && !Up("PanelMessageBox/m_btnCenterOK"));
 
 		Click("PanelMessageBox/m_btbCancel");
@@ -234,7 +214,7 @@ public class PauseTests
 		GameHost.Click("PanelPhotoShare/m_btnSaveGallery");
 		Assert.Equal(stones + 10, Define._stoneCount.Int);
 		Assert.True(Define._shareBossKill.ContainsKey(100));
-		Assert.Equal("Save Complete", Label("PanelMessageBox/m_strContent"));
+		Assert.Equal("Save Complete", MessageBox());
 		Assert.EndsWith(".png", ScreenshotManager.savedPaths.Last());
 		Assert.False(Up("PanelPhotoShare") || Define._isPause);
 		Assert.Empty(Engine.Exceptions);
@@ -302,7 +282,7 @@ public class PauseTests
 		Assert.True(Up("PanelCheat") && !Up("PanelMessageBox"));
 
 		LoadAccount("g0000000", true);
-		Assert.Equal("Not found Player ID!", Label("PanelMessageBox/m_strContent"));
+		Assert.Equal("Not found Player ID!", MessageBox());
 		Assert.True(Up("PanelMessageBox/m_btnCenterOK") && !Up("PanelMessageBox/m_btbCancel") && !Up("PanelCheat"));
 		Click("PanelMessageBox/m_btnCenterOK");
 		Assert.False(Up("PanelMessageBox"));

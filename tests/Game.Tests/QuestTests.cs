@@ -1,11 +1,11 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using GameDefine;
 using StaticData;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Quests (the main chain, side quests offered and claimed, progress from kills and drops, the saved list) and daily quests.
 [Collection("Engine")]
@@ -17,28 +17,15 @@ public class QuestTests
 	// A still game has the fight held (no kills meanwhile).
 	static string Play(string dir = null, int stage = 0, bool still = true)
 	{
-		dir = dir ?? Path.Combine(Path.GetTempPath(), "quest-" + Guid.NewGuid().ToString("N"));
-		Engine.Reset(dir);
-		PlayerPrefs.SetInt("GamePrologue", 1);
-		PlayerPrefs.SetInt("TutorialNotic", 1);
-		GameHost.Start(dir);
+		dir = Start(dir);
 		Define._stage.Int = stage;
 		UnityEngine.Random.seed = 1;
-		GameHost.Wait(5f);
-		Assert.Equal("GameRuns", Application.loadedLevelName);
-		if (still) foreach (GObject o in UnityEngine.Object.FindObjectsOfType<GObject>()) o.enabled = false;
+		InGame(5f);
+		if (still) Still();
 		return dir;
 	}
 
-	static void Click(string name, float wait = 0.3f)
-	{
-		Assert.True(GameHost.Click(name), name);
-		GameHost.Wait(wait);
-	}
-
-	static GameObject Find(string path) { return Engine.SceneObjects().FirstOrDefault(g => Engine.PathOf(g).EndsWith(path)); }
-	static bool Shown(string path) { GameObject go = Find(path); return go != null && go.activeInHierarchy; }
-	static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
+	static void Click(string name, float wait = 0.3f) { global::Play.Click(name, wait); }
 	static int[] Ids() { return Main.CurrentQuest.Select(m => m.idnr).ToArray(); }
 	static iMission Mission(int id) { return Main.CurrentQuest.First(m => m.idnr == id); }
 	static int DayCount(UIPanelDayQuest.eType t) { return UIPanelDayQuest.GetDayQuestProgress(t); }

@@ -4,75 +4,40 @@ using System.Linq;
 using GameDefine;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Ranking mode against the game server stand-in, cloud save and load, and in-app purchases.
 [Collection("Engine")]
-public class RankingTests : IDisposable
+public class RankingTests
 {
 	const string KeyPID = "CggI_tXHmwoQAhBT", KeyName = "CggI_tXHmwoQAhBU", KeyBuff = "CggI_kXHmwoQAhAQ";
 	static readonly long Now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
-	// The game's statics outlive a world (a fresh data folder loads nothing): each test starts, and leaves them, at 0.
-	public void Dispose()
-	{
-		Prime31.GoogleIAB.testPaid = false;
-		Define._stoneCount.Int = Define._sealCount.Int = Define._stage.Int = Define._superRebirthNum.Int = 0;
-		Define._ispurchase = Define._beginnerPackage.Int = 0;
-		Define._abilityLv.SetAt(3, 0);
-		Define._curHP.Long = 0;
-		Define._haveWing.SetAt(new int[30]);
-	}
-
 	static string NewDir(string serverState = null)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "rankingtests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
+		string dir = Play.NewDir();
 		if (serverState != null)
 			File.WriteAllText(Path.Combine(dir, "gameserver.json"), serverState);
 		return dir;
 	}
 
 	// The main scene past the prologue and the tutorial; with a pid, as a registered ranking player who saw the story.
-	void Enter(string dir, string pid = null, string name = null)
+	static void Enter(string dir, string pid = null, string name = null)
 	{
-		Dispose();
-		Engine.Reset(dir);
-		PlayerPrefs.SetInt("GamePrologue", 1);
-		PlayerPrefs.SetInt("TutorialNotic", 1);
-		if (pid != null)
+		Start(dir, () =>
 		{
+			if (pid == null) return;
 			PlayerPrefs.SetString(KeyPID, pid);
 			PlayerPrefs.SetString(KeyName, name);
 			PlayerPrefs.SetInt("RankingPrologue", 1);
-		}
-		GameHost.Start(dir);
-		GameHost.Wait(6);
-		Assert.Equal("GameRuns", Application.loadedLevelName);
-	}
-
-	static void Click(string name, float wait = 0.5f)
-	{
-		Assert.True(GameHost.Click(name), "no " + name);
-		GameHost.Wait(wait);
-	}
-
-	static string Label(string path)
-	{
-		string line = GameHost.Show().Split('\n').FirstOrDefault(l => l.Contains("/" + path + ": "));
-		return line == null ? null : line.Split(": ", 2)[1];
+		});
+		InGame(6);
 	}
 
 	static void Type(string text)
 	{
 		Assert.True(GameHost.Type(text));
 		GameHost.Wait(0.1f);
-	}
-
-	static string Message() { return Label("PanelMessageBox/m_strContent"); }
-
-	static bool Active(string path)
-	{
-		return Engine.SceneObjects().Any(go => go.activeInHierarchy && Engine.PathOf(go).EndsWith(path));
 	}
 
 	static string Players(string me)
@@ -136,7 +101,7 @@ public class RankingTests : IDisposable
 		{
 			Type(name);
 			Click("PanelNickName/m_btnOK");
-			Assert.Equal(Localization.Get(message), Message());
+			Assert.Equal(Localization.Get(message), MessageBox());
 			GameHost.Wait(2);	// the message closes by itself
 			Assert.False(Active("PanelMessageBox"));
 		}
@@ -144,7 +109,7 @@ public class RankingTests : IDisposable
 		Type("NineChars");	// a ninth character is not taken
 		Click("PanelNickName/m_btnOK");
 		Assert.Equal("Taken", Label("PanelNickName/m_strName"));
-		Assert.Equal(Localization.Get("eErrorCode_ExistUser"), Message());
+		Assert.Equal(Localization.Get("eErrorCode_ExistUser"), MessageBox());
 		Assert.Equal("", Define._PID);
 		Assert.True(Active("PanelNickName"));
 	}
@@ -192,7 +157,7 @@ public class RankingTests : IDisposable
 		Click("PanelRanking/m_btnGetReward");	// a second tap before the answer
 		Assert.Equal(300, Define._stoneCount.Int);
 		Assert.Equal(1, Define._superRebirthNum.Int);
-		Assert.Equal(Localization.Get("eErrorCode_AlreadyReceiveReward"), Message());
+		Assert.Equal(Localization.Get("eErrorCode_AlreadyReceiveReward"), MessageBox());
 		Assert.False(Active("PanelRanking/m_btnGetReward"));
 		Assert.False(Active("m_panelMain/m_btnRanking"));
 	}
@@ -210,7 +175,7 @@ public class RankingTests : IDisposable
 		Click("m_btnOption");
 		Click("PanelPause/m_btnServerSave");
 		Click("PanelMessageBox/m_btnOK", 1);
-		Assert.Equal(Localization.Get("ServerSave"), Message());
+		Assert.Equal(Localization.Get("ServerSave"), MessageBox());
 
 		string fresh = NewDir();
 		foreach (string file in new[] { "gameserver.json", "playgames_player_id.txt" })
@@ -240,7 +205,7 @@ public class RankingTests : IDisposable
 		Click("m_btnOption");
 		Click("PanelPause/m_btnServerSave");
 		Click("PanelMessageBox/m_btnOK", 1);
-		Assert.Equal(Localization.Get("PurchaseFailed"), Message());
+		Assert.Equal(Localization.Get("PurchaseFailed"), MessageBox());
 		Assert.False(Active("m_obLoadingBar"));
 
 		GameServer.Servers.Register();
@@ -260,7 +225,7 @@ public class RankingTests : IDisposable
 		Enter(NewDir());
 		Click("m_btnTab[4]");
 		Click("008/m_btnDollar", 1);
-		Assert.Equal(Localization.Get("PurchaseFailed"), Message());
+		Assert.Equal(Localization.Get("PurchaseFailed"), MessageBox());
 		Assert.Equal(0, Define._stoneCount.Int);
 		Assert.Equal(0, Define._ispurchase);
 

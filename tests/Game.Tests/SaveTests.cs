@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using GameDefine;
 using UnityEngine;
 using Xunit;
@@ -8,13 +6,6 @@ using Xunit;
 [Collection("Engine")]
 public class SaveTests
 {
-	static string NewDataDir()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "savetests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
 	// read_information strips the key chain from the cipher text, so SetArray gets the plain text with the key chain
 	// ("_" and the device key XOR-ed with 1234) still after the array.
 	[Fact]
@@ -33,7 +24,7 @@ public class SaveTests
 	[Fact]
 	public void TheSaveIsStoredEncryptedAndReadBackOnTheNextLaunch()
 	{
-		string dir = NewDataDir();
+		string dir = Play.NewDir();
 		GameHost.Start(dir);
 		int[] ability = { 2, 0, 5, 3, 1, 0, 4, 0, 0, 7, 2, 0, 6, 1 };
 		Define._coin.Long = 123456789012L;
@@ -50,11 +41,6 @@ public class SaveTests
 		Assert.DoesNotContain("123456789012", PlayerPrefs.GetString(Define.KEY_COIN));
 
 		// The next launch on the same data folder starts from what is in the file, not in memory.
-		Define._coin.Long = 0;
-		Define._stage.Int = 0;
-		Define._abilityLv.SetAt(new int[14]);
-		Define._armyslotidnr.SetAt(new int[4]);
-		Define._stoneItemCount.SetAt(new int[4]);
 		GameHost.Start(dir);
 
 		Assert.Equal(123456789012L, Define._coin.Long);
@@ -71,7 +57,7 @@ public class SaveTests
 	[Fact]
 	public void ATimedOutRequestStillAnswersItsCaller()
 	{
-		GameHost.Start(NewDataDir());
+		GameHost.Start(Play.NewDir());
 		var server = new Server();	// its constructor hands its time-out handler to the WWWManager of this run
 		server.SetBaseUrl(Define._HostURL);
 		WWWManager.Instance.timeout_time = 0f;

@@ -7,36 +7,22 @@ using Xunit;
 
 // Login at start: GameLogo asks the game server stand-in and goes on to the next scene whatever the answer.
 [Collection("Engine")]
-public class ServerTests : IDisposable
+public class ServerTests
 {
 	const string KeyPID = "CggI_tXHmwoQAhBT";	// the PID key GameLogo reads and clears
-
-	// The flags outlive a world; the tests that follow start from their first values.
-	public void Dispose()
-	{
-		Define._isEnableBanner = Define._isEnableVideo = true;
-	}
-
-	static string NewDataDir()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "servertests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
 
 	// Starts on a data folder whose preferences already hold a PID.
 	static void StartWithPID(string dir, string pid)
 	{
 		Engine.Reset(dir);
 		PlayerPrefs.SetString(KeyPID, pid);
-		GameLogo._arrGameMoreInfos.Clear();
 		GameHost.Start(dir);
 	}
 
 	[Fact]
 	public void LoginSetsTheFlagsFromTheServersAnswer()
 	{
-		string dir = NewDataDir();
+		string dir = Play.NewDir();
 		long opened = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * 60 * 60;
 		File.WriteAllText(Path.Combine(dir, "gameserver.json"), "{\"EventOrigin\":" + opened + ",\"Banner\":false,\"Video\":false,\"NoticKey\":\"n7\"," +
 			"\"GameLinker\":[{\"isServiceEnable\":true,\"Title\":\"OtherGame\",\"AppID\":\".example.other\",\"ImageURL\":\"\"}," +
@@ -68,7 +54,7 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void AnUnknownPlayerHasItsStoredPIDCleared()
 	{
-		string dir = NewDataDir();
+		string dir = Play.NewDir();
 		StartWithPID(dir, "10000042");	// the server has no players yet: error 214
 
 		GameHost.Wait(1f);
@@ -82,7 +68,7 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void TheLogoGoesOnWhenTheServerIsUnreachable()
 	{
-		string dir = NewDataDir();
+		string dir = Play.NewDir();
 		GameHost.Start(dir);
 		WWW.RegisterHost(new Uri(Define._HostURL).Host, (url, postData, headers) => throw new IOException("Cannot connect to destination host"));
 

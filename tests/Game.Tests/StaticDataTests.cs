@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GameDefine;
 using StaticData;
@@ -11,13 +10,6 @@ using Xunit;
 [Collection("Engine")]
 public class StaticDataTests
 {
-	static string NewDataDir()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "staticdatatests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
 	static void LoadEnglish()
 	{
 		Localization.Load(Resources.Load("Language/English") as TextAsset);
@@ -33,7 +25,7 @@ public class StaticDataTests
 	[Fact]
 	public void EachTableLoadsTheRowsItsCallersLookUp()
 	{
-		Engine.Reset(NewDataDir());
+		Engine.Reset(Play.NewDir());
 		LoadEnglish();
 
 		// Colleagues and their skills line up by ID - 1 (GColleague, SkillManager, UIPanelSummonResult).
@@ -141,7 +133,7 @@ public class StaticDataTests
 	[Fact]
 	public void TextureInfoAndItemGradeTablesLoad()
 	{
-		Engine.Reset(NewDataDir());
+		Engine.Reset(Play.NewDir());
 
 		// A texture entry for every portrait the summon and transcendence panels place.
 		for (int i = 0; i < ColleagueData.Instance.GetArrColleague.Count; i++)
@@ -173,7 +165,7 @@ public class StaticDataTests
 	[Fact]
 	public void ALanguageSwitchChangesTheText()
 	{
-		Engine.Reset(NewDataDir());
+		Engine.Reset(Play.NewDir());
 		Define define = Define.Instance;	// its Awake reads the stored language
 
 		Define._language = 1;
