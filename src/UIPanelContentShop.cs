@@ -181,13 +181,7 @@ public class UIPanelContentShop : MonoBehaviour
 		}
 		else if(m_data.ID == 1) //passve
 		{
-			long killgold = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) *100;
-			float inCoin = GPlayer.Instance.GetLastCoinIncreaseAfterEnemyKill();
-			if(inCoin > 0)
-			{
-				killgold += Mathf.RoundToInt(killgold *inCoin );
-			}
-			string add = killgold.ToString("#,##0")+"G";
+			string add = GetVideoGold().ToString("#,##0")+"G";
 			m_strDesc.text = Localization.Get(m_data.DescCode,add);
 		}
 		else if(m_data.ID == 5) //passve
@@ -221,6 +215,20 @@ public class UIPanelContentShop : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Row 1's video gold: a hundred kills' coin at this floor, raised by the coin bonus.
+	/// </summary>
+	long GetVideoGold()
+	{
+		long killgold = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) *100;
+		float inCoin = GPlayer.Instance.GetLastCoinIncreaseAfterEnemyKill();
+		if(inCoin > 0)
+		{
+			killgold += Mathf.RoundToInt(killgold *inCoin );
+		}
+		return killgold;
+	}
+
 	public void initialize()
 	{
 		initialize(m_data);
@@ -469,6 +477,21 @@ public class UIPanelContentShop : MonoBehaviour
 		else
 		{
 			m_strRemainVideoTime.text = "20:00";
+			UIPanelVideoResult result = GameRuns.Instance.GetPanel<UIPanelVideoResult>("PanelVideoResult");
+			if(m_data.ID == 0)
+			{
+				int stone = UnityEngine.Random.Range(10, 21);
+				GameDefine.Define._stoneCount.Int += stone;
+				result.Show(UIPanelVideoResult.eType.GetStone, stone);
+			}
+			else
+			{
+				long killgold = GetVideoGold();
+				GameDefine.Define._coin.Long += killgold;
+				result.Show(UIPanelVideoResult.eType.GetGold, killgold);
+			}
+			UIPanelMain._isNeedLabelUpdate = true;
+			GameDefine.Define.Instance.save_information(GameDefine.eSaveType.None);
 		}
 
 		string[] strKey = new string[]{"CggI_tXHmwoQAhBF", "CggI_tXHmwoQAhBG", "CggI_kXHmwoQAhAP"};

@@ -236,10 +236,20 @@ public class MainTabsTests
 		Assert.Equal("No video is ready. Try again later.", MessageBox());
 		Assert.False(Define._isPause);
 		Click("PanelMessageBox/m_btnCenterOK");
+		Assert.Equal(0, Define._stoneCount.Int);
 		UnityAdsManager.testFinished = true;
+		long coin = Define._coin.Long;
+		string gold = Text("m_grid/001/m_strDesc").Split(' ').Last().TrimEnd('.', 'G');
 		Click("m_grid/001/m_btnFree", 0.5f);
 		Assert.True(PlayerPrefs.HasKey(Define.KEY_VIDEOGOLD));
 		Assert.False(Define._isPause);
+		Assert.Equal(gold, (Define._coin.Long - coin).ToString("#,##0"));
+		Assert.Equal(gold + "G", Text("PanelVideoResult/m_strNum"));
+		Click("PanelVideoResult/m_btnOK");
+		Click("m_grid/000/m_btnFree", 0.5f);
+		Assert.InRange(Define._stoneCount.Int, 10, 20);
+		Assert.Equal("x " + Define._stoneCount.Int, Text("PanelVideoResult/m_strNum"));
+		int stones = Define._stoneCount.Int;
 
 		Click("m_grid/008/m_btnDollar", 1f);
 		Assert.Equal("The purchase failed.", MessageBox());
@@ -248,7 +258,7 @@ public class MainTabsTests
 		Click("PanelShopPackage/m_btnBuy", 1f);
 		Assert.Equal("The purchase failed.", MessageBox());
 		Assert.False(Shown("m_obLoadingBar"));
-		Assert.Equal(new[] { 0, 0 }, new[] { Define._stoneCount.Int, Define._beginnerPackage.Int });
+		Assert.Equal(new[] { stones, 0 }, new[] { Define._stoneCount.Int, Define._beginnerPackage.Int });
 	}
 
 	static string Away(double minutes)
