@@ -50,6 +50,13 @@ static class SceneValues
 		("UIPanelForeground", "m_fadeBackgroundWhite", (Action<GameObject, int>)((g, i) => g.SetActive(false)), "UIPanelForeground.cs:45 likewise"),
 		("UIPanelForeground", "m_obNoticEvolution", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
 			"GItemSoul.cs:118-120 the notice comes up once the souls for the next evolution are in"),
+		("UIPanelForeground", "m_obNoticRebirth", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
+			"UIPanelForeground.cs:64-70 the notice comes up once, from floor 100"),
+		("UIPanelForeground", "m_obRebirth", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
+			"UIPanelForeground.cs:50 the banner shows while a rebirth runs; UIPanelMain.cs:745 hides it again"),
+		("UIPanelForeground", "m_strRebirth", Inside("m_obRebirth"), "UIPanelForeground.cs:51-58 the banner's labels show with it"),
+		("UIPanelForeground", "m_strGeneration", Inside("m_obRebirth"), "UIPanelForeground.cs:52"),
+		("UIPanelForeground", "m_strTalent", Inside("m_obRebirth"), "UIPanelForeground.cs:55-58"),
 		("OnceAnimation", "m_useMemPool", Engine.Empty, "OnceAnimation.cs:64-68 a pool is set only by its user (GPlayer.cs:1302); an effect prefab has none"),
 		("OnceAnimation", "m_obFollowObject", Engine.Empty, "OnceAnimation.cs:80 a followed object is set only by its user (GPlayer.cs:179); an effect prefab has none"),
 	};
@@ -86,6 +93,12 @@ static class SceneValues
 	{
 		var group = (GameObject)Engine.Placeholder(widget.transform.parent.gameObject, widget.name + "Group", typeof(GameObject), -1);
 		widget.transform.SetParent(group.transform, false);
+	}
+
+	// A widget inside its sibling of this name, placed before it (its field comes first).
+	static Action<GameObject, int> Inside(string name)
+	{
+		return (widget, i) => widget.transform.SetParent(widget.transform.parent.Find(name), false);
 	}
 
 	// Group k of the soul gauges holds k+1 gauges, slots 0..k (inferred: UIPanelMain.cs:225-227 shows group k for k+1 souls).

@@ -111,12 +111,17 @@ public class BattleTests
 	public void RebirthFromTheAbilityTabGoesBackToTheFirstFloorWithSeals()
 	{
 		NewGame(120);
+		Assert.False(Shown("m_obNoticRebirth") || Shown("m_obRebirth") || Shown("m_strRebirth") || Shown("m_strGeneration") || Shown("m_strTalent"));
 		GameHost.Click("m_btnTab[2]");
 		GameHost.Wait(0.5f);
 		GameHost.Click("m_btnPromotion");
 		Assert.Equal("Seals gained: 24", Text("PanelRebirthAsk/m_strGetSealNum"));
 		GameHost.Click("PanelRebirthAsk/m_btnEvolution");
-		GameHost.Wait(6f);
+		GameHost.Wait(3f);
+		Assert.True(Shown("m_obRebirth/m_strGeneration"));
+		Assert.Equal("Hero of Generation 2", Text("m_strGeneration"));
+		GameHost.Wait(3f);
+		Assert.False(Shown("m_obRebirth"));
 		Assert.Equal(0, Define._stage.Int);
 		Assert.Equal(24, Define._sealCount.Int);
 		Assert.Equal(1, Define._abilityLv.At(0));
