@@ -9,6 +9,9 @@ static class SceneValues
 	// A per-instance value: the placeholder's index in the array that holds it.
 	static readonly Func<Component, object> Index = c => Engine.PlaceIndex(c.gameObject);
 
+	// A placeholder that starts hidden: the script shows it when its time comes.
+	static readonly Action<GameObject, int> Hidden = (g, i) => g.SetActive(false);
+
 	// (class, field, value, the script line that needs it). A number on an array of objects is its length; a function is
 	// asked per instance; the other kinds are those of Engine.SceneValue.
 	static readonly (string type, string field, object value, string why)[] Rows =
@@ -21,13 +24,13 @@ static class SceneValues
 		("UIPanelMain", "m_panelList", (5, (Action<GameObject, int>)MainLists), "UIPanelMain.cs:1265-1268 one list per eContentsType; :1383-1386 each carries its UIPanelMainList"),
 		("UIPanelContentEvolution", "m_type", Index, "UIPanelContentEvolution.cs:44 each placed row is one of attack, health, attack skill, evolution"),
 		("UIPanelMainList", "m_type", Index, "UIPanelMain.cs:1383-1386 GetPanelMainList(i) is m_panelList[i]"),
-		("UIPanelMainList", "m_teamEditor", (Func<Component, object>)(c => Engine.PlaceIndex(c.gameObject) == 3 ? (Action<GameObject, int>)((g, i) => g.SetActive(false)) : Engine.Empty),
+		("UIPanelMainList", "m_teamEditor", (Func<Component, object>)(c => Engine.PlaceIndex(c.gameObject) == 3 ? Hidden : Engine.Empty),
 			"UIPanelMainList.cs:135-137 only the Colleague list (eContentsType 3) has a team editor, hidden until the list is built"),
 		("UIPanelContentColleague", "m_btnSummon", (Func<Component, object>)(c => c.gameObject.name == "m_teamEditor" ? null : Engine.Empty),
 			"UIPanelContentColleague.cs:98-106 only the team editor head has a summon button; a row refreshes its upgrade button"),
-		("UIPanelMain", "m_btnReturnGame", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
+		("UIPanelMain", "m_btnReturnGame", Hidden,
 			"UIPanelMain.cs:284-287 the idle-gold button shows only once the gold for the time away is counted"),
-		("UIShopBuff", "m_progress", (3, (Action<GameObject, int>)((g, i) => g.SetActive(false))), "UIShopBuff.cs:41-54 three bars, each shown while its buff runs"),
+		("UIShopBuff", "m_progress", (3, Hidden), "UIShopBuff.cs:41-54 three bars, each shown while its buff runs"),
 		("UIShopBuff", "m_Icons", 3, "UIShopBuff.cs:50 one icon a bar"),
 		("MemoryPoolPrefabs", "m_prefab", (Func<Component, object>)(c => c.gameObject.name == "m_mempoolReturnGold" ? (Action<GameObject, int>)FlyingCoin : null),
 			"ContentReturnCoin.cs:21 a returned coin's flight ends in the event onEndAnimation"),
@@ -39,20 +42,20 @@ static class SceneValues
 		("UIPanelMain", "m_obSoulGage", (3, (Action<GameObject, int>)SoulGages), "UIPanelMain.cs:225-230 group k shows at k+1 souls; the gauges are found by type"),
 		("UISoulGage", "m_slot", Index, "UISoulGage.cs:56 each gauge shows its own soul slot"),
 		("UIPanelTutorial", "m_obStep", 3, "UIPanelTutorial.cs:53-58 three pages"),
-		("UIPanelScenario", "m_fadeground", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
+		("UIPanelScenario", "m_fadeground", Hidden,
 			"UIPanelScenario.cs:67 a page fades (and turns) only after a Next click shows the fade (:127)"),
 		("UIPanelScenario", "m_obStep", (Action<GameObject, int>)((g, i) => g.SetActive(i == 0)), "UIPanelScenario.cs:110 each Next shows the next page"),
 		("UIPanelBasic", "m_popupIntro", (Action<GameObject, int>)((g, i) => g.tag = "PanelPopup"),
 			"UIPanelMain.cs:391 Escape asks to quit only while no popup (tagged PanelPopup) is up; the intro is active with its popup"),
 		("GEnemy", "m_idnr", (Func<Component, object>)EnemyId, "GEnemy.cs:66 each enemy prefab carries the id of its EnemyData row"),
-		("UIPanelForeground", "m_fadeBackgroundBlack", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
+		("UIPanelForeground", "m_fadeBackgroundBlack", Hidden,
 			"UIPanelForeground.cs:44 a fade shows only while it runs; UIPanelContentAbility.cs:236 refuses rebirth while one shows"),
-		("UIPanelForeground", "m_fadeBackgroundWhite", (Action<GameObject, int>)((g, i) => g.SetActive(false)), "UIPanelForeground.cs:45 likewise"),
-		("UIPanelForeground", "m_obNoticEvolution", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
+		("UIPanelForeground", "m_fadeBackgroundWhite", Hidden, "UIPanelForeground.cs:45 likewise"),
+		("UIPanelForeground", "m_obNoticEvolution", Hidden,
 			"GItemSoul.cs:118-120 the notice comes up once the souls for the next evolution are in"),
-		("UIPanelForeground", "m_obNoticRebirth", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
+		("UIPanelForeground", "m_obNoticRebirth", Hidden,
 			"UIPanelForeground.cs:64-70 the notice comes up once, from floor 100"),
-		("UIPanelForeground", "m_obRebirth", (Action<GameObject, int>)((g, i) => g.SetActive(false)),
+		("UIPanelForeground", "m_obRebirth", Hidden,
 			"UIPanelForeground.cs:50 the banner shows while a rebirth runs; UIPanelMain.cs:745 hides it again"),
 		("UIPanelForeground", "m_strRebirth", Inside("m_obRebirth"), "UIPanelForeground.cs:51-58 the banner's labels show with it"),
 		("UIPanelForeground", "m_strGeneration", Inside("m_obRebirth"), "UIPanelForeground.cs:52"),
