@@ -64,9 +64,7 @@ public class AntiHackIntArray {
 	}
 
 	/// <summary>
-	/// Reads the numbers between '[' and the first ']'. Define.read_information strips the key
-	/// chain from the cipher text, not the plain text, so the string it hands over still ends with
-	/// the key chain after the ']'.
+	/// Reads the numbers between '[' and the first ']'.
 	/// </summary>
 	public void SetArray(string strJsonArray)
 	{

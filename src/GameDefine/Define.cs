@@ -671,8 +671,8 @@ namespace GameDefine
 
             if (PlayerPrefs.HasKey(KEY_SEOULCOUNT))
             {
-                string data = PlayerPrefs.GetString(KEY_SEOULCOUNT, string.Empty).Replace(KEY_CHAIN, string.Empty);
-                data = AESEncryption.AES_decrypt(data);
+                string data = PlayerPrefs.GetString(KEY_SEOULCOUNT, string.Empty);
+                data = AESEncryption.AES_decrypt(data).Replace(KEY_CHAIN, string.Empty);
                 _seoulCount.SetArray(data);
             }
 
@@ -699,36 +699,36 @@ namespace GameDefine
 
             if (PlayerPrefs.HasKey(KEY_ABILITYLV))
             {
-                string data = PlayerPrefs.GetString(KEY_ABILITYLV, string.Empty).Replace(KEY_CHAIN, string.Empty);
-                data = AESEncryption.AES_decrypt(data);
+                string data = PlayerPrefs.GetString(KEY_ABILITYLV, string.Empty);
+                data = AESEncryption.AES_decrypt(data).Replace(KEY_CHAIN, string.Empty);
                 _abilityLv.SetArray(data);
             }
 
             if (PlayerPrefs.HasKey(KEY_ARMYLV))
             {
-                string data = PlayerPrefs.GetString(KEY_ARMYLV, string.Empty).Replace(KEY_CHAIN, string.Empty);
-                data = AESEncryption.AES_decrypt(data);
+                string data = PlayerPrefs.GetString(KEY_ARMYLV, string.Empty);
+                data = AESEncryption.AES_decrypt(data).Replace(KEY_CHAIN, string.Empty);
                 _armyLv.SetArray(data);
             }
 
             if (PlayerPrefs.HasKey(KEY_ARMYSLOTBUY))
             {
-                string data = PlayerPrefs.GetString(KEY_ARMYSLOTBUY, string.Empty).Replace(KEY_CHAIN, string.Empty);
-                data = AESEncryption.AES_decrypt(data);
+                string data = PlayerPrefs.GetString(KEY_ARMYSLOTBUY, string.Empty);
+                data = AESEncryption.AES_decrypt(data).Replace(KEY_CHAIN, string.Empty);
                 _armyslotbuy.SetArray(data);
             }
 
             if (PlayerPrefs.HasKey(KEY_ARMYSLOTIDNR))
             {
-                string data = PlayerPrefs.GetString(KEY_ARMYSLOTIDNR, string.Empty).Replace(KEY_CHAIN, string.Empty);
-                data = AESEncryption.AES_decrypt(data);
+                string data = PlayerPrefs.GetString(KEY_ARMYSLOTIDNR, string.Empty);
+                data = AESEncryption.AES_decrypt(data).Replace(KEY_CHAIN, string.Empty);
                 _armyslotidnr.SetArray(data);
             }
 
             if (PlayerPrefs.HasKey(KEY_INVEN))
             {
-                string data = PlayerPrefs.GetString(KEY_INVEN, string.Empty).Replace(KEY_CHAIN, string.Empty);
-                data = AESEncryption.AES_decrypt(data);
+                string data = PlayerPrefs.GetString(KEY_INVEN, string.Empty);
+                data = AESEncryption.AES_decrypt(data).Replace(KEY_CHAIN, string.Empty);
                 AccessoryManager.Instance.fromJsonString(data);
             }
 
@@ -769,8 +769,8 @@ namespace GameDefine
 
             if (PlayerPrefs.HasKey(KEY_TALENTPOINT))
             {
-                string data = PlayerPrefs.GetString(KEY_TALENTPOINT, string.Empty).Replace(KEY_CHAIN, string.Empty);
-                data = AESEncryption.AES_decrypt(data);
+                string data = PlayerPrefs.GetString(KEY_TALENTPOINT, string.Empty);
+                data = AESEncryption.AES_decrypt(data).Replace(KEY_CHAIN, string.Empty);
                 _talentPoint.SetArray(data);
             }
 
@@ -825,8 +825,8 @@ namespace GameDefine
 
             if (PlayerPrefs.HasKey(KEY_HAVEWING))
             {
-                string data = PlayerPrefs.GetString(KEY_HAVEWING, string.Empty).Replace(KEY_CHAIN, string.Empty);
-                data = AESEncryption.AES_decrypt(data);
+                string data = PlayerPrefs.GetString(KEY_HAVEWING, string.Empty);
+                data = AESEncryption.AES_decrypt(data).Replace(KEY_CHAIN, string.Empty);
                 _haveWing.SetArray(data);
             }
 

@@ -6,17 +6,17 @@ using Xunit;
 [Collection("Engine")]
 public class SaveTests
 {
-	// read_information strips the key chain from the cipher text, so SetArray gets the plain text with the key chain
-	// ("_" and the device key XOR-ed with 1234) still after the array.
+	// read_information strips the key chain ("_" and the device key XOR-ed with 1234) from the decrypted text, so SetArray
+	// gets the array alone.
 	[Fact]
-	public void AnArrayComesBackFromItsSaveStringWithTheKeyChainBehindIt()
+	public void AnArrayComesBackFromItsSaveString()
 	{
 		var saved = new AntiHackIntArray(5);
 		saved.SetAt(new[] { 3, 0, -7, 120, 45 });
 		saved.AddValue(1, 9);
 
 		var read = new AntiHackIntArray(5);
-		read.SetArray(saved.ToJsonString() + "_\u04e3\u04e0\u04b1\u04b6");
+		read.SetArray(saved.ToJsonString());
 
 		Assert.Equal(new[] { 3, 9, -7, 120, 45 }, read.ToIntArray());
 	}
