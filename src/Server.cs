@@ -227,7 +227,7 @@ public class Server {
 			{
 				var dict = MiniJSON.Json.Deserialize(response_data) as Dictionary<string,object>;
 				if( dict.ContainsKey(NetCommon.PacketKey.Result))
-					nResult = (int)dict[ NetCommon.PacketKey.Result ];
+					nResult = Convert.ToInt32(dict[ NetCommon.PacketKey.Result ]);
 			}
 			if( mActivatedRequestInfo.responseCallback != null )
 				mActivatedRequestInfo.responseCallback(nResult == 1 , nResult, response_data);

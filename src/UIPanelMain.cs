@@ -1034,8 +1034,7 @@ public class UIPanelMain : MonoBehaviour
 	public void MissionFromJsonString(string strJson)
 	{
 		// Strings under 10 characters are ignored and the current list is kept. Anything longer
-		// replaces the list. MiniJSON returns whole numbers as long, so the (int) casts rely on
-		// the boxed type.
+		// replaces the list. MiniJSON returns whole numbers as long, so they are read through Convert.
 		if (strJson == null || strJson.Length < 10)
 		{
 			return;
@@ -1048,10 +1047,10 @@ public class UIPanelMain : MonoBehaviour
 			Dictionary<string, object> arr = (Dictionary<string, object>) iter;
 			iMission nmsg;
 			nmsg = new iMission();
-			nmsg.idnr = (int) arr["ID"];
-			nmsg.isNew = (int) arr["IsNew"];
-			nmsg.progress = (int) arr["ProgressValue"];
-			nmsg.clearstage = (int) arr["ClearStage"];
+			nmsg.idnr = Convert.ToInt32(arr["ID"]);
+			nmsg.isNew = Convert.ToInt32(arr["IsNew"]);
+			nmsg.progress = Convert.ToInt32(arr["ProgressValue"]);
+			nmsg.clearstage = Convert.ToInt32(arr["ClearStage"]);
 			nmsg.typeNum = StaticData.QuestData.Instance.GetArrQuest[nmsg.idnr].TypeNum;
 			m_arrCurrentQuest.Add(nmsg);
 		}

@@ -39,8 +39,7 @@ namespace MiniJSON
 					return list;
 				case JsonValueKind.String: return e.GetString();
 				case JsonValueKind.Number:
-					// Callers unbox whole numbers with (int) (Server.cs "result", UIPanelMain mission fields) and read the
-					// rest through Convert, so whole numbers are int (long when too big) and others double.
+					// Callers read numbers through Convert; whole numbers are int (long when too big) and others double.
 					int i;
 					long l;
 					if (e.TryGetInt32(out i)) return i;
