@@ -316,10 +316,11 @@ public class Server {
 
 		if(dict.ContainsKey("Seed") )
 		{
-			GameDefine.Define._Seed = System.Convert.ToInt32(dict["Seed"]);
+			int nSeed = System.Convert.ToInt32(dict["Seed"]);
 
-			if(nBeforeSeed >= GameDefine.Define._Seed)//기존 시드와 변동된 시드가 같으면 제거. 이전 시도에 대한 응답은 무시해야한다.
+			if(nBeforeSeed >= nSeed)//기존 시드와 변동된 시드가 같으면 제거. 이전 시도에 대한 응답은 무시해야한다.
 				return false;
+			GameDefine.Define._Seed = nSeed;
 		}
 		
 		return true;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameDefine;
@@ -76,5 +77,17 @@ public class ServerTests
 
 		Assert.Equal("GamePrologue", Application.loadedLevelName);
 		Assert.False(File.Exists(Path.Combine(dir, "gameserver.json")));
+	}
+
+	// An answer whose seed is not above the last one is dropped, and the last seed stays.
+	[Fact]
+	public void AnAnswerWithAnOlderSeedIsDroppedAndLeavesTheSeed()
+	{
+		GameHost.Start(Play.NewDir());
+		int seed = Define._Seed;
+		Assert.True(Server.Instance.InvalidateSeed(new Dictionary<string, object> { { "Seed", seed + 20 } }));
+		Assert.False(Server.Instance.InvalidateSeed(new Dictionary<string, object> { { "Seed", seed + 10 } }));
+		Assert.Equal(seed + 20, Define._Seed);
+		Assert.False(Server.Instance.InvalidateSeed(new Dictionary<string, object> { { "Seed", seed + 20 } }));
 	}
 }
