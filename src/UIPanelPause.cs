@@ -457,7 +457,18 @@ public class UIPanelPause : UIPanelBasic
 		GameRuns.Instance.ShowLoadingBar( false );
         if (is_success)
         {
-			LoadDataParser(responcse_data);
+			try
+			{
+				LoadDataParser(responcse_data);
+			}
+			catch ( System.Exception )
+			{
+				// A key missing or malformed: the parser saves only at its end, so the game goes back to the local save.
+				Define.Instance.read_information();
+				Define._PID		= PlayerPrefs.GetString( "CggI_tXHmwoQAhBT", string.Empty );
+				Define._UserName	= PlayerPrefs.GetString( "CggI_tXHmwoQAhBU", string.Empty );
+				GameRuns.Instance.ShowOneButtonMessagebox ( Localization.Get("OK"), Localization.Get ( "CloudLoadFail" ), () => AutoFade.LoadLevel ( "GameRuns", 0.5f, 0.5f, Color.black ) );
+			}
         }
 		else
 		{

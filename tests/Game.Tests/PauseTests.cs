@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using GameDefine;
 using UnityEngine;
 using Xunit;
@@ -271,6 +272,37 @@ public class PauseTests
 		LoadAccount(id, true);
 		Assert.Equal("GameRuns", Application.loadedLevelName);
 		Assert.Equal(777, Define._coin.Long);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A cloud save of an older version lacks the keys added since: its load says it failed and the game goes on from the
+	// local save, with nothing of the cloud save.
+	[Fact]
+	public void ACloudSaveLackingANewerKeyIsNotLoadedAndTheLocalSaveStays()
+	{
+		string dir = InGame();
+		Still();
+		string id = Define.Instance.GetGameCenterIdnr();
+		Define._coin.Long = 777;
+		UIPanelPause.ServerSaveAsk(false);
+		GameHost.Wait(1f);
+		string file = Path.Combine(dir, "gameserver.json");
+		JsonNode state = JsonNode.Parse(File.ReadAllText(file));
+		JsonNode save = JsonNode.Parse(Define.GetUnCompressed((string)state["Saves"][id]));
+		save.AsObject().Remove("CggI_tXHmwoQAhBY");
+		state["Saves"][id] = Define.GetCompressed(save.ToJsonString());
+		File.WriteAllText(file, state.ToJsonString());
+		Define._coin.Long = 5;
+		Define.Instance.save_information();
+
+		Click("m_btnOption");
+		Click("PanelPause/m_btnServerLoad");
+		Click("PanelMessageBox/m_btnOK", 2f);
+		Assert.Equal("Could not load the saved game.", MessageBox());
+		Assert.Equal(5, Define._coin.Long);
+		Click("PanelMessageBox/m_btnCenterOK", 2f);
+		Assert.Equal("GameRuns", Application.loadedLevelName);
+		Assert.Equal(5, Define._coin.Long);
 		Assert.Empty(Engine.Exceptions);
 	}
 
