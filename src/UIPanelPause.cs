@@ -260,6 +260,7 @@ public class UIPanelPause : UIPanelBasic
 
 		if (cwGameData == null || cwGameData.Length <= 10)
 		{
+			SaveGameDataCallback( false, 0, null );
 			return;
 		}
 
