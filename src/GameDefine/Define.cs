@@ -978,7 +978,7 @@ namespace GameDefine
             return flag;
         }
 
-        public void GetBezierCurv3D(Vector3 outv, Vector3 p1, Vector3 p2, Vector3 p3, float t)
+        public void GetBezierCurv3D(out Vector3 outv, Vector3 p1, Vector3 p2, Vector3 p3, float t)
         {
             float t2, t3;
             float tc = t * t;
