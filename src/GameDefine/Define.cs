@@ -260,6 +260,7 @@ namespace GameDefine
                 {
                     StreamReader sr = new StreamReader(keyPath);
                     key = sr.ReadToEnd();
+                    sr.Close();
                 }
                 KEY_CHAIN = "_" + XOR_EncryptDecrypt(key , 1234);
             }
@@ -937,7 +938,7 @@ namespace GameDefine
             {
                 float retVal = -1f;
                 string strVersion = UnityEngine.SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-                float.TryParse(strVersion.Substring(0, 1), out retVal);
+                float.TryParse(strVersion.Split('.')[0], out retVal);
                 return retVal;
             }
         }
