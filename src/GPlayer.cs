@@ -834,7 +834,7 @@ public class GPlayer : GClient
 		ret += pointAdd;
 		// The flat health is added first, so the percent also scales it. Example: 1000 + 100 at
 		// 100% gives 2200.
-		ret += Mathf.RoundToInt( ret * ( point * 0.01f ) );
+		ret += (long)Mathf.Round( ret * ( point * 0.01f ) );
 		return ret;
 	}
 	

@@ -31,6 +31,8 @@ public class OnceAnimation : MonoBehaviour
 	    // Clearing the callback on every enable keeps a pooled effect from calling the previous
 	    // owner's handler when it is destroyed.
 	    onEndAnimation = null;
+	    // A reused effect starts opaque; it fades again only when its clip raises AlphaBlend.
+	    m_alphaBlendFactor = 0.0f;
 
         if (m_renderer != null)
         {

@@ -54,8 +54,8 @@ public class UIPanelAccessory : UIPanelBasic
             m_selected = value;
             // Equipped slots are stored as inventory index plus one, so zero means nothing
             // equipped; that is why Selected is compared with value minus one. With Selected of -1
-            // this compares zero against the stored value and shows UnEquip when a slot is empty.
-            m_btnUnEquip.SetActive(m_selected + 1 == GameDefine.Define._ring.Int || m_selected + 1 == GameDefine.Define._pendant.Int);
+            // nothing is chosen, so UnEquip stays hidden even when a slot is empty.
+            m_btnUnEquip.SetActive(m_selected > -1 && (m_selected + 1 == GameDefine.Define._ring.Int || m_selected + 1 == GameDefine.Define._pendant.Int));
             m_btnEquip.SetActive(!m_btnUnEquip.activeSelf);
         }
     }
@@ -488,8 +488,11 @@ public class UIPanelAccessory : UIPanelBasic
             m_btnUnEquip.SetActive(false);
             m_btnEquip.SetActive(true);
             m_scrollView.GetCell(Selected).Restore();
+            // Unequipping can change health bonuses too, so maximum health is recalculated.
+            GPlayer.Instance.UpdateMaxHealthPoint(true);
             GameDefine.Define.Instance.save_information();
             UIPanelMain._isNeedLabelUpdate = true;
+            GameDefine.Define.Instance.SetButtonEnable(m_btnSell, !isCurEquipAccessory());
         }
         return;
     }

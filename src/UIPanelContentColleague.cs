@@ -442,6 +442,9 @@ public class UIPanelContentColleague : MonoBehaviour
 			// Recomputes the cost and label for the next summon, switching to "MAX" once every
 			// colleague is owned.
 			ResetSummonCost();
+			// The cost rises even when a free summon left the seals as they were, so the next
+			// UpdateUpgradeButton refreshes the button.
+			m_lastSealNum = -1;
 		}
 	}
 	

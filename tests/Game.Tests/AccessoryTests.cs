@@ -43,17 +43,21 @@ public class AccessoryTests
 		Click("Cell00");
 		Assert.False(Active("Cell00/m_obNew"));
 		Assert.False(PlayerPrefs.HasKey("NewItem0"));
-		long attack = GPlayer.Instance.GetLastAttackPoint();
+		long attack = GPlayer.Instance.GetLastAttackPoint(), health = GPlayer.Instance.maxHealthPoint;
+		item.buff[0] = (int)eBuffType.Health_Point;
+		item.point.SetAt(0, 250);
 		Click("m_btnEquip");
+		Assert.Equal(health + 250, GPlayer.Instance.maxHealthPoint);
 		bool neck = StaticData.ItemData.Instance.GetArrItem[item.itemID].Type == 2;
 		Assert.Equal(1, neck ? Define._pendant.Int : Define._ring.Int);
 		Assert.True(Active("Cell00/m_obCheck"));
 		int buff = Bag.GetItemBuffPoint(1, eBuffType.Attack_Point);
 		Assert.True(GPlayer.Instance.GetLastAttackPoint() >= attack + buff);
-		Click("m_btnUnEquip");
+		GameHost.Click("m_btnUnEquip");
 		Assert.Equal(0, Define._pendant.Int + Define._ring.Int);
+		Assert.Equal(health, GPlayer.Instance.maxHealthPoint);	// at once, not at the next second's refresh
 
-		// Sell the first (Unequip leaves Sell grey until the item is chosen again), then sort: the second moves to the front.
+		// Sell the first, then sort: the second moves to the front.
 		var second = Bag.GetItem(1);
 		Click("Cell00");
 		Click("m_btnSell");

@@ -209,6 +209,17 @@ public class BattleTests
 		Assert.Contains(Engine.SceneObjects(), g => g.name == "Herodamage(Clone)");
 		GameHost.Wait(1f);
 		Assert.DoesNotContain(Engine.SceneObjects(), g => g.name == "Herodamage(Clone)");
+
+		// A pooled effect that faded out last time starts opaque when it is used again.
+		GameObject heal = GameRuns.Instance.GetMemPoolObjectFromResource("Prefabs/Potionef");
+		heal.GetComponent<OnceAnimation>().initialize(false);
+		heal.SendMessage("AlphaBlend", new EasyMotion2D.SpriteAnimationEvent { floatParameter = 2f });
+		GameHost.Wait(1f);
+		Assert.False(heal.activeSelf);
+		Assert.Same(heal, GameRuns.Instance.GetMemPoolObjectFromResource("Prefabs/Potionef"));
+		heal.GetComponent<OnceAnimation>().initialize(false);
+		GameHost.Wait(0.2f);
+		Assert.Equal(1f, heal.GetComponent<EasyMotion2D.SpriteRenderer>().color.a);
 	}
 
 	[Fact]

@@ -78,6 +78,12 @@ public class MainTabsTests
 			Assert.Equal("Lv 2", Text(row + "m_strLevel"));
 		}
 		Assert.Equal(new[] { 2, 2, 2 }, new[] { Define._attackLv.Int, Define._healthLv.Int, Define._attSklLv.Int });
+
+		// A late health level: the 10% health talent on a base past 2^31 still adds a tenth.
+		Define._healthLv.Int = 500;
+		Define._talentPoint.SetAt(4, 10);
+		long health = GameRuns.Instance.GetHealthPointFromLv(500);
+		Assert.InRange(GPlayer.Instance.GetLastHealthPoint(), health * 1.0999, health * 1.1001);
 	}
 
 	[Fact]
@@ -152,6 +158,23 @@ public class MainTabsTests
 		int id = Enumerable.Range(1, 14).Single(i => Define._armyLv.At(i - 1) > 0);
 		Click("PanelSummonResult/m_btnOK");
 		Assert.True(Shown("m_panelList[3]/m_grid/" + id.ToString("D3") + "/m_strName"));
+	}
+
+	// With no colleague the summon is free; it leaves the seals as they were, yet the next one's 100 turns the button off.
+	[Fact]
+	public void AFreeSummonStillTurnsTheButtonOffForTheNextCost()
+	{
+		Play();
+		Define._armyLv.SetAt(14, 0);
+		Define._armyslotidnr.SetAt(0, 0);
+		Define._sealCount.Int = 99;
+		Tab(3);
+		Click("m_teamEditor/m_btnSummon", 1f);
+		Click("PanelSummonResult/m_btnOK");
+		Assert.Equal("x100", Text("m_teamEditor/m_strSummonCost"));
+		GameHost.Click("m_teamEditor/m_btnSummon");
+		Assert.Equal(99, Define._sealCount.Int);
+		Assert.Equal(1, UIPanelContentColleague.GetCrewCount());
 	}
 
 	[Fact]
