@@ -144,6 +144,7 @@ public class UIPanelRanking : UIPanelBasic
         }
 
         CancelInvoke("InvokeRemainTime");
+        CancelInvoke("InvokeRemainRankingEventTime");
     }
     #endregion
 
@@ -217,9 +218,8 @@ public class UIPanelRanking : UIPanelBasic
             }
         }
 
-        // This reads _arrRankMe[0] outside the count check, so it expects the server to have sent
-        // RankMe.
-        m_strCurrentRank.text = Localization.Get("CurRanking", UIPanelRankingMain._arrRankMe[0].Rank);
+        // Without RankMe, or before the first point (rank 0), the rank shows "-".
+        m_strCurrentRank.text = Localization.Get("CurRanking", UIPanelRankingMain._arrRankMe.Count > 0 && UIPanelRankingMain._arrRankMe[0].Rank > 0 ? UIPanelRankingMain._arrRankMe[0].Rank.ToString() : "-");
 
         if (UIPanelRankingMain._RankForPercent >= 10000)
         {

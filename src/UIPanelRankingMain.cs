@@ -270,12 +270,16 @@ public class UIPanelRankingMain : UIPanelBasic {
 		}
 
 		// Ranking Info
-		string strRanking = _arrRankMe[0].Rank > 0 ? _arrRankMe[0].Rank.ToString() : "-";
+		string strRanking = _arrRankMe.Count > 0 && _arrRankMe[0].Rank > 0 ? _arrRankMe[0].Rank.ToString() : "-";
 		m_strCurrentRank.text = Localization.Get("CurRanking", strRanking);
 		for(int i = 0; i < 5; ++i) {
 			if(i < _arrRankTop5.Count) {
 				m_strTop5Name[i].text = string.Format("{0}.{1}", _arrRankTop5[i].Rank, _arrRankTop5[i].UserName);
 				m_strTop5Point[i].text = Localization.Get("CurPoint", _arrRankTop5[i].Point);
+			}
+			else {
+				m_strTop5Name[i].text = string.Empty;
+				m_strTop5Point[i].text = string.Empty;
 			}
 		}
 		for(int i = 0; i < 3; ++i) {
@@ -401,7 +405,7 @@ public class UIPanelRankingMain : UIPanelBasic {
 		}
 
 		// 랭킹 정보 출력
-		m_strCurrentRank.text = Localization.Get("CurRanking", _arrRankMe[0].Rank);
+		m_strCurrentRank.text = Localization.Get("CurRanking", _arrRankMe.Count > 0 && _arrRankMe[0].Rank > 0 ? _arrRankMe[0].Rank.ToString() : "-");
 		if(_RankForPercent >= 10000) {
 			int percentRank = _RankForPercent / 10000;
 			m_strCurrentRank.text += string.Format("({0}%)", percentRank);

@@ -72,8 +72,8 @@ public class UIPanelRankingResult : UIPanelBasic {
 
 		int b_count = PlayerPrefs.GetInt("RankingCount", 0) + 1;
 		PlayerPrefs.SetInt("RankingCount", b_count);
-		int bcount_l = (b_count / 5) * 5 + 1;
-		int bcount_u = (b_count / 5) * 5 + 5;
+		int bcount_l = ((b_count - 1) / 5) * 5 + 1;
+		int bcount_u = ((b_count - 1) / 5) * 5 + 5;
 		GoogleAnalytics.SendEvent(new string[] { "GameAction", "Ranking", string.Format("{0}T-{1}T", bcount_l, bcount_u) });
 	}
 

@@ -65,8 +65,10 @@ public class RankingTests
 		Assert.Equal("Tester", PlayerPrefs.GetString(KeyName));
 		Assert.Equal("x5", Label("PanelRanking/m_strRemainTicketNum"));
 
+		UIPanelRankingMain._arrRankMe.Clear();	// as after a lobby answer without the player's own row
 		Click("PanelRanking/m_btnBattle");
 		Assert.Equal(eGameMode.Ranking, GameRuns.Instance.m_gameMode);
+		Assert.Equal(Localization.Get("CurRanking", "-"), Label("PanelRankingMain/m_strCurrentRank"));
 		Assert.False(GameRuns.Instance.m_panelMain.gameObject.activeSelf);
 		Assert.Equal(4, Define._RankingRemainBattleCount);
 		Assert.Equal("01:00", Label("PanelRankingMain/m_strRemainTime"));
