@@ -288,8 +288,8 @@ public class GColleague : GClient
 		{
 		case GPlayer.ePleyType.Battle:
 			// The random delay of up to 1.5 s staggers the units so they don't all open fire on
-			// the same frame.
-			Invoke("InvokeAttack", UnityEngine.Random.Range(0, 1.5f));
+			// the same frame; one delayed attack is queued at a time.
+			if (!IsInvoking("InvokeAttack")) Invoke("InvokeAttack", UnityEngine.Random.Range(0, 1.5f));
 			break;
 		}
 	}

@@ -218,12 +218,13 @@ public class GEnemy : GClient
 
       if( Random.Range(0, 100) < per)
       {
+				long point = attPoint;
 				if(SkillManager.Instance.isRunSkill(GameDefine.eBuffType.EnemyAttackDown))
 				{
 					float f = SkillManager.Instance.GetSkillBufPercent(GameDefine.eBuffType.EnemyAttackDown, false);
-					// This lowers attPoint itself, so each hit under EnemyAttackDown compounds the
-					// reduction.
-					attPoint -= (long)(attPoint * f);
+					// Only this hit is lowered; attPoint keeps its value, so the reduction does not
+					// compound.
+					point -= (long)(point * f);
 				}
 
         if(SkillManager.Instance.isRunSkill(GameDefine.eBuffType.EnemySwoon))
@@ -231,7 +232,7 @@ public class GEnemy : GClient
           return;
         }
         
-				GPlayer.Instance.SetDamage(attPoint);
+				GPlayer.Instance.SetDamage(point);
 			}
 		}
 	}

@@ -150,8 +150,8 @@ public class UIPanelPhotoShare : UIPanelBasic
 		// Written to a fixed file name, so each Show overwrites the previous image; the Facebook
 		// and Twitter buttons read this same path.
 		System.IO.FileStream fs = new System.IO.FileStream(GameDefine.Define.dataPath + "/test.jpg", System.IO.FileMode.Create, System.IO.FileAccess.Write); 
-		fs.Write(bytes, 0, bytes.Length);
-		fs.Close();
+		try { fs.Write(bytes, 0, bytes.Length); }
+		finally { fs.Close(); }
 	}
 
 	// 이미지 저장되었다는 메시지!

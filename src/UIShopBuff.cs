@@ -47,7 +47,7 @@ public class UIShopBuff : MonoBehaviour
             if( m_type[i] == -1 ) {
                 m_type[i] = type;
                 m_progress[i].gameObject.SetActive(true);
-                m_progress[i].value = 1f;
+                m_progress[i].value = 0f;
                 m_Icons[i].spriteName = m_strIconName[type];
                 break;
             }
