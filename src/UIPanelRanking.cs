@@ -218,8 +218,7 @@ public class UIPanelRanking : UIPanelBasic
             }
         }
 
-        // Without RankMe, or before the first point (rank 0), the rank shows "-".
-        m_strCurrentRank.text = Localization.Get("CurRanking", UIPanelRankingMain._arrRankMe.Count > 0 && UIPanelRankingMain._arrRankMe[0].Rank > 0 ? UIPanelRankingMain._arrRankMe[0].Rank.ToString() : "-");
+        m_strCurrentRank.text = Localization.Get("CurRanking", UIPanelRankingMain.GetMyRankText());
 
         if (UIPanelRankingMain._RankForPercent >= 10000)
         {

@@ -270,7 +270,7 @@ public class UIPanelRankingMain : UIPanelBasic {
 		}
 
 		// Ranking Info
-		string strRanking = _arrRankMe.Count > 0 && _arrRankMe[0].Rank > 0 ? _arrRankMe[0].Rank.ToString() : "-";
+		string strRanking = GetMyRankText();
 		m_strCurrentRank.text = Localization.Get("CurRanking", strRanking);
 		for(int i = 0; i < 5; ++i) {
 			if(i < _arrRankTop5.Count) {
@@ -405,7 +405,7 @@ public class UIPanelRankingMain : UIPanelBasic {
 		}
 
 		// 랭킹 정보 출력
-		m_strCurrentRank.text = Localization.Get("CurRanking", _arrRankMe.Count > 0 && _arrRankMe[0].Rank > 0 ? _arrRankMe[0].Rank.ToString() : "-");
+		m_strCurrentRank.text = Localization.Get("CurRanking", GetMyRankText());
 		if(_RankForPercent >= 10000) {
 			int percentRank = _RankForPercent / 10000;
 			m_strCurrentRank.text += string.Format("({0}%)", percentRank);
@@ -507,6 +507,13 @@ public class UIPanelRankingMain : UIPanelBasic {
 		rankingResult.Show( true );
 	}
 	
+	/// <summary>
+	/// The player's own rank for the "CurRanking" line: "-" without a RankMe row or before the first point (rank 0).
+	/// </summary>
+	public static string GetMyRankText() {
+		return _arrRankMe.Count > 0 && _arrRankMe[0].Rank > 0 ? _arrRankMe[0].Rank.ToString() : "-";
+	}
+
 	public static bool isExistInRank5(GameDefine.iRank rank) {
 		for(int i = 0; i < _arrRankTop5.Count; ++i) {
 			GameDefine.iRank rtop = _arrRankTop5[i];
