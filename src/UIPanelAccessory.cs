@@ -140,8 +140,8 @@ public class UIPanelAccessory : UIPanelBasic
     {
         if (isClickBackSpaceKey())
         {
-            UIPanelAccessoryMix mix = (UIPanelAccessoryMix)FindObjectOfType<UIPanelAccessoryMix>();
-            UIPanelAccessoryMixResult mixResult = (UIPanelAccessoryMixResult)FindObjectOfType<UIPanelAccessoryMixResult>();
+            UIPanelAccessoryMix mix = FindObjectOfType<UIPanelAccessoryMix>();
+            UIPanelAccessoryMixResult mixResult = FindObjectOfType<UIPanelAccessoryMixResult>();
             
             // Back closes this panel only when neither the mix nor the mix result panel is
             // showing, so Back acts on the topmost panel.
@@ -161,7 +161,7 @@ public class UIPanelAccessory : UIPanelBasic
         int numCells = GameDefine.Define._invenCount.Int;
         // One extra cell, drawn by initializeAddType, is the bag-extend button; it is left out
         // once the bag reaches 50 slots, e.g. 49 gives 50 cells, 50 gives 50.
-        if (numCells < 50)
+        if (numCells < GameDefine.Define.SLOTMAX)
             numCells += 1;
 
         m_scrollView.initialize(numCells);
@@ -474,12 +474,12 @@ public class UIPanelAccessory : UIPanelBasic
             AccessoryManager.iAccessory item = AccessoryManager.Instance.GetItem(Selected);
             StaticData.iItem data = StaticData.ItemData.Instance.GetArrItem[item.itemID];
             // Type 2 is a pendant and type 1 a ring, matching isNeck in the mix panel.
-            if (data.Type == 2)
+            if (data.Type == (int)GameDefine.eItemKind.Neck)
             {
                 m_slotPendant.empty();
                 GameDefine.Define._pendant.Int = 0;
             }
-            else if (data.Type == 1)
+            else if (data.Type == (int)GameDefine.eItemKind.Ring)
             {
                 m_slotRing.empty();
                 GameDefine.Define._ring.Int = 0;
@@ -505,7 +505,7 @@ public class UIPanelAccessory : UIPanelBasic
             AccessoryManager.iAccessory item = AccessoryManager.Instance.GetItem(Selected);
             StaticData.iItem data = StaticData.ItemData.Instance.GetArrItem[item.itemID];
             
-            if (data.Type == 2)
+            if (data.Type == (int)GameDefine.eItemKind.Neck)
             {
                 m_slotPendant.gameObject.SetActive(true);
                 m_slotPendant.initialize(item);
@@ -513,7 +513,7 @@ public class UIPanelAccessory : UIPanelBasic
                 // Stored as index plus one; see Selected.
                 GameDefine.Define._pendant.Int = Selected + 1;
             }
-            else if (data.Type == 1)
+            else if (data.Type == (int)GameDefine.eItemKind.Ring)
             {
                 m_slotRing.gameObject.SetActive(true);
                 m_slotRing.initialize(item);
