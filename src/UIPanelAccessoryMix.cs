@@ -83,7 +83,7 @@ public class UIPanelAccessoryMix : UIPanelBasic
                 {
                     if (i + 1 == GameDefine.Define._pendant.Int || i + 1 == GameDefine.Define._ring.Int)
                         continue;
-                    GameObject go = Instantiate(m_obContent) as GameObject;
+                    GameObject go = Instantiate(m_obContent);
                     // Zero-padded names make the grid sort rows in inventory order, e.g. 7 becomes
                     // "0007".
                     go.name = i.ToString("D4");
@@ -182,7 +182,7 @@ public class UIPanelAccessoryMix : UIPanelBasic
         if (item.itemID > 0)
         {
             int grade = item.grade.Int + 1;
-            bool isNeck = StaticData.ItemData.Instance.GetArrItem[item.itemID].Type == 2 ? true : false;
+            bool isNeck = StaticData.ItemData.Instance.GetArrItem[item.itemID].Type == (int)GameDefine.eItemKind.Neck ? true : false;
             // Grade 7 is the top, so combining grade 7 items does nothing.
             if (grade > 7)
             {
