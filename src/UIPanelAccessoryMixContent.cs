@@ -70,8 +70,8 @@ public class UIPanelAccessoryMixContent : MonoBehaviour {
             return;
         }
 
-        UIPanelAccessoryMix temp = GameRuns.Instance.GetPanel<UIPanelAccessoryMix>("PanelAccessoryMix", true);
-        if (temp.SelectedMixMaterialItem(IndexPath))
+        UIPanelAccessoryMix mix = GameRuns.Instance.GetPanel<UIPanelAccessoryMix>("PanelAccessoryMix", true);
+        if (mix.SelectedMixMaterialItem(IndexPath))
         {
             m_obFocus.SetActive(true);
         }
