@@ -193,17 +193,16 @@ public class UIPanelRankingMain : UIPanelBasic {
 	/// </summary>
 	public void SetLabelUpdate() {
 		// 소환석
-		int stone = GameDefine.Define._sealCount.Int;
-		m_strSealCount.text = string.Format("x {0}", stone);
+		m_strSealCount.text = string.Format("x {0}", GameDefine.Define._sealCount.Int);
 
 		// 플레이어 HP
 		GPlayer _player = GPlayer.Instance;
 		if(_player == null) return;
-		long oldPlayerHP = _player.GetLastHealthPoint();
-		long newPlayerHP = _player.healthPoint;
+		long maxPlayerHP = _player.GetLastHealthPoint();
+		long playerHP = _player.healthPoint;
 
-		m_sliderPlayerHP.value = (float)newPlayerHP / (float)oldPlayerHP;
-		m_strPlayerHP.text = string.Format("{0}/{1}", newPlayerHP, oldPlayerHP);
+		m_sliderPlayerHP.value = (float)playerHP / (float)maxPlayerHP;
+		m_strPlayerHP.text = string.Format("{0}/{1}", playerHP, maxPlayerHP);
 		m_strPlayerName.text = GameDefine.Define._abilityLv.At(0) == 0 ? Localization.Get("Title") : Localization.Get("PlayerName", GameDefine.Define._abilityLv.At(0) + 1);
 
 		// 현재 획득 포인트
@@ -482,7 +481,7 @@ public class UIPanelRankingMain : UIPanelBasic {
 			// 각 배경의 왼쪽
 			float objPosX_L = m_obLandscape[i].transform.localPosition.x;
 			// 각 배경의 오른쪽
-			float objPosX_R = m_obLandscape[i].transform.localPosition.x + WX + HackDefenseTime;
+			float objPosX_R = m_obLandscape[i].transform.localPosition.x + WX + 10f;
 
 			if( camPosX_L < objPosX_L || camPosX_L > objPosX_R ) {
 				int ni = (int)i == 0 ? 1 : 0;
