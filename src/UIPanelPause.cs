@@ -157,10 +157,7 @@ public class UIPanelPause : UIPanelBasic
 			string.IsNullOrEmpty ( playerId ) ||
 			playerId.Length < 5
 		) {
-			string keyMessage;
-
-			keyMessage = "NotLoginPlayGame";
-			GameRuns.Instance.ShowOneButtonMessagebox ( Localization.Get("OK"), Localization.Get( keyMessage ), null );
+			GameRuns.Instance.ShowOneButtonMessagebox ( Localization.Get("OK"), Localization.Get( "NotLoginPlayGame" ), null );
 			return false;
 		} // if ( Define.Instance.isSignedGameCenter () == false )
 
@@ -192,7 +189,7 @@ public class UIPanelPause : UIPanelBasic
 
 		GameRuns.Instance.ShowLoadingBar ( isShowLoadingBar );
 
-		string skillLv = Define.Instance.ConvertIntArrayToString(Define.Instance.DicToArray(Define._shareEvolution));
+		string shareEvolution = Define.Instance.ConvertIntArrayToString(Define.Instance.DicToArray(Define._shareEvolution));
 		Dictionary<string, object> saveData = new Dictionary<string, object>();
 		saveData.Add("CggI_tXHmwoQAhAD", Define._coin.Long);
 		saveData.Add("CggI_tXHmwoQAhAE", Define._stage.Int);
@@ -229,7 +226,7 @@ public class UIPanelPause : UIPanelBasic
 		saveData.Add("CggI_tXHmwoQAhBV", Define._superRebirthNum.Int);
 		saveData.Add("CggI_tXHmwoQAhBW", Define._beginnerPackage.Int);
 		saveData.Add("CggI_tXHmwoQAhBX", Define._expertPackage.Int);
-		saveData.Add("CggI_tXHmwoQAhBY", skillLv);
+		saveData.Add("CggI_tXHmwoQAhBY", shareEvolution);
 
 		//SetBaselineData, NextQuestTime, ChangeBaselineTime
 		string strBaselineData		= "0";
@@ -265,7 +262,7 @@ public class UIPanelPause : UIPanelBasic
 		}
 
 		Server.Instance.SetNoneRetry(true);
-        Server.Instance.ReqSaveGameData(Define.Instance.GetGameCenterIdnr(), cwGameData, (Server.ResponseCallback)SaveGameDataCallback);
+        Server.Instance.ReqSaveGameData(Define.Instance.GetGameCenterIdnr(), cwGameData, SaveGameDataCallback);
 	} // public static void ServerSaveAsk()
 
 	private void onClickServerSave(GameObject go)
@@ -290,7 +287,7 @@ public class UIPanelPause : UIPanelBasic
 		GameRuns.Instance.ShowLoadingBar ( true );
 		string playerID = Define.Instance.GetGameCenterIdnr();
 		Server.Instance.SetNoneRetry(true);
-        Server.Instance.ReqLoadGameData(playerID, (Server.ResponseCallback)LoadGameDataCallback);
+        Server.Instance.ReqLoadGameData(playerID, LoadGameDataCallback);
 	} // private void ServerLoadAsk()
 
 	private void onClickServerLoad(GameObject go)
@@ -544,7 +541,7 @@ public class UIPanelPause : UIPanelBasic
 		ostype = "aos-v ";
 #endif
 		string email = "support@mail.example";
-		string subject = Define.Instance.EscapeURL("HomelessDemonking : " + ostype + "2.73");
+		string subject = Define.Instance.EscapeURL("HomelessDemonking : " + ostype + Define.AppVersion);
 		string body = Define.Instance.EscapeURL(SystemInfo.deviceModel + "_" + SystemInfo.deviceName + "\r\n");
 		string url = "mailto:" + email + "?subject=" + subject + "&body=" + body;
 		
