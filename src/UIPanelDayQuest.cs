@@ -184,8 +184,7 @@ public class UIPanelDayQuest : UIPanelBasic
 		// Null or empty data counts as not complete. The array must hold at least indices 0 to 2.
 		if(arr == null ||arr.Length < 1)
 			return false;
-		bool isComplete = (arr[0] >= TYPE1_PLANNUM) && (arr[1] >= TYPE2_PLANNUM) && (arr[2] >= TYPE3_PLANNUM);
-		return isComplete;
+		return (arr[0] >= TYPE1_PLANNUM) && (arr[1] >= TYPE2_PLANNUM) && (arr[2] >= TYPE3_PLANNUM);
 	}
 	
 	//리셋을 
@@ -238,8 +237,7 @@ public class UIPanelDayQuest : UIPanelBasic
 		if(!string.IsNullOrEmpty(data))
 		{
 			data = AESEncryption.AES_decrypt(data);
-			int[] arrResult = GameDefine.Define.Instance.ConvertStringToIntArray(data);
-			return arrResult;
+			return GameDefine.Define.Instance.ConvertStringToIntArray(data);
 		}
 		else
 		{
