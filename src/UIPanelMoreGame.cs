@@ -46,7 +46,7 @@ public class UIPanelMoreGame : UIPanelBasic {
 
 		for( int i = 0; i < GameLogo._arrGameMoreInfos.Count; i++ ){
 			GameDefine.iGameMoreInfo iInfo = GameLogo._arrGameMoreInfos[i];
-			GameObject newObject = Instantiate(m_contents.gameObject) as GameObject;
+			GameObject newObject = Instantiate(m_contents.gameObject);
 			newObject.name = "Content" + i.ToString("D2");
 			newObject.transform.parent = m_grid.transform;
 			newObject.transform.localPosition = Vector3.zero;
