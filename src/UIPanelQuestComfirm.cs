@@ -82,7 +82,7 @@ public class UIPanelQuestComfirm : UIPanelBasic
         m_strOrderWho.text = Localization.Get(data.OrderCode);
 
         // 리워드!
-        if (data.RewardType == 0)
+        if (data.RewardType == (int)GameDefine.eRewardType.GoldPercent)
 		{
 			int iGold = data.RewardNum.Int;
 
@@ -98,18 +98,18 @@ public class UIPanelQuestComfirm : UIPanelBasic
             m_sprIcon.spriteName = "item_gold";
             m_strPrize.text = "x" + iGold;
         }
-        else if(data.RewardType == 1)
+        else if(data.RewardType == (int)GameDefine.eRewardType.CharacterGacha)
         {
             m_sprIcon.spriteName = "item_soul";
             // The gacha reward shows a name instead of a count.
             m_strPrize.text = "x" + Localization.Get("RewardGachaName");
         }
-        else if( data.RewardType == 2 )
+        else if( data.RewardType == (int)GameDefine.eRewardType.Stone )
 		{
 			m_sprIcon.spriteName = "item_holystone";
 			m_strPrize.text = "x" + data.RewardNum.Int;
 		}
-		else if( data.RewardType == 3 )
+		else if( data.RewardType == (int)GameDefine.eRewardType.Seal )
 		{
 			m_sprIcon.spriteName = "item_seal";
 			m_strPrize.text = "x" + data.RewardNum.Int;
