@@ -26,8 +26,8 @@ public class GBullet : GObject
 
 	void Start()
 	{
-		EasyMotion2D.SpriteRenderer p = m_anim.GetComponent<EasyMotion2D.SpriteRenderer>();
-		p.depth	= 102;
+		EasyMotion2D.SpriteRenderer render = m_anim.GetComponent<EasyMotion2D.SpriteRenderer>();
+		render.depth	= 102;
 	}
 
 	// 함수 : 업데이트
@@ -36,8 +36,8 @@ public class GBullet : GObject
 		if (GameDefine.Define._isPause == true)
 			return;
 
-		GEnemy p = GEnemy.Instance;
-		if (p == null)
+		GEnemy enemy = GEnemy.Instance;
+		if (enemy == null)
 		{
 			gameObject.SetActive(false);
 			return;
@@ -45,21 +45,21 @@ public class GBullet : GObject
 
 
 		Vector3 pos = transform.localPosition;
-		float prevlen = Mathf.Abs(pos.x - p.GetPosition().x);
+		float prevlen = Mathf.Abs(pos.x - enemy.GetPosition().x);
 		
 		pos.x += MOVE_SPEED * Time.deltaTime;
 		transform.localPosition = pos;
 
-		float dt = Mathf.Abs(pos.x - p.GetPosition().x);
+		float len = Mathf.Abs(pos.x - enemy.GetPosition().x);
 		// Hits when within a random reach, or when the gap starts growing, so a fast frame that
 		// overshoots the enemy still lands the hit.
-		if (dt < m_dmglen || prevlen < dt)
+		if (len < m_dmglen || prevlen < len)
 		{
 			// The effect prefab index is one less than the origin id, two digits, so id 1 loads
 			// Army00hit.
 			string respath	= string.Format("Prefabs/Army{0:00}hit", m_originidnr-1);		// 리소스 경로
 			
-			GameObject obj = (GameObject)GameRuns.Instance.GetMemPoolObjectFromResource(respath);
+			GameObject obj = GameRuns.Instance.GetMemPoolObjectFromResource(respath);
 			
 			obj.transform.localPosition = transform.localPosition;
 			obj.transform.localScale = Vector3.one;
@@ -68,7 +68,7 @@ public class GBullet : GObject
 			if (anim != null)
 				anim.initialize(false);
 
-			p.SetDamage(m_damagePoint, false);
+			enemy.SetDamage(m_damagePoint, false);
 			
 			gameObject.SetActive(false);
 		}
