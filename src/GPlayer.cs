@@ -66,7 +66,7 @@ public class GPlayer : GClient
 
 	public int healthRestorePoint {
 		get{
-			return (int)m_healthRestorePoint.Int;			
+			return m_healthRestorePoint.Int;			
 		}
 		set{
 			m_healthRestorePoint.Int = value;
@@ -174,8 +174,8 @@ public class GPlayer : GClient
 		if( m_obStoreBuf == null && GameDefine.Define._enablequality ) {
 			m_obStoreBuf = GameRuns.Instance.CreateGameObject( "Prefabs/Shopbuff00" , GetPosition() , Vector3.one );
 			
-			OnceAnimation onfly = m_obStoreBuf.GetComponent<OnceAnimation>();
-			if( onfly != null ) onfly.m_obFollowObject = gameObject;
+			OnceAnimation once = m_obStoreBuf.GetComponent<OnceAnimation>();
+			if( once != null ) once.m_obFollowObject = gameObject;
 		}
 	}
 	
@@ -204,8 +204,8 @@ public class GPlayer : GClient
 		if(!PlayerPrefs.HasKey( "TutorialNotic" )){
 			PlayerPrefs.SetInt("TutorialNotic",1);
 			GameRuns.Instance.SetGamePause(true);
-			UIPanelTutorial titorial = GameRuns.Instance.GetPanel<UIPanelTutorial>("PanelTutorial",true);
-			titorial.Show();
+			UIPanelTutorial tutorial = GameRuns.Instance.GetPanel<UIPanelTutorial>("PanelTutorial",true);
+			tutorial.Show();
 		}
 	}
 	
@@ -254,9 +254,9 @@ public class GPlayer : GClient
 				break;
 			
 			case ePleyType.OutBattle:
-				Vector3 shockPos = transform.localPosition;
-				shockPos.x += delta * MOVE_SPEED * 0.2f;
-				transform.localPosition = shockPos;
+				Vector3 outPos = transform.localPosition;
+				outPos.x += delta * MOVE_SPEED * 0.2f;
+				transform.localPosition = outPos;
 			break;
 		}
 	}
@@ -410,8 +410,8 @@ public class GPlayer : GClient
 	{
 		if( m_timerBlow > 0f ) {
 			float delta = Time.deltaTime;
-			Vector3 b = transform.localPosition;
-			b.x -= MOVE_SPEED * delta * 0.9f;
+			Vector3 pos = transform.localPosition;
+			pos.x -= MOVE_SPEED * delta * 0.9f;
 			
 			m_timerBlow -= delta;
 			
@@ -419,10 +419,10 @@ public class GPlayer : GClient
 			// back.
 			if( m_timerBlow <= 0f ) {
 				m_timerBlow = 0f;
-				b.x = m_targetMove;
+				pos.x = m_targetMove;
 			}
 						
-			transform.localPosition = b;
+			transform.localPosition = pos;
 		}
 	}
 	
@@ -558,8 +558,7 @@ public class GPlayer : GClient
 	///</summary>
 	public Vector3 GetPosition()
 	{
-		Vector3 pos = m_anim.gameObject.transform.localPosition + transform.localPosition;
-		return pos;
+		return m_anim.gameObject.transform.localPosition + transform.localPosition;
 	}
 
 	///<summary>
@@ -575,9 +574,9 @@ public class GPlayer : GClient
 		return m_cameraLayer1.ViewportToWorldPoint( p );
 	}
 
-	public string GetAnimString( string bstr )
+	public string GetAnimString( string action )
 	{
-		return string.Format( "Char{0:00}{1}", GetEvolutionLv() , bstr );
+		return string.Format( "Char{0:00}{1}", GetEvolutionLv() , action );
 	}
 
 	// 공격 속도
@@ -595,14 +594,14 @@ public class GPlayer : GClient
 		}
 		
 		// 현재 스킬일 때.. 가중치 적용
-		if( StaticData.SkillData.Instance.GetArrSkill[ idnr-1 ].BuffType == 22 ) {
+		if( StaticData.SkillData.Instance.GetArrSkill[ idnr-1 ].BuffType == (int)GameDefine.eBuffType.ArmySelfAttackSpeed ) {
 			if( SkillManager.Instance.isRunSkill( GameDefine.eBuffType.ArmySelfAttackSpeed ) ) {
 				bufValue += Mathf.RoundToInt( SkillManager.Instance.GetSkillBufPercent( GameDefine.eBuffType.ArmySelfAttackSpeed , true ) * 100 );
 			}
 		}
 		
 		// 뇌격다수검 +260%
-		if( StaticData.SkillData.Instance.GetArrSkill[ idnr-1 ].BuffType == 13 ) {
+		if( StaticData.SkillData.Instance.GetArrSkill[ idnr-1 ].BuffType == (int)GameDefine.eBuffType.StormSword ) {
 			if( SkillManager.Instance.isRunSkill( GameDefine.eBuffType.StormSword ) ) {
 				bufValue += 260;
 			}
@@ -616,9 +615,8 @@ public class GPlayer : GClient
 		bufValue += StaticData.WingData.Instance.GetBuffPoint( GameDefine.eBuffType.ArmyAttackSpeed );
 		
 		if( bufValue > 0f ) {
-			float factor = GPlayer.ATTSPEED_FACTOR;
 			// The same 0.8 scaling is used as for the hero. Example: 260 points gives 3.08.
-			ret += ( bufValue * 0.01f ) * factor;
+			ret += ( bufValue * 0.01f ) * ATTSPEED_FACTOR;
 		}
 		
 		return ret;
@@ -634,9 +632,9 @@ public class GPlayer : GClient
 		bufValue += GameDefine.Define._abilityLv.At( 1 ) * StaticData.AbilityData.Instance.GetArrAbility[ 1 ].UpdradePoint;
 		
 		// 특성 공격 속도 증가
-		int tprv = GameDefine.Define._talentPoint.At( 10 );
+		int talentPoint = GameDefine.Define._talentPoint.At( (int)GameDefine.eBuffType.AttackSpeed );
 		// Talent points go straight in as percent points, and negative values are ignored.
-		if( tprv > 0 ) bufValue += tprv;
+		if( talentPoint > 0 ) bufValue += talentPoint;
 		
 		// 진화
 		int evolutionLv = GetEvolutionLv();
@@ -663,8 +661,7 @@ public class GPlayer : GClient
 		
 		// Bonuses are scaled by 0.8. Example: 50 points gives 1 + 0.5 × 0.8 = 1.4.
 		if( bufValue > 0f ) {
-			float factor = GPlayer.ATTSPEED_FACTOR;
-			ret += ( bufValue * 0.01f ) * factor;
+			ret += ( bufValue * 0.01f ) * ATTSPEED_FACTOR;
 		}
 		
 		return ret;
@@ -698,8 +695,8 @@ public class GPlayer : GClient
 		point += tEvolution.AttackPoint.Int;
 
 		// 특성 공격력 증가
-		int tprv = GameDefine.Define._talentPoint.At( 2 );
-		if( tprv > 0 ) point += tprv;
+		int talentPoint = GameDefine.Define._talentPoint.At( (int)GameDefine.eBuffType.Attack_Percent );
+		if( talentPoint > 0 ) point += talentPoint;
 		
 		// 공격력 증가
 		if( SkillManager.Instance.isRunSkill( GameDefine.eBuffType.Attack_Percent ) ) {			
@@ -780,8 +777,7 @@ public class GPlayer : GClient
 		// The percentages are added up and then applied to the whole value, with 0.5 added before
 		// truncation to round. Example: point 1000 with 150% gives 1500, and with nothing active
 		// it gives 0.
-		point = (long)( point * (dpsPercent * 0.01f ) + 0.5f );
-		return point;
+		return (long)( point * (dpsPercent * 0.01f ) + 0.5f );
 	}
 
 	///<summary>
@@ -806,8 +802,8 @@ public class GPlayer : GClient
 		}
 
 		// 특성 체력 증가
-		int tprv = GameDefine.Define._talentPoint.At( 4 );
-		if( tprv > 0 ) point += tprv;
+		int talentPoint = GameDefine.Define._talentPoint.At( (int)GameDefine.eBuffType.Health_Percent );
+		if( talentPoint > 0 ) point += talentPoint;
 		
 		// 버프 인게임
 		point += GameRuns.Instance.GetBuffPoint( GameDefine.eBuffType.Health_Percent );
@@ -815,8 +811,7 @@ public class GPlayer : GClient
 		
 		// 상점 / 광고 버프
 		if( PlayerPrefs.HasKey( "CggI_kXHmwoQAhAQ" ) || GameRuns.Instance.GetVideoBuffLastTime() <= 600 ) {
-			int add = 100;
-			point += add;
+			point += 100;
 		}
 		
 		// 체력 : 증가
@@ -842,12 +837,11 @@ public class GPlayer : GClient
 	{
 		int ret = 0;
 		
-		int loopCount = lv;
 		float nextOffset = 1;
 		float sum = 0;
 		// The loop gives the triangular number 1+2+...+lv. Example: lv 4 gives 10, and lv 0 or
 		// less gives 0.
-		for(int i=0; i<loopCount; i++){
+		for(int i=0; i<lv; i++){
 			sum += nextOffset;
 			nextOffset++;
 		}
@@ -864,13 +858,12 @@ public class GPlayer : GClient
 		int ret = 0;
 		
 		if( GameDefine.Define._abilityLv.At( 4 ) > 0 ){
-			int restorePoint = GetHealthRestorePointFromAbility(GameDefine.Define._abilityLv.At( 4 ));
-			ret += restorePoint;
+			ret += GetHealthRestorePointFromAbility(GameDefine.Define._abilityLv.At( 4 ));
 		}		
 		
 		// 특성
-		int tprv = GameDefine.Define._talentPoint.At( 11 );
-		if( tprv > 0 ) ret += tprv;
+		int talentPoint = GameDefine.Define._talentPoint.At( (int)GameDefine.eBuffType.HealthRegen );
+		if( talentPoint > 0 ) ret += talentPoint;
 		
 		// 부속품
 		ret += AccessoryManager.Instance.GetItemBuffPoint( GameDefine.Define._pendant.Int , GameDefine.eBuffType.HealthRegen );
@@ -910,8 +903,8 @@ public class GPlayer : GClient
 		if( tEvolution.CriticalPoint.Int > 0 ) ret += tEvolution.CriticalPoint.Int;
 		
 		// 특성 치명타율 증가
-		int tprv = GameDefine.Define._talentPoint.At( 5 );
-		if( tprv > 0 ) ret += tprv;
+		int talentPoint = GameDefine.Define._talentPoint.At( (int)GameDefine.eBuffType.Critical_Percent );
+		if( talentPoint > 0 ) ret += talentPoint;
 		
 		// 버프(인게임)
 		ret += GameRuns.Instance.GetBuffPoint( GameDefine.eBuffType.Critical_Percent );
@@ -947,8 +940,8 @@ public class GPlayer : GClient
 		if( tEvolution.CriticalDamage.Int > 0 ) ret += tEvolution.CriticalDamage.Int;
 		
 		// 특성 치명타 대미지 증가
-		int tprv = GameDefine.Define._talentPoint.At( 6 );
-		if( tprv > 0 ) ret += tprv;
+		int talentPoint = GameDefine.Define._talentPoint.At( (int)GameDefine.eBuffType.Critical_Damage );
+		if( talentPoint > 0 ) ret += talentPoint;
 		
 		// 버프(인게임)
 		ret += GameRuns.Instance.GetBuffPoint( GameDefine.eBuffType.Critical_Damage );
@@ -980,8 +973,8 @@ public class GPlayer : GClient
 		}
 		
 		// 특성 회피율 증가
-		int tprv = GameDefine.Define._talentPoint.At( 7 );
-		if( tprv > 0 ) ret += tprv;
+		int talentPoint = GameDefine.Define._talentPoint.At( (int)GameDefine.eBuffType.Avoid_Percent );
+		if( talentPoint > 0 ) ret += talentPoint;
 		
 		// 버프 (인게임)
 		ret += GameRuns.Instance.GetBuffPoint( GameDefine.eBuffType.Avoid_Percent );
@@ -1022,16 +1015,15 @@ public class GPlayer : GClient
 		int ret = 0;
 		
 		// 특성
-		int tprv = GameDefine.Define._talentPoint.At( 9 );
-		if( tprv > 0 ) ret += tprv;
+		int talentPoint = GameDefine.Define._talentPoint.At( (int)GameDefine.eBuffType.ObtainGold_Percent );
+		if( talentPoint > 0 ) ret += talentPoint;
 		
 		// 버프 (인게임)
 		ret += GameRuns.Instance.GetBuffPoint( GameDefine.eBuffType.ObtainGold_Percent );
 		
 		// 상점 버프 100%
 		if( isApplyShopGoldBuf ) if( PlayerPrefs.HasKey( "CggI_tXHmwoQAhAR" ) ) {
-			int add = 100;
-			ret += add;
+			ret += 100;
 		}
 		
 		// 부속품
@@ -1053,8 +1045,7 @@ public class GPlayer : GClient
 		int ret = 0;
 		
 		if( PlayerPrefs.HasKey( "CggI_tXHmwoQAhAR" ) ) {
-			int add = 100;
-			ret += add;
+			ret += 100;
 		}
 		
 		return ret * 0.01f;
@@ -1096,7 +1087,7 @@ public class GPlayer : GClient
 	/**
 	 * 데미지 적용
 	 */
-	public void SetDamage( long p )
+	public void SetDamage( long damage )
 	{
 		// A hero that is already dead takes no more hits, so the death branch runs only once.
 		if( healthPoint <= 0 ) return;
@@ -1115,19 +1106,19 @@ public class GPlayer : GClient
 			float percent = SkillManager.Instance.GetSkillBufPercent( GameDefine.eBuffType.DamageBuff , true );
 			// Shield and wing cuts stack multiplicatively. Example: 1000 with 30% then 10% gives
 			// 700, then 630.
-			p -= (long)( p * percent );
-			if( p < 0 ) p = 0;
+			damage -= (long)( damage * percent );
+			if( damage < 0 ) damage = 0;
 		}
 		
 		// 3차 날개 경감
 		float wingPercent = StaticData.WingData.Instance.GetBuffPoint( GameDefine.eBuffType.DamageBuff ) * 0.01f;
 		if( wingPercent > 0f ) {
-			p -= (long)( p * wingPercent );
-			if( p < 0 ) p = 0;
+			damage -= (long)( damage * wingPercent );
+			if( damage < 0 ) damage = 0;
 		}
 		
 		long oldHP = healthPoint;
-		healthPoint -= p;
+		healthPoint -= damage;
 		
 		// 화면 흔들기
 		GameRuns.Instance.m_cameraShake.PlayObjectShake( GetMainCamera , GetLayerCamera0 , 1 );
@@ -1191,10 +1182,10 @@ public class GPlayer : GClient
 		if( m_currentanim != null && m_currentanim.Length > 1 ) {
 			// Skins change one evolution level at a time, so the previous level's prefix is
 			// swapped for the current one.
-			string str = string.Format( "Char{0:00}" , GetEvolutionLv() - 1 );
+			string prev = string.Format( "Char{0:00}" , GetEvolutionLv() - 1 );
 			string next = string.Format( "Char{0:00}" , GetEvolutionLv() );
 			
-			string change = m_currentanim.Replace( str , next );
+			string change = m_currentanim.Replace( prev , next );
 			
 			ePleyType eType = m_currentstate;
 			
@@ -1261,10 +1252,10 @@ public class GPlayer : GClient
 			isDamaged = true;
 			isCrtDamage = UnityEngine.Random.Range( 0 , 100 ) < 5;
 			
-			float criticialDamage = GetLastCriticalDamagePoint();
+			float criticalDamage = GetLastCriticalDamagePoint();
 			// The multiplier is a factor such as 2.0 for the base of 200 points, so a 1000 hit
 			// becomes 2000, and 4000 on a super critical.
-			attackPoint = (long)( attackPoint * criticialDamage );
+			attackPoint = (long)( attackPoint * criticalDamage );
 			
 			if( isCrtDamage ) {
 				attackPoint *= 2;
@@ -1293,11 +1284,11 @@ public class GPlayer : GClient
 		Vector3 pos = GetPosition();
 		pos.x += 80 + UnityEngine.Random.Range( 0 , 40 );
 		pos.y += 80 + UnityEngine.Random.Range( 0 , 40 );
-		GameObject prefab = GameRuns.Instance.m_mempoolHitef[ m_attindex ].GetObject();
-		prefab.transform.localPosition = pos;
-		prefab.transform.localScale = Vector3.one;
+		GameObject hitef = GameRuns.Instance.m_mempoolHitef[ m_attindex ].GetObject();
+		hitef.transform.localPosition = pos;
+		hitef.transform.localScale = Vector3.one;
 		
-		OnceAnimation once = prefab.GetComponent< OnceAnimation >();	
+		OnceAnimation once = hitef.GetComponent< OnceAnimation >();	
 		if( once != null ) {
 			once.initialize( false );
 			once.m_useMemPool = GameRuns.Instance.m_mempoolHitef[ m_attindex ];
