@@ -19,7 +19,7 @@ public class GEnemy : GClient
 		{ 5, 9, 15, 19 }, { 3, 5, 13, 15 } };
 
   float m_timerDamage = 0;
-  long m_dmgFactor;
+  long m_dmgSum;
   #region property
   public static GEnemy Instance
   {
@@ -221,10 +221,10 @@ public class GEnemy : GClient
 				long point = attPoint;
 				if(SkillManager.Instance.isRunSkill(GameDefine.eBuffType.EnemyAttackDown))
 				{
-					float f = SkillManager.Instance.GetSkillBufPercent(GameDefine.eBuffType.EnemyAttackDown, false);
+					float percent = SkillManager.Instance.GetSkillBufPercent(GameDefine.eBuffType.EnemyAttackDown, false);
 					// Only this hit is lowered; attPoint keeps its value, so the reduction does not
 					// compound.
-					point -= (long)(point * f);
+					point -= (long)(point * percent);
 				}
 
         if(SkillManager.Instance.isRunSkill(GameDefine.eBuffType.EnemySwoon))
@@ -300,7 +300,7 @@ public class GEnemy : GClient
 	/// Returns 1 only on the hit that kills; hits on a dead or disabled enemy, or after the hero
 	/// has died, are ignored and return 0.
 	/// </summary>
-	public int SetDamage(long p, bool isDmgAct = true)
+	public int SetDamage(long damage, bool isDmgAct = true)
 	{	
 		int r = 0;
 		if(m_isDead
@@ -311,7 +311,7 @@ public class GEnemy : GClient
       return r;
     }
 		
-		healthPoint -= p;
+		healthPoint -= damage;
 		if(healthPoint <= 0)
 		{
       GEnemy._KilledEnemyIdnr = m_idnr;
@@ -337,7 +337,7 @@ public class GEnemy : GClient
       { 
         GameRuns.Instance.play_wave("enemydie", false);
         UIPanelRankingMain.Instance.totalKillCount++;
-        UIPanelRankingMain.Instance.obtainPoint += (m_idnr) == (62) ? 15 : 4;
+        UIPanelRankingMain.Instance.obtainPoint += m_idnr == 62 ? 15 : 4;
         UIPanelMain._isNeedLabelUpdate = true;
       }
       
@@ -351,12 +351,12 @@ public class GEnemy : GClient
     {
       // A damage flinch plays at most once per 0.3 s; Update restores idle when that time runs
       // out.
-      m_dmgFactor += p;
-      if(m_dmgFactor > 0
+      m_dmgSum += damage;
+      if(m_dmgSum > 0
         && m_timerDamage == 0
         )
       {
-        m_dmgFactor = 0;
+        m_dmgSum = 0;
         m_changeanim = "damage";
         m_timerDamage = 0.3f;
       }
@@ -385,30 +385,30 @@ public class GEnemy : GClient
 		
 		int count = 0;
 		
-		int grad = 0;		
+		int grade = 0;		
 		if(stage % 100 == 0)
 		{
 			count = Random.Range(data.minCount[2], data.maxCount[2]);
-			grad = 2;
+			grade = 2;
 		}
 		else if(stage % 10 == 0)
 		{
 			count = Random.Range(data.minCount[1], data.maxCount[1]);
-			grad = 1;
+			grade = 1;
 		}
 		else
 		{ 
 			count = Random.Range(data.minCount[0], data.maxCount[0]); 
-			grad = 0;
+			grade = 0;
 		}
 		
-		System.Collections.Generic.List<int> li = new System.Collections.Generic.List<int>();
+		System.Collections.Generic.List<int> pool = new System.Collections.Generic.List<int>();
 
-		int coin = data.perCoin[grad];
-		int accessory = data.perAccessory[grad];
-		int seal = data.perSeal[grad];
+		int coin = data.perCoin[grade];
+		int accessory = data.perAccessory[grade];
+		int seal = data.perSeal[grade];
     
-    int stone = data.perStone[grad];
+    int stone = data.perStone[grade];
     
     
     if(AccessoryManager.Instance.isBagFull())
@@ -419,22 +419,22 @@ public class GEnemy : GClient
     
 		for(int i=0; i<coin; i++)
 		{
-			li.Add(0);
+			pool.Add(0);
 		}
 		
 		for(int i=0; i<accessory; i++)
 		{
-			li.Add(1);
+			pool.Add(1);
 		}
 		
 		for(int i=0; i<seal; i++)
 		{
-			li.Add(2);
+			pool.Add(2);
 		}
 		
 		for(int i=0; i<stone; i++)
 		{
-			li.Add(3);
+			pool.Add(3);
 		}
 		
     GItemCoin._isLuck = (StaticData.EnemyData.Instance.GetArrEnemy[m_idnr].AppearanceType0 == 100000);
@@ -442,31 +442,31 @@ public class GEnemy : GClient
     {
       m_alphaFactor = 0.27f;
     }
-    else if(grad == 1)
+    else if(grade == 1)
     {
       m_alphaFactor = 0.35f;
     }
-    else if (grad == 2)
+    else if (grade == 2)
     {
       m_alphaFactor = 0.30f;
     }
     
 		for(int i=0; i<count; i++)
 		{
-			int r = Random.Range(0, li.Count);
-			int v = li[r];
-			li.RemoveAt(r);
+			int pick = Random.Range(0, pool.Count);
+			int item = pool[pick];
+			pool.RemoveAt(pick);
 			
-			int f = 1;
+			int times = 1;
 			// Lucky enemies drop every coin twice.
-			if(GItemCoin._isLuck && v == 0)
+			if(GItemCoin._isLuck && item == 0)
 			{
-				f = 2;
+				times = 2;
 			}
 			
-			for(int j=0; j<f; j++)
+			for(int j=0; j<times; j++)
 			{
-				GameRuns.Instance.GetDropItem.Add(v);
+				GameRuns.Instance.GetDropItem.Add(item);
 			}
 		}
 		
@@ -479,7 +479,7 @@ public class GEnemy : GClient
 			
 			
 			
-			int[] tLog = {
+			int[] tOwned = {
 				GameDefine.Define._seoulCount.At(0),
 				GameDefine.Define._seoulCount.At(1),
 				GameDefine.Define._seoulCount.At(2)
@@ -487,23 +487,23 @@ public class GEnemy : GClient
 			
 			// Evolution items are added only while the collected count for that item stays below
 			// the next level's cost; item codes are 20 + type - 1.
-			for(int i=0; i<StaticData.DropData.Instance.maxSoul[grad]; i++)
+			for(int i=0; i<StaticData.DropData.Instance.maxSoul[grade]; i++)
 			{
-				int r = StaticData.DropData.Instance.RandomEvolutionSoulType(grad);
-				if(r == tType[0] && tLog[0] < tCost[0])
+				int soulType = StaticData.DropData.Instance.RandomEvolutionSoulType(grade);
+				if(soulType == tType[0] && tOwned[0] < tCost[0])
 				{
-					GameRuns.Instance.GetDropItem.Add(20 + r - 1);
-					tLog[0]++;
+					GameRuns.Instance.GetDropItem.Add(20 + soulType - 1);
+					tOwned[0]++;
 				}
-				else if(r == tType[1] && tLog[1] < tCost[1])
+				else if(soulType == tType[1] && tOwned[1] < tCost[1])
 				{
-					GameRuns.Instance.GetDropItem.Add(20 + r - 1);
-					tLog[1]++;
+					GameRuns.Instance.GetDropItem.Add(20 + soulType - 1);
+					tOwned[1]++;
 				}
-				else if(r == tType[2] && tLog[2] < tCost[2])
+				else if(soulType == tType[2] && tOwned[2] < tCost[2])
 				{
-					GameRuns.Instance.GetDropItem.Add(20 + r - 1);
-					tLog[2]++;
+					GameRuns.Instance.GetDropItem.Add(20 + soulType - 1);
+					tOwned[2]++;
 				}
 			}
 		}
@@ -517,11 +517,11 @@ public class GEnemy : GClient
     {
       // Keeps the first 3 characters of the clip name in normal mode (4 in ranking) as the enemy
       // prefix and adds the requested action to it.
-      int ln = (GameRuns.Instance.m_gameMode == GameDefine.eGameMode.Normal) ? 3 : 4;
-      string str = m_anim.clip.name.Substring(0, ln) + m_changeanim;
+      int prefixLen = (GameRuns.Instance.m_gameMode == GameDefine.eGameMode.Normal) ? 3 : 4;
+      string clipName = m_anim.clip.name.Substring(0, prefixLen) + m_changeanim;
       m_changeanim = string.Empty;
       m_anim.Stop();
-      m_anim.Play(str);
+      m_anim.Play(clipName);
       m_isPlaying = true;
     }
 	}
