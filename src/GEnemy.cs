@@ -419,22 +419,22 @@ public class GEnemy : GClient
     
 		for(int i=0; i<coin; i++)
 		{
-			pool.Add(0);
+			pool.Add((int)GameDefine.eItemType.EnemyKillCoin);
 		}
 		
 		for(int i=0; i<accessory; i++)
 		{
-			pool.Add(1);
+			pool.Add((int)GameDefine.eItemType.Accessory);
 		}
 		
 		for(int i=0; i<seal; i++)
 		{
-			pool.Add(2);
+			pool.Add((int)GameDefine.eItemType.Seal);
 		}
 		
 		for(int i=0; i<stone; i++)
 		{
-			pool.Add(3);
+			pool.Add((int)GameDefine.eItemType.Stone);
 		}
 		
     GItemCoin._isLuck = (StaticData.EnemyData.Instance.GetArrEnemy[m_idnr].AppearanceType0 == 100000);
@@ -459,7 +459,7 @@ public class GEnemy : GClient
 			
 			int times = 1;
 			// Lucky enemies drop every coin twice.
-			if(GItemCoin._isLuck && item == 0)
+			if(GItemCoin._isLuck && item == (int)GameDefine.eItemType.EnemyKillCoin)
 			{
 				times = 2;
 			}
@@ -492,17 +492,17 @@ public class GEnemy : GClient
 				int soulType = StaticData.DropData.Instance.RandomEvolutionSoulType(grade);
 				if(soulType == tType[0] && tOwned[0] < tCost[0])
 				{
-					GameRuns.Instance.GetDropItem.Add(20 + soulType - 1);
+					GameRuns.Instance.GetDropItem.Add((int)GameDefine.eItemType.Seoul01 + soulType - 1);
 					tOwned[0]++;
 				}
 				else if(soulType == tType[1] && tOwned[1] < tCost[1])
 				{
-					GameRuns.Instance.GetDropItem.Add(20 + soulType - 1);
+					GameRuns.Instance.GetDropItem.Add((int)GameDefine.eItemType.Seoul01 + soulType - 1);
 					tOwned[1]++;
 				}
 				else if(soulType == tType[2] && tOwned[2] < tCost[2])
 				{
-					GameRuns.Instance.GetDropItem.Add(20 + soulType - 1);
+					GameRuns.Instance.GetDropItem.Add((int)GameDefine.eItemType.Seoul01 + soulType - 1);
 					tOwned[2]++;
 				}
 			}
