@@ -26,7 +26,7 @@ public class GColleague : GClient
 	eActionType m_currentstate;
 	eActionType m_changestate;
 
-	Vector3 m_playerPositoin;
+	Vector3 m_playerPosition;
 	int m_sequence;
 
 	StaticData.iColleague m_data;
@@ -78,12 +78,12 @@ public class GColleague : GClient
 		m_sequence = 0;
 		for(int i=0; i<GameDefine.Define._armyslotidnr.GetSize(); i++)
 		{
-			int v = GameDefine.Define._armyslotidnr.At(i);
-			if(v == m_idnr)
+			int slotIdnr = GameDefine.Define._armyslotidnr.At(i);
+			if(slotIdnr == m_idnr)
 			{ 				
 				break; 
 			}
-			else if(v > 0)
+			else if(slotIdnr > 0)
 			{ m_sequence++; }
 		}
 		initPosition();
@@ -118,8 +118,8 @@ public class GColleague : GClient
     {
       for (int i = 0; i < GameRuns.Instance.GetColleague.Count; ++i)
       {
-        GColleague tmp = GameRuns.Instance.GetColleague[i];
-        tmp.SetBuffBlendColor(GameDefine.eBuffType.ArmyAttackSpeed, StaticData.SkillData.Instance.GetArrSkill[m_idnr - 1].BlendColor);
+        GColleague col = GameRuns.Instance.GetColleague[i];
+        col.SetBuffBlendColor(GameDefine.eBuffType.ArmyAttackSpeed, StaticData.SkillData.Instance.GetArrSkill[m_idnr - 1].BlendColor);
       }
     }
     else if (type == GameDefine.eArmyType.WolfMan
@@ -191,7 +191,7 @@ public class GColleague : GClient
     }
     
 		GPlayer plr = GPlayer.Instance;
-		m_playerPositoin = GPlayer.Instance.GetPosition();
+		m_playerPosition = GPlayer.Instance.GetPosition();
 		switch(m_currentstate)
 		{
 		case eActionType.Idle:
@@ -207,7 +207,7 @@ public class GColleague : GClient
         vpos.x += Time.smoothDeltaTime * 400 * 0.47f * 2f * speed;
 				// Reaching the follow distance asks for idle, but the position is still written
 				// this frame, so the unit can overshoot by one step.
-				if(Mathf.Abs(vpos.x - m_playerPositoin.x) <= m_distance)
+				if(Mathf.Abs(vpos.x - m_playerPosition.x) <= m_distance)
 				{
 					SetAnim(eActionType.Idle, "idle");
 				}
@@ -228,7 +228,7 @@ public class GColleague : GClient
   /// </summary>
   void UpdateActionTimer()
   {
-    if(m_idnr == 1)
+    if(m_idnr == (int)GameDefine.eArmyType.SkullWarrior)
     {
       m_timerExt += Time.deltaTime;
       if(m_timerExt >= 0.2f)
@@ -484,8 +484,8 @@ public class GColleague : GClient
     int lv = GPlayer.Instance.GetLastColleagueLv(m_idnr, true);
     // Damage is a percentage of the hero's attack, e.g. NormalPoint 100, UpgradePoint 10 at level
     // 2 gives 120% of the hero's attack.
-    float f = (data.NormalPoint + (data.UpgradePoint * lv)) * 0.01f;
-    long atk = (long)(GPlayer.Instance.GetLastAttackPoint(false) * f);
+    float percent = (data.NormalPoint + (data.UpgradePoint * lv)) * 0.01f;
+    long atk = (long)(GPlayer.Instance.GetLastAttackPoint(false) * percent);
     GEnemy.Instance.SetDamage(atk, false);
     
     UIPanelEffect.Instance.CreateDamageFont00(atk);
@@ -508,7 +508,7 @@ public class GColleague : GClient
 		
 		Vector3 pos = transform.localPosition;
 		
-		if(m_data.ID == 4)
+		if(m_data.ID == (int)GameDefine.eArmyType.Dragon)
 		{ 
       pos.x += 70;
       pos.y += 53;
@@ -532,13 +532,13 @@ public class GColleague : GClient
     
     GameObject obj = GameRuns.Instance.GetMemPoolObjectFromResource(efPath);
     GBullet bullet = obj.GetComponent<GBullet>();      
-		bullet.transform.localPosition = new Vector3(pos.x, pos.y, pos.z);
+		bullet.transform.localPosition = pos;
     bullet.initialize(m_data.ID, attPoint);
 	}
 	
 	void StartAttack(SpriteAnimationEvent e)
 	{
-		if(m_idnr == 1
+		if(m_idnr == (int)GameDefine.eArmyType.SkullWarrior
        && SkillManager.Instance.isRunSkill(GameDefine.eBuffType.StormSword)
       )
 		{
