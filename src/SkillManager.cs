@@ -168,11 +168,11 @@ public class SkillManager : MonoBehaviour
         }
 
         bool isUpdatedPrefs = false;
-        float tm_deltatime = Time.deltaTime;
+        float deltaTime = Time.deltaTime;
         // Caps a frame's step at 0.1 s so a long hitch cannot drain a timer in one frame; a 2 s
         // stall counts as 0.1 s.
-        if( tm_deltatime > 0.1f ) {
-            tm_deltatime = 0.1f;
+        if( deltaTime > 0.1f ) {
+            deltaTime = 0.1f;
         }
         // Map skill id to button index; -1 means the skill is not on any button, so its timer
         // still counts down but draws nothing.
@@ -197,8 +197,8 @@ public class SkillManager : MonoBehaviour
             if( m_timer_keep[i] > 0f ) {
                 // Whole seconds before the step; the label only redraws when this value changes,
                 // i.e. once per second.
-                int tm_n = (int)m_timer_keep[i];
-                m_timer_keep[i] -= tm_deltatime;
+                int prevSeconds = (int)m_timer_keep[i];
+                m_timer_keep[i] -= deltaTime;
                 if( index > -1 ) {
                     // A value of an hour or more is treated as out of range and reset to the
                     // button's full duration.
@@ -206,7 +206,7 @@ public class SkillManager : MonoBehaviour
                         m_timer_keep[i] = GameRuns.Instance.GetSkillButton(index).GetKeepTimeMax();
                     }
                     GameRuns.Instance.GetSkillButton(index).UpdateTimeProgress(m_timer_keep[i], 0f);
-                    if( tm_n != (int)m_timer_keep[i] ) {
+                    if( prevSeconds != (int)m_timer_keep[i] ) {
                         GameRuns.Instance.GetSkillButton(index).UpdateTimeLabel(m_timer_keep[i], 0f);
                     }
                 }
@@ -223,8 +223,8 @@ public class SkillManager : MonoBehaviour
                 }
             }
             if( m_timer_cool[i] > 0f ) {
-                int tm_n = (int)m_timer_cool[i];
-                m_timer_cool[i] -= tm_deltatime;
+                int prevSeconds = (int)m_timer_cool[i];
+                m_timer_cool[i] -= deltaTime;
                 if( index > -1 ) {
                     if( m_timer_cool[i] >= 3600f ) {
                         m_timer_cool[i] = GameRuns.Instance.GetSkillButton(index).GetCoolTimeMax();
@@ -232,7 +232,7 @@ public class SkillManager : MonoBehaviour
                     GameRuns.Instance.GetSkillButton(index).UpdateTimeProgress(0f, m_timer_cool[i]);
                     // The cooldown label only redraws while no duration is running, so the
                     // duration countdown keeps the label.
-                    if( tm_n != (int)m_timer_cool[i] && m_timer_keep[i] <= 0f ) {
+                    if( prevSeconds != (int)m_timer_cool[i] && m_timer_keep[i] <= 0f ) {
                         GameRuns.Instance.GetSkillButton(index).UpdateTimeLabel(0f, m_timer_cool[i]);
                     }
                 }
@@ -281,8 +281,8 @@ public class SkillManager : MonoBehaviour
 
                 // The stored flag array is indexed by skill id, so it must hold at least 30
                 // entries.
-                int [] vs = PlayerPrefsX.GetIntArray("CggI_tXHmwoQAhCB");
-                if( vs[idnr] > 0 ) {
+                int [] autoRun = PlayerPrefsX.GetIntArray("CggI_tXHmwoQAhCB");
+                if( autoRun[idnr] > 0 ) {
                     skillButton.onClickSkill(null);
                     // At most one automatic skill fires per second.
                     break;
@@ -297,7 +297,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     void didEndOnceAnimation(string strName)
     {
-        bool isBoss = false;
+        bool isKilled = false;
         if( strName.Contains("Army01skill") ) {
             GEnemy enemy = GEnemy.Instance;
             if( enemy && enemy.healthPoint > 0L ) {
@@ -309,7 +309,7 @@ public class SkillManager : MonoBehaviour
                 if( !enemy.isNormalBossEnemy()
                 && !enemy.isBigBossEnemy()
                 && UnityEngine.Random.Range(0, 100) < percent ) {
-                    isBoss = true;
+                    isKilled = true;
                     // Damage of max HP + 100 makes sure the hit kills from any remaining health.
                     enemy.SetDamage(enemy.maxHealthPoint + 100L, true);
                 }
@@ -317,7 +317,7 @@ public class SkillManager : MonoBehaviour
                     GameRuns.Instance.CreateGameObject("Prefabs/Missef2x", GEnemy.Instance.GetPosition(), new Vector3(2f, 2f));
                 }
             }
-            if( isBoss && GameDefine.Define._enablequality && GEnemy.Instance != null ) {
+            if( isKilled && GameDefine.Define._enablequality && GEnemy.Instance != null ) {
                 GameRuns.Instance.CreateGameObject("Prefabs/Army01SkillEft", new Vector3(2f, 1.04f, 0f), Vector3.one);
             }
         }
@@ -358,8 +358,8 @@ public class SkillManager : MonoBehaviour
                 break;
             }
             case (int)GameDefine.eBuffType.ArmyAttackSpeed: {
-                foreach(GColleague add in GameRuns.Instance.GetColleague) {
-                    GameRuns.Instance.CreateGameObject("Prefabs/BuffEft", add.transform.localPosition, new Vector3(0.7f, 0.7f, 0.7f));
+                foreach(GColleague col in GameRuns.Instance.GetColleague) {
+                    GameRuns.Instance.CreateGameObject("Prefabs/BuffEft", col.transform.localPosition, new Vector3(0.7f, 0.7f, 0.7f));
                 }
                 break;
             }
@@ -382,8 +382,8 @@ public class SkillManager : MonoBehaviour
 
                 // Adds the gap between the boosted max health and the base max health to current
                 // health; RemoveSkillObject clamps health back when the skill ends.
-                long lastHealthPoint = GPlayer.Instance.GetLastHealthPoint() - GPlayer.Instance.maxHealthPoint;
-                GPlayer.Instance.healthPoint += lastHealthPoint;
+                long addHP = GPlayer.Instance.GetLastHealthPoint() - GPlayer.Instance.maxHealthPoint;
+                GPlayer.Instance.healthPoint += addHP;
                 gameRuns.SetLabelUpdate();
                 break;
             }
@@ -500,14 +500,14 @@ public class SkillManager : MonoBehaviour
     public void onClickSkill(int index)
     {
         if( index < 4 ) {
-            int slot_index = GameDefine.Define._armyslotidnr.At(index);
+            int idnr = GameDefine.Define._armyslotidnr.At(index);
             StaticData.iSkill skilldata = GameRuns.Instance.GetSkillButton(index).GetData;
             if( skilldata.KeepTime > 0 ) {
-                m_timer_keep[slot_index] = GameRuns.Instance.GetSkillButton(index).GetKeepTimeMax();
+                m_timer_keep[idnr] = GameRuns.Instance.GetSkillButton(index).GetKeepTimeMax();
             }
 
             if( skilldata.CoolTime > 0 ) {
-                m_timer_cool[slot_index] = GameRuns.Instance.GetSkillButton(index).GetCoolTimeMax();
+                m_timer_cool[idnr] = GameRuns.Instance.GetSkillButton(index).GetCoolTimeMax();
             }
 
             GColleague army = null;
@@ -535,8 +535,7 @@ public class SkillManager : MonoBehaviour
         for(int i=0;i<MAX_SCOUNT;++i) {
             ls.Add(m_timer_cool[i]);
         }
-        string json = MiniJSON.Json.Serialize((object)ls.ToArray());
-        return json;
+        return MiniJSON.Json.Serialize(ls.ToArray());
     }
     public string ToJsonStringKeeptime()
     {
@@ -544,8 +543,7 @@ public class SkillManager : MonoBehaviour
         for(int i=0;i<MAX_SCOUNT;++i) {
             ls.Add(m_timer_keep[i]);
         }
-        string json = MiniJSON.Json.Serialize((object)ls.ToArray());
-        return json;
+        return MiniJSON.Json.Serialize(ls.ToArray());
     }
 
     /// <summary>
