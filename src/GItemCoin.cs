@@ -72,7 +72,7 @@ public class GItemCoin : GItemObject
 		}
 		
 		// Mine
-		if(m_isGoldWaitEnd == 1)
+		if(m_waitEndFrames == 1)
 		{
 			m_lastWaitPos.y = m_lastWaitPos.y + Random.Range(0f, 30f);
 			UIPanelEffect.Instance.CreateGoldGet(m_cost.Long, GPlayer.Instance.GetMainCamera.WorldToViewportPoint(m_lastWaitPos));

@@ -22,7 +22,7 @@ public class GItemObject : GObject
 	protected float			m_timerWait;
 	protected Vector3		m_lastWaitPos;
 
-	protected int			m_isGoldWaitEnd;
+	protected int			m_waitEndFrames;
 
 	private float			m_lastIdleTime;
 
@@ -63,7 +63,7 @@ public class GItemObject : GObject
 		transform.localPosition = v;
 		
 		
-		m_isGoldWaitEnd = 0;
+		m_waitEndFrames = 0;
 
 		m_lastIdleTime = ItemWaitTime;
 		if (GameDefine.Define._itemIdleTimeLv.Int >= 1)
@@ -162,7 +162,7 @@ public class GItemObject : GObject
 				else 
 				{
 					transform.localPosition = p;
-					m_isGoldWaitEnd++;
+					m_waitEndFrames++;
 				}
 			}
 			else
@@ -188,26 +188,26 @@ public class GItemObject : GObject
 	{
 		float bound = -550f;
 		
-		Vector3 _temp = p;
+		Vector3 next = p;
 		
-		_temp.x -= m_speedx * Time.deltaTime;
-		_temp.y += m_speedy * m_timer + 0.5f * m_accelerat * (m_timer * m_timer);
+		next.x -= m_speedx * Time.deltaTime;
+		next.y += m_speedy * m_timer + 0.5f * m_accelerat * (m_timer * m_timer);
 		
 		// Keeps the item from drifting past x = 30 at the left.
-		if(_temp.x < 30)
-			_temp.x = 30;
+		if(next.x < 30)
+			next.x = 30;
 
 		m_timer += Time.deltaTime * 8f;
 
 		// floor
-		if(_temp.y <= bound)
+		if(next.y <= bound)
 		{
 			// On a floor hit p is left unchanged so the caller can set it just above the floor.
 			return true;
 		}
 		else
 		{
-			p = _temp;
+			p = next;
 		}
 		
 		return false;
