@@ -50,12 +50,12 @@ public class UICameraFade : MonoBehaviour
         
         if (m_isFading)
         {
-            float tempOldValue = m_value;
+            float oldValue = m_value;
             m_value += (Time.deltaTime * m_fadespeed);
             
             // Fires only on the frame that crosses zero, so the midpoint event comes once per
             // fade.
-            if(tempOldValue < 0 && m_value >= 0) {
+            if(oldValue < 0 && m_value >= 0) {
                 if( CameraFadingCompleted != null ) {
                     CameraFadingCompleted(0);
                 }
