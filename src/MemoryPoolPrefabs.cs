@@ -20,7 +20,7 @@ public class MemoryPoolPrefabs : MonoBehaviour {
 		}
 		else
 		{
-			go = (GameObject)Instantiate(m_prefab);
+			go = Instantiate(m_prefab);
 			go.transform.parent = transform;
 		}
 		go.SetActive(true);
