@@ -9,7 +9,7 @@ public class CameraShake : MonoBehaviour {
 	public static Vector3 _OriginCameraLayer00;
 	public static Vector3 _OriginCameraLayer01;
 
-	// Inferred: pixels of shake and seconds for strength 0 (an ally's hit), 1 (the hero is hit)
+	// Pixels of shake and seconds for strength 0 (an ally's hit), 1 (the hero is hit)
 	// and 2 (skill hits).
 	static float[] _ShakePower = new float[] { 4f, 8f, 16f };
 	static float[] _ShakeTime = new float[] { 0.15f, 0.2f, 0.3f };
