@@ -156,7 +156,7 @@ public class GameLogo : GameBasic
         }
         else
         {
-            Server.Instance.ReqLogin(GameDefine.Define._PID, (int)GameDefine.Define._OSType, "HomelessDevil", GameDefine.Define._UserName, 271, LoginCallback);
+            Server.Instance.ReqLogin(GameDefine.Define._PID, (int)GameDefine.Define._OSType, "HomelessDevil", GameDefine.Define._UserName, GameDefine.Define.BUILD_VERSION, LoginCallback);
         }
 
         return true;
@@ -213,9 +213,9 @@ public class GameLogo : GameBasic
         }
         else
         {            
-			// On error 214 the stored player id is emptied so the next launch logs in without it;
+			// On NotFoundUser the stored player id is emptied so the next launch logs in without it;
 			// every failure still goes on to the next scene.
-			if (error_code == 214)
+			if (error_code == (int)NetCommon.eErrorCode.eErrorCode_NotFoundUser)
 			{
 				// Dev ID 초기화
 				PlayerPrefs.SetString("CggI_tXHmwoQAhBT", string.Empty);
