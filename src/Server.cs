@@ -93,9 +93,9 @@ public class Server {
 		mTimeOutCount = 0;
 		queueRequestInfos.Clear();
 	}
-	public void SetNoneRetry(bool isRetry)
+	public void SetNoneRetry(bool isNoneRetry)
 	{
-		m_isNoneRetry = isRetry;
+		m_isNoneRetry = isNoneRetry;
 	}
 	public void SetDisconnetCallback(VoidDelegate callback_prev,VoidDelegate callback)
 	{
@@ -230,7 +230,7 @@ public class Server {
 					nResult = Convert.ToInt32(dict[ NetCommon.PacketKey.Result ]);
 			}
 			if( mActivatedRequestInfo.responseCallback != null )
-				mActivatedRequestInfo.responseCallback(nResult == 1 , nResult, response_data);
+				mActivatedRequestInfo.responseCallback(nResult == (int)NetCommon.eErrorCode.eErrorCode_Success , nResult, response_data);
 		}		
 		
 		mActivatedRequestInfo = null;
@@ -336,7 +336,7 @@ public class Server {
 		dic.Add (NetCommon.PacketKey.GameName, gameName);
 		Request(PacketType.TestMsg,dic, callback);
 	}
-	public void ReqLogin(string pid,int strOSType,string gameName,string userName,int buildNo,ResponseCallback callback)
+	public void ReqLogin(string pid,int osType,string gameName,string userName,int buildNo,ResponseCallback callback)
 	{
 		var dic = new Dictionary<string,object>();
 		if( GameDefine.Define.isVilidateString(pid, 1) )
@@ -345,7 +345,7 @@ public class Server {
 			dic.Add (NetCommon.PacketKey.UserName, userName);
 		dic.Add (NetCommon.PacketKey.GameName, gameName);
 
-		dic.Add (NetCommon.PacketKey.OSType, strOSType);
+		dic.Add (NetCommon.PacketKey.OSType, osType);
 		dic.Add (NetCommon.PacketKey.BuildNo, buildNo);
 		
 
