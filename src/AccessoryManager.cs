@@ -270,15 +270,15 @@ public class AccessoryManager : MonoBehaviour {
 	/// </summary>
 	public void SortItemSlot()
 	{
-		int ali_id = Define._pendant.Int;
+		int pendant_id = Define._pendant.Int;
 		int ring_id = Define._ring.Int;
-		int new_ali_id = 0;
+		int new_pendant_id = 0;
 		int new_ring_id = 0;
 		List<iAccessory> newArr = new List<iAccessory>();
 
 		for (int i = 0; i < m_arrItems.Count; i++) {
-			iAccessory accensory = new iAccessory();
-			newArr.Add(accensory);
+			iAccessory accessory = new iAccessory();
+			newArr.Add(accessory);
 		}
 
 		int j = 0;
@@ -289,9 +289,9 @@ public class AccessoryManager : MonoBehaviour {
 				newArr[j++] = item;
 				// j has already been incremented here, so it holds the new index plus one, which
 				// matches the stored form.
-				if(i+1 == ali_id)
+				if(i+1 == pendant_id)
 				{
-					new_ali_id = j;
+					new_pendant_id = j;
 				}
 				else if(i+1 == ring_id)
 				{
@@ -300,7 +300,7 @@ public class AccessoryManager : MonoBehaviour {
 			}			
 		}
 		m_arrItems = newArr;
-		Define._pendant.Int = new_ali_id;
+		Define._pendant.Int = new_pendant_id;
 		Define._ring.Int = new_ring_id;
 	}
 
