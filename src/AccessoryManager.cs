@@ -191,7 +191,6 @@ public class AccessoryManager : MonoBehaviour {
 	/// </summary>
 	void ParserPointText(string strText, ref int min, ref int max)
 	{
-		string origin = strText;
 		//[1, 3]
 		strText = strText.Replace("[",string.Empty);
 		strText = strText.Replace("]",string.Empty);
@@ -343,8 +342,7 @@ public class AccessoryManager : MonoBehaviour {
 		// Counts slots above the base 15. For example, 15 slots cost 10 and 20 slots cost 15, so
 		// each block of 5 adds 5.
 		int number = Define._invenCount.Int - 15;
-		int amount = ( number/5 + 1)*5 + 5;
-		return amount;
+		return ( number/5 + 1)*5 + 5;
 	}
 
 	public string toJsonString()
@@ -362,8 +360,7 @@ public class AccessoryManager : MonoBehaviour {
 		itemDict.Add("TotalCount", m_arrItems.Count);
 		itemDict.Add("Data", list);
 
-		string itemJsonString = MiniJSON.Json.Serialize(itemDict);
-		return itemJsonString;
+		return MiniJSON.Json.Serialize(itemDict);
 	}
 
 	public void fromJsonString(string strJson)
