@@ -176,14 +176,14 @@ public class AchievementManager : MonoBehaviour {
 	/// </summary>
 	void AddAchievement(string strID, int end, string child)
 	{
-		iAchievement temp = new iAchievement();
-		temp.idnr = strID;
-		temp.point = end;
-		temp.child = child;
-		temp.current = 0;
-		temp.complete = 0;
+		iAchievement achievement = new iAchievement();
+		achievement.idnr = strID;
+		achievement.point = end;
+		achievement.child = child;
+		achievement.current = 0;
+		achievement.complete = 0;
 		
-		m_arrAchievement.Add(strID, temp);
+		m_arrAchievement.Add(strID, achievement);
 	}
 	#endregion
 
@@ -203,14 +203,14 @@ public class AchievementManager : MonoBehaviour {
 		foreach (var achievement in arrAchievements) {
 			if(m_arrAchievement.ContainsKey(achievement.achievementId))
 			{
-				iAchievement n = m_arrAchievement[achievement.achievementId];
-				n.current = GetProgress(n, achievement.progress);
+				iAchievement stored = m_arrAchievement[achievement.achievementId];
+				stored.current = GetProgress(stored, achievement.progress);
 				// Play Games reports progress as a percentage, and 100 or more counts as complete.
-				n.complete = (achievement.progress >= 100.0d) ? 1 : 0;
+				stored.complete = (achievement.progress >= 100.0d) ? 1 : 0;
 				if(achievement.progress > 0.0d)
 				{
 				}
-				m_arrAchievement[achievement.achievementId] = n;
+				m_arrAchievement[achievement.achievementId] = stored;
 			}
 		}
 	}
