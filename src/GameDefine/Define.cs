@@ -31,7 +31,7 @@ namespace GameDefine
         public static int screenhalfx = Define.screenwidth / 2;
         public static int screenhalfy = Define.screenheight / 2;
 
-        public static float rbd = (float)0.5f;
+        public static float rbd = 0.5f;
         public static string KEY_CHAIN = string.Empty;
 
         public static int target_screen_width = 750;
@@ -882,7 +882,7 @@ namespace GameDefine
 
             if (_armyslotbuy.At(0) < 1)//第1个解锁的为15号id
             {
-                int idnr = 15;
+                int idnr = (int)eArmyType.MushroomBoy;
                 _armyslotbuy.SetAt(0, UnityEngine.Random.Range(1, 100));
                 _armyLv.SetAt(idnr - 1, 1);
                 _armyslotidnr.SetAt(0, idnr);
@@ -1129,15 +1129,15 @@ namespace GameDefine
             if (but == null)
                 return;
 
-            UISprite[] sp0 = but.GetComponentsInChildren<UISprite>();
-            foreach (UISprite sp in sp0)
+            UISprite[] sprites = but.GetComponentsInChildren<UISprite>();
+            foreach (UISprite sp in sprites)
             {
                 sp.color = (isEnable) ? Color.white : Color.gray;
             }
-            UITexture[] sp1 = but.GetComponentsInChildren<UITexture>();
-            foreach (UITexture sp in sp1)
+            UITexture[] textures = but.GetComponentsInChildren<UITexture>();
+            foreach (UITexture tex in textures)
             {
-                sp.color = (isEnable) ? Color.white : Color.gray;
+                tex.color = (isEnable) ? Color.white : Color.gray;
             }
 
             BoxCollider c1 = but.GetComponentInChildren<BoxCollider>();
