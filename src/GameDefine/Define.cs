@@ -963,8 +963,7 @@ namespace GameDefine
         public int GetIndexFromString(string str, string token)
         {
             string strIndex = str.TrimStart(token.ToCharArray());
-            int retVal = int.Parse(strIndex);
-            return retVal;
+            return int.Parse(strIndex);
         }
 
         public static bool GetFlag(uint flag, uint c)
@@ -1091,17 +1090,14 @@ namespace GameDefine
             float area1 = (max - min);
             float area2 = (value - min);
 
-            float rate = area2 / area1;
-            return rate;
+            return area2 / area1;
         }
 
         public float GetRateValue(float min, float max, float per)
         {
             float area = (max - min);
             float getArea = area * per;
-            float result = getArea + min;
-
-            return result;
+            return getArea + min;
         }
         public UIPanel CreateUIPanel(Transform parent, string filename, Vector3 pos, Vector3 scale)
         {
@@ -1178,8 +1174,7 @@ namespace GameDefine
             DateTime firstTime = DateTime.FromBinary(lFirstTime);
             DateTime secondTime = DateTime.FromBinary(lSecondTime);
 
-            TimeSpan deltatime = secondTime - firstTime;
-            return deltatime;
+            return secondTime - firstTime;
         }
         public int[] ConvertStringToIntArray(string strContent)
         {
