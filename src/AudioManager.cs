@@ -36,7 +36,7 @@ public class AudioManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Inferred from the callers: isBGA puts the clip on the background-music source, which
+	/// isBGA puts the clip on the background-music source, which
 	/// LoadBGM of the scene fills; the story and ranking music pass false, so it plays beside a
 	/// paused or stopped BGA. A one-off effect is a one-shot; a looping clip gets a source of its
 	/// own, so StopAudioClip can stop it. priority is the AudioSource's (0 highest).

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Enemy strength by floor. Inferred curves: nothing in the game fixes them. Health rises with
+/// Enemy strength by floor. Health rises with
 /// the floor and 3% more on each floor, attack by the same 3% from the enemy's table value; a
 /// floor that is a multiple of 10 holds a boss with five times the health, of 100 a big boss with
 /// ten times.

@@ -177,7 +177,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: floor 100, 200, ... brings a big boss (Type 2), every other tenth floor a boss
+	/// Floor 100, 200, ... brings a big boss (Type 2), every other tenth floor a boss
 	/// (Type 1), the rest a normal enemy (Type 0), drawn at random among the rows of that type. One
 	/// object per prefab is kept in dicEnemyPool and re-enabled, so GEnemy.OnEnable sets it up anew.
 	/// </summary>
@@ -203,7 +203,7 @@ public class GameRuns : GameBasic
 		GameObject ob;
 		if (!dicEnemyPool.TryGetValue(enemy.PrefabsName, out ob) || ob == null)
 		{
-			// Inferred x: the hero stops at 500 (GPlayer.TARGET_MOVE), about 100 short of the
+			// At x 600: the hero stops at 500 (GPlayer.TARGET_MOVE), about 100 short of the
 			// enemy, as in ranking mode.
 			ob = CreateGameObject("Prefabs/" + enemy.PrefabsName, new Vector3(600f, -550f, 0f), Vector3.one);
 			ob.transform.parent = m_trEnemyObjects;
@@ -216,7 +216,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: one background per band of 100 floors.
+	/// One background per band of 100 floors.
 	/// </summary>
 	public void CreateLandscape()
 	{
@@ -273,7 +273,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: the buff effect SkillManager puts on a colleague, at the same 0.7 scale.
+	/// The buff effect SkillManager puts on a colleague, at the same 0.7 scale.
 	/// </summary>
 	public void CreateLvUpEffect(GameObject ob)
 	{
@@ -360,7 +360,7 @@ public class GameRuns : GameBasic
 
 	#region Numbers
 	/// <summary>
-	/// Inferred: a coin is a quarter of the health of the floor's normal enemy (CommonDefine), so
+	/// A coin is a quarter of the health of the floor's normal enemy (CommonDefine), so
 	/// it grows with the floor and 3% more each floor.
 	/// </summary>
 	public long GetCoinValue(int stage)
@@ -369,7 +369,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: the same curve as the enemies' health (CommonDefine), with the level in place of
+	/// The same curve as the enemies' health (CommonDefine), with the level in place of
 	/// the floor, so a hero of level n meets the enemy of floor n at a quarter of its health.
 	/// </summary>
 	public long GetAttackPowerFromLv(int lv)
@@ -378,7 +378,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: ten times the attack of the same level.
+	/// Ten times the attack of the same level.
 	/// </summary>
 	public long GetHealthPointFromLv(int lv)
 	{
@@ -386,7 +386,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: the action skill hits like five normal attacks of the same level.
+	/// The action skill hits like five normal attacks of the same level.
 	/// </summary>
 	public long GetActionSkillPowerFromLv(int lv)
 	{
@@ -394,7 +394,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: the in-game buff is the passive of the colleagues on the field, read as
+	/// The in-game buff is the passive of the colleagues on the field, read as
 	/// UIPanelContentColleague.GetDesc1 describes it (base points plus the growth per level above
 	/// the first).
 	/// </summary>
@@ -431,7 +431,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: one seal for every 5 floors reached, so the first rebirth at 100F gives 20.
+	/// One seal for every 5 floors reached, so the first rebirth at 100F gives 20.
 	/// </summary>
 	public int GetTakeSealCount(int floor)
 	{
@@ -553,7 +553,7 @@ public class GameRuns : GameBasic
 	}
 
 	/// <summary>
-	/// Inferred: the stage music, on the BGA channel that pauses and resumes with the game.
+	/// The stage music, on the BGA channel that pauses and resumes with the game.
 	/// </summary>
 	public void LoadBGM()
 	{

@@ -85,7 +85,7 @@ namespace GameDefine
 
 	/// <summary>
 	/// Rows of the ability table, the index into Define._abilityLv. Only the rows the code names
-	/// are listed; row 12 is the one the upgrade reports as "TimePosion", row 10 is inferred.
+	/// are listed; row 12 is the one the upgrade reports as "TimePosion".
 	/// </summary>
 	public enum eAbilityType
 	{

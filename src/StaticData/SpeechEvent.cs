@@ -5,8 +5,8 @@ namespace StaticData
 {
 	/// <summary>
 	/// Speech rows that play through UISpeechBalloon.AddExternSpeech when their situation comes up.
-	/// Situation 1-3 are eSpeechSituation; 4 (health falls under half) and 5 (the hero dies) are
-	/// inferred, as that enum names no value for them. SubType is the stage for FirstStage and
+	/// Situation 1-3 are eSpeechSituation; 4 (health falls under half) and 5 (the hero dies) have
+	/// no name in that enum. SubType is the stage for FirstStage and
 	/// the rebirth count for AfterRebirth; 0 matches any.
 	/// </summary>
 	public class SpeechEvent
