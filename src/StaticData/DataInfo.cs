@@ -25,7 +25,7 @@ namespace StaticData
 		}
 		public Texture GetIcon() {
 			// A null or missing IconName gives a null Texture rather than an error.
-			return Resources.Load ("Texture/Quest/" + IconName) as Texture;;
+			return Resources.Load ("Texture/Quest/" + IconName) as Texture;
 		}
 	}
 	
