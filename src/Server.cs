@@ -97,7 +97,7 @@ public class Server {
 	{
 		m_isNoneRetry = isNoneRetry;
 	}
-	public void SetDisconnetCallback(VoidDelegate callback_prev,VoidDelegate callback)
+	public void SetDisconnectCallback(VoidDelegate callback_prev,VoidDelegate callback)
 	{
 		mCallbackDisconnect = callback;
 		mCallbackPrevDisconnect = callback_prev;
