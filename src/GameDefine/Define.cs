@@ -904,9 +904,9 @@ namespace GameDefine
         public void SetTalentPoint(eBuffType buf, int point)
         {
             int buffID = (int)buf;
-            int point2 = _talentPoint.At(buffID);
+            int current = _talentPoint.At(buffID);
             
-            _talentPoint.SetAt(buffID, (point + point2));
+            _talentPoint.SetAt(buffID, (point + current));
         }
 
         public int GetTalentPoint(eBuffType buf)
