@@ -112,7 +112,7 @@ public class GEnemy : GClient
     }
 	}
 
-  public void SetLablInfo()
+  public void SetLabelInfo()
   {
     StaticData.iEnemy data = StaticData.EnemyData.Instance.GetArrEnemy[m_idnr];
     GameRuns.Instance.SetEnemyName(Localization.Get(data.NameCode));

@@ -339,9 +339,9 @@ public class Server {
 	public void ReqLogin(string pid,int osType,string gameName,string userName,int buildNo,ResponseCallback callback)
 	{
 		var dic = new Dictionary<string,object>();
-		if( GameDefine.Define.isVilidateString(pid, 1) )
+		if( GameDefine.Define.isValidString(pid, 1) )
 			dic.Add (NetCommon.PacketKey.PID, pid);
-		if( GameDefine.Define.isVilidateString(userName, 1) )
+		if( GameDefine.Define.isValidString(userName, 1) )
 			dic.Add (NetCommon.PacketKey.UserName, userName);
 		dic.Add (NetCommon.PacketKey.GameName, gameName);
 

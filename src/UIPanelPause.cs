@@ -134,7 +134,7 @@ public class UIPanelPause : UIPanelBasic
 	{
 		if( Define.Instance.isSignedGameCenter() )
 		{
-			Define.Instance.ShowLeadboard ();
+			Define.Instance.ShowLeaderboard ();
 		} // if ( Define.Instance.isSignedGameCenter () )
 		else
 		{

@@ -365,7 +365,7 @@ public class UIPanelRankingMain : UIPanelBasic {
 			m_obEnemys[i].isDisable = (positioning == i) ? false : true;
 		}
 		GPlayer.Instance.obEnemy = GEnemy.Instance;
-		GEnemy.Instance.SetLablInfo();
+		GEnemy.Instance.SetLabelInfo();
 	}
 
 	/// <summary>

@@ -1296,7 +1296,7 @@ namespace GameDefine
             Prime31.PlayGameServices.authenticate();
         }
 
-        public void ShowLeadboard()
+        public void ShowLeaderboard()
         {
             Prime31.PlayGameServices.showLeaderboards();
         }
@@ -1391,7 +1391,7 @@ namespace GameDefine
             return Convert.ToBase64String(transform.TransformFinalBlock(plainText, 0, plainText.Length));
         }
 
-        public static bool isVilidateString(string msg, int maxLen = 1)
+        public static bool isValidString(string msg, int maxLen = 1)
         {
             if (String.IsNullOrEmpty(msg))
                 return false;
