@@ -12,7 +12,7 @@ using Json = MiniJSON.Json;
 public class UIPanelMain : MonoBehaviour
 {
 	public static bool _isNeedLabelUpdate;
-	public static float _isShowPanelRankingInfo;
+	public static float _timerShowPanelRankingInfo;
 	public GameObject m_obTouchWall;
 
 	[SerializeField] private GameObject[] m_btnTab;
@@ -107,7 +107,7 @@ public class UIPanelMain : MonoBehaviour
 
 	void Awake()
 	{
-		m_noticcount = 2;
+		m_noticcount = Define.SHOW_NOTIC_STAGECNT;
 
 		Define.Instance.AddClickEventListener(m_btnTab[0], onClickTab);
 		Define.Instance.AddClickEventListener(m_btnTab[1], onClickTab);
@@ -289,13 +289,13 @@ public class UIPanelMain : MonoBehaviour
 			long binaryDate = Int64.Parse(PlayerPrefs.GetString("CggI_tXHmwoQAhBD"));
 			TimeSpan time = Define.Instance.DeltaTime(binaryDate, DateTime.Now.ToBinary());
 
-			if (time.TotalSeconds >= 300d)
+			if (time.TotalSeconds >= Define.ARBIT_TIME)
 			{
-				m_arbeitCoinCount = (int) (time.TotalSeconds / 300d);
+				m_arbeitCoinCount = (int) (time.TotalSeconds / Define.ARBIT_TIME);
 				bool isMaxCount = false;
-				if (m_arbeitCoinCount >= 100)
+				if (m_arbeitCoinCount >= Define.MAX_ARBEITCOIN)
 				{
-					m_arbeitCoinCount = 100;
+					m_arbeitCoinCount = Define.MAX_ARBEITCOIN;
 					isMaxCount = true;
 				}
 
@@ -397,12 +397,12 @@ public class UIPanelMain : MonoBehaviour
 
 		// A positive value set elsewhere acts as a countdown. When it reaches 0, the ranking panel
 		// opens once.
-		if (_isShowPanelRankingInfo > 0)
+		if (_timerShowPanelRankingInfo > 0)
 		{
-			_isShowPanelRankingInfo -= Time.deltaTime;
-			if (_isShowPanelRankingInfo <= 0)
+			_timerShowPanelRankingInfo -= Time.deltaTime;
+			if (_timerShowPanelRankingInfo <= 0)
 			{
-				_isShowPanelRankingInfo = 0f;
+				_timerShowPanelRankingInfo = 0f;
 				UIPanelRanking panel = GameRuns.Instance.GetPanel<UIPanelRanking>("PanelRanking", true);
 				panel.Show(true);
 			}
@@ -585,7 +585,7 @@ public class UIPanelMain : MonoBehaviour
 
 			// m_noticcount starts at 2 in Awake, so the first stage clear shows the quest notice.
 			// After that it shows on every second clear.
-			if (++m_noticcount >= 2)
+			if (++m_noticcount >= Define.SHOW_NOTIC_STAGECNT)
 			{
 				m_noticcount = 0;
 				ShowQuestNotic(true);
@@ -997,7 +997,7 @@ public class UIPanelMain : MonoBehaviour
 	public void CreateMissionData(int idnr, bool isCreatePrefabs = true)
 	{
 		// Sub-quests are capped at 5 + _questNumLv. Main quests do not count toward this cap.
-		if (GetMissionCount() >= 5 + Define._questNumLv.Int)
+		if (GetMissionCount() >= Define.MAX_QUESTNUM + Define._questNumLv.Int)
 		{
 			ShowQuestNotic(false);
 			return;
@@ -1242,7 +1242,7 @@ public class UIPanelMain : MonoBehaviour
 
 	public void ShowQuestNotic(bool isShow)
 	{
-		if (GetMissionCount() >= 5 + Define._questNumLv.Int)
+		if (GetMissionCount() >= Define.MAX_QUESTNUM + Define._questNumLv.Int)
 		{
 			isShow = false;
 		}
@@ -1367,7 +1367,7 @@ public class UIPanelMain : MonoBehaviour
 
 		// After 15 minutes of runtime, the next tab click may show a full-page ad for
 		// non-purchasers with banners enabled. The timer then restarts.
-		if (m_timerRuntime >= 15 * 60)
+		if (m_timerRuntime >= Define.ADMOB_FULLPAGE_TIME)
 		{
 			m_timerRuntime = 0;
 
