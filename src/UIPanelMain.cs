@@ -605,10 +605,10 @@ public class UIPanelMain : MonoBehaviour
 				m_obNewQuestNotic.SetActive(true);
 				Invoke("InvokeHideNewQuest", 8.0f);
 
-				if (m_panelList[0].gameObject.activeSelf)
+				if (m_panelList[(int) eContentsType.Quest].gameObject.activeSelf)
 				{
 					GetPanelMainList((int) eContentsType.Quest)
-						.ResetPosition(m_panelList[0].verticalScrollBar);
+						.ResetPosition(m_panelList[(int) eContentsType.Quest].verticalScrollBar);
 				}
 			}
 
@@ -747,9 +747,9 @@ public class UIPanelMain : MonoBehaviour
 		fade.alpha = 0f;
 		fade.gameObject.SetActive(false);
 
-		if (m_panelList[0].gameObject.activeSelf)
+		if (m_panelList[(int) eContentsType.Quest].gameObject.activeSelf)
 		{
-			GetPanelMainList((int) eContentsType.Quest).ResetPosition(m_panelList[0].verticalScrollBar);
+			GetPanelMainList((int) eContentsType.Quest).ResetPosition(m_panelList[(int) eContentsType.Quest].verticalScrollBar);
 		}
 
 		ChangeTabSelect(eContentsType.Quest);
@@ -1136,7 +1136,7 @@ public class UIPanelMain : MonoBehaviour
 		{
 			iMission ism = m_arrCurrentQuest[i];
 			iQuest iq = StaticData.QuestData.Instance.GetArrQuest[ism.idnr];
-			if (iq.MainType == 0)
+			if (iq.MainType == (int) eMissionType.KillEnemy)
 			{
 				if (iq.SubType == 0 || iq.SubType == enemyID)
 				{
@@ -1166,7 +1166,7 @@ public class UIPanelMain : MonoBehaviour
 					}
 				}
 			}
-			else if (iq.MainType == 1)
+			else if (iq.MainType == (int) eMissionType.CollectItem)
 			{
 				iEnemy enemy = EnemyData.Instance.GetArrEnemy[enemyID];
 				if (enemy.DropItemID > 0)
@@ -1177,7 +1177,7 @@ public class UIPanelMain : MonoBehaviour
 					int dropRate = enemy.DropItemID % 100;
 					if (iq.SubType == dropType && Random.Range(0, 99) < dropRate)
 					{
-						GameRuns.Instance.GetDropItem.Add(100 + ism.idnr);
+						GameRuns.Instance.GetDropItem.Add((int) eItemType.Quest + ism.idnr);
 					}
 				}
 			}
@@ -1274,7 +1274,7 @@ public class UIPanelMain : MonoBehaviour
 			// With 3 or fewer quests, the list is snapped back to its start position.
 			if (m_arrCurrentQuest.Count <= 3)
 			{
-				GetPanelMainList((int) eContentsType.Quest).ResetPosition(m_panelList[0].verticalScrollBar);
+				GetPanelMainList((int) eContentsType.Quest).ResetPosition(m_panelList[(int) eContentsType.Quest].verticalScrollBar);
 			}
 		}
 	}
