@@ -464,10 +464,10 @@ public class UIPanelMain : MonoBehaviour
 		}
 	}
 
-	public void SetEnemyHPSlider(GEnemy eb)
+	public void SetEnemyHPSlider(GEnemy enemy)
 	{
-		m_sliderEnemyHP.value = (float) eb.healthPoint / (float) eb.maxHealthPoint;
-		m_strEnemyHP.text = eb.healthPoint + "/" + eb.maxHealthPoint;
+		m_sliderEnemyHP.value = (float) enemy.healthPoint / (float) enemy.maxHealthPoint;
+		m_strEnemyHP.text = enemy.healthPoint + "/" + enemy.maxHealthPoint;
 	}
 
 	public void SetEnemyName(string strName)
@@ -697,7 +697,7 @@ public class UIPanelMain : MonoBehaviour
 		GameRuns.Instance.ClearItemObjects();
 
 		// Read before the reset. evoLv is kept for the analytics value sent at the end.
-		int tSeal = GPlayer.Instance.GetLastRebirthSealCount();
+		int rebirthSeal = GPlayer.Instance.GetLastRebirthSealCount();
 		int evoLv = Define._evolutionLv.Int;
 
 		// 초기화
@@ -710,7 +710,7 @@ public class UIPanelMain : MonoBehaviour
 		Define._seoulCount.SetAt(0, 0);
 		Define._seoulCount.SetAt(1, 0);
 		Define._seoulCount.SetAt(2, 0);
-		Define._sealCount.Int += (isSuper ? 2 * tSeal : tSeal);
+		Define._sealCount.Int += (isSuper ? 2 * rebirthSeal : rebirthSeal);
 		// Slot 0 of _abilityLv acts as the rebirth counter. SetLabelUpdate, the review prompt and
 		// the rebirth achievement all read it.
 		Define._abilityLv.SetAt(0, Define._abilityLv.At(0) + 1);
@@ -763,10 +763,10 @@ public class UIPanelMain : MonoBehaviour
 
 		// Groups the rebirth count into bands of 5 for analytics. For example, 7 gives "6T-10T"
 		// and 5 gives "6T-10T", while 4 gives "1T-5T".
-		int cntEvo = Define._abilityLv.At(0);
-		int cnt1 = (cntEvo / 5) * 5 + 1;
-		int cnt5 = (cntEvo / 5) * 5 + 5;
-		GoogleAnalytics.SendEvent("GameAction", "Rebirth", string.Format("{0}T-{1}T", cnt1, cnt5), evoLv);
+		int rebirthCount = Define._abilityLv.At(0);
+		int bandFirst = (rebirthCount / 5) * 5 + 1;
+		int bandLast = (rebirthCount / 5) * 5 + 5;
+		GoogleAnalytics.SendEvent("GameAction", "Rebirth", string.Format("{0}T-{1}T", bandFirst, bandLast), evoLv);
 	}
 
 	/// <summary>
@@ -844,8 +844,8 @@ public class UIPanelMain : MonoBehaviour
 
 		int prob = 0;
 		int attr = 0;
-		var max = arrType[Random.Range(0, arrType.Count)];
-		switch (max)
+		var talentType = arrType[Random.Range(0, arrType.Count)];
+		switch (talentType)
 		{
 			case eBuffType.Attack_Percent:
 				prob = Random.Range(3, 6);
@@ -881,7 +881,7 @@ public class UIPanelMain : MonoBehaviour
 				break;
 		}
 
-		attr = (int) max;
+		attr = (int) talentType;
 		// Packs the talent as type in the high 16 bits and value in the low 16 bits. GetTalentDesc
 		// unpacks it the same way. For example, type 2 with value 4 becomes 0x20004. When no
 		// talent is rolled, it stays 0 from the reset.
@@ -1003,20 +1003,20 @@ public class UIPanelMain : MonoBehaviour
 			return;
 		}
 
-		iMission nmsg;
-		nmsg = new iMission();
-		nmsg.idnr = idnr;
-		nmsg.isNew = 0;
-		nmsg.progress = 0;
-		nmsg.clearstage = 0;
-		nmsg.typeNum = StaticData.QuestData.Instance.GetArrQuest[idnr].TypeNum;
-		m_arrCurrentQuest.Add(nmsg);
+		iMission mission;
+		mission = new iMission();
+		mission.idnr = idnr;
+		mission.isNew = 0;
+		mission.progress = 0;
+		mission.clearstage = 0;
+		mission.typeNum = StaticData.QuestData.Instance.GetArrQuest[idnr].TypeNum;
+		m_arrCurrentQuest.Add(mission);
 		SortQuestData();
 		SaveMissionData();
 
 		if (isCreatePrefabs)
 		{
-			GetPanelMainList((int) eContentsType.Quest).AddContentQuest(nmsg);
+			GetPanelMainList((int) eContentsType.Quest).AddContentQuest(mission);
 		}
 	}
 
@@ -1045,14 +1045,14 @@ public class UIPanelMain : MonoBehaviour
 		foreach (object iter in obj)
 		{
 			Dictionary<string, object> arr = (Dictionary<string, object>) iter;
-			iMission nmsg;
-			nmsg = new iMission();
-			nmsg.idnr = Convert.ToInt32(arr["ID"]);
-			nmsg.isNew = Convert.ToInt32(arr["IsNew"]);
-			nmsg.progress = Convert.ToInt32(arr["ProgressValue"]);
-			nmsg.clearstage = Convert.ToInt32(arr["ClearStage"]);
-			nmsg.typeNum = StaticData.QuestData.Instance.GetArrQuest[nmsg.idnr].TypeNum;
-			m_arrCurrentQuest.Add(nmsg);
+			iMission mission;
+			mission = new iMission();
+			mission.idnr = Convert.ToInt32(arr["ID"]);
+			mission.isNew = Convert.ToInt32(arr["IsNew"]);
+			mission.progress = Convert.ToInt32(arr["ProgressValue"]);
+			mission.clearstage = Convert.ToInt32(arr["ClearStage"]);
+			mission.typeNum = StaticData.QuestData.Instance.GetArrQuest[mission.idnr].TypeNum;
+			m_arrCurrentQuest.Add(mission);
 		}
 
 		SortQuestData();
@@ -1140,7 +1140,7 @@ public class UIPanelMain : MonoBehaviour
 			{
 				if (iq.SubType == 0 || iq.SubType == enemyID)
 				{
-					int oldV = ism.progress;
+					int oldProgress = ism.progress;
 
 					ism.progress++;
 					ism.clearstage = Define._stage.Int;
@@ -1159,7 +1159,7 @@ public class UIPanelMain : MonoBehaviour
 						UIPanelForeground.Instance.obNoticQuest.SetActive(true);
 						// The day quest increments only on the kill that crosses the target, not
 						// on later kills.
-						if (oldV < iq.TypeNum) // day quest
+						if (oldProgress < iq.TypeNum) // day quest
 						{
 							UIPanelDayQuest.IncreaseDayQuest(UIPanelDayQuest.eType.NormalQuest);
 						}
