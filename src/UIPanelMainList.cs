@@ -33,7 +33,7 @@ public class UIPanelMainList : MonoBehaviour {
 	/// Quest rows added later are named from 100 upward so they sort after the rows created at
 	/// start, whose names come from their list index.
 	/// </summary>
-	private int m_mcount = 100;
+	private int m_nextQuestRowName = 100;
 	
 	private void Awake(){
 		UIPanel panel = GetComponent<UIPanel>();
@@ -112,8 +112,8 @@ public class UIPanelMainList : MonoBehaviour {
 		case UIPanelMain.eContentsType.Evolution:
 			// Evolution rows are not cloned; every existing UIPanelContentEvolution in the scene
 			// is taken, so their order follows FindObjectsOfType.
-			UIPanelContentEvolution[] arrEvolitionContent = GameObject.FindObjectsOfType<UIPanelContentEvolution>();
-			foreach( UIPanelContentEvolution evoContent in arrEvolitionContent ){
+			UIPanelContentEvolution[] arrEvolutionContent = GameObject.FindObjectsOfType<UIPanelContentEvolution>();
+			foreach( UIPanelContentEvolution evoContent in arrEvolutionContent ){
 				evoContent.initialize();
 				
 				m_arrList.Add(evoContent.gameObject);
@@ -161,8 +161,8 @@ public class UIPanelMainList : MonoBehaviour {
 				}
 				
 				GameObject obCurContents = CreateChildPrefabs(m_obListChild, i);
-				UIPanelContentShop cotents = obCurContents.GetComponent<UIPanelContentShop>();
-				cotents.initialize(StaticData.ShopData.Instance.GetArrShop[i]);
+				UIPanelContentShop contents = obCurContents.GetComponent<UIPanelContentShop>();
+				contents.initialize(StaticData.ShopData.Instance.GetArrShop[i]);
 				
 				m_arrList.Add(obCurContents);
 			}
@@ -178,7 +178,7 @@ public class UIPanelMainList : MonoBehaviour {
 	}
 
 	private GameObject CreateChildPrefabs(GameObject source, int index){
-		GameObject child = Instantiate(source) as GameObject;
+		GameObject child = Instantiate(source);
 		child.SetActive(true);
 		// Zero-padded names such as "007" keep the grid's name sort equal to numeric order.
 		child.name = index.ToString("D3");
@@ -215,7 +215,7 @@ public class UIPanelMainList : MonoBehaviour {
 	public void AddContentQuest(GameDefine.iMission mission){
 		UIPanelMain pan = GameRuns.Instance.m_panelMain;
 
-		var child = CreateChildPrefabs(m_obListChild, m_mcount++);
+		var child = CreateChildPrefabs(m_obListChild, m_nextQuestRowName++);
 		child.transform.localPosition = new Vector3(0, 0, 0);
 		child.GetComponent<UIPanelContentQuest>().initialize(mission.idnr);
 	
@@ -274,15 +274,15 @@ public class UIPanelMainList : MonoBehaviour {
 		while(true){
 			yield return new WaitForSeconds(0.01f);
 			
-			float vb = scroll.value;
-			vb += Time.smoothDeltaTime * 10.0f;
+			float barValue = scroll.value;
+			barValue += Time.smoothDeltaTime * 10.0f;
 			
-			if( vb >= val ){
-				vb = val;
+			if( barValue >= val ){
+				barValue = val;
 				isStop = true;
 			}
 			
-			scroll.value = vb;
+			scroll.value = barValue;
 			
 			if( isStop ){
 				break;
