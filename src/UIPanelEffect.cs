@@ -48,7 +48,7 @@ public class UIPanelEffect : MonoBehaviour
 		}
 		if( content == null ) 
 		{
-			GameObject obj = Instantiate( m_damage00font52 ) as GameObject;
+			GameObject obj = Instantiate( m_damage00font52 );
 			// The clone is parented next to the template so it shares the template's panel space
 			// and depth.
 			obj.transform.parent = m_damage00font52.transform.parent;
@@ -56,9 +56,9 @@ public class UIPanelEffect : MonoBehaviour
 			content = obj.GetComponent< GEffectContent >();
 			m_arrDamage00.Add( content );
 		}
-		// Game mode 0 places the number at x 187, any other mode at x 70; y and z are the same in
+		// The Normal game mode places the number at x 187, any other mode at x 70; y and z are the same in
 		// both.
-		float x = (int)GameRuns.Instance.m_gameMode == 0 ? 187.0f : 70.0f;
+		float x = GameRuns.Instance.m_gameMode == GameDefine.eGameMode.Normal ? 187.0f : 70.0f;
 		content.gameObject.transform.localPosition = new Vector3( x, 210.0f, -10.0f );
 		content.gameObject.transform.localScale = Vector3.one;
 		content.gameObject.SetActive( true );
@@ -84,7 +84,7 @@ public class UIPanelEffect : MonoBehaviour
 		}
 		if( content == null ) 
 		{
-			GameObject obj = Instantiate( isSuper ? m_damage02font58 : m_damage01font58 ) as GameObject;
+			GameObject obj = Instantiate( isSuper ? m_damage02font58 : m_damage01font58 );
 			// Both kinds are parented under the normal template's parent, even for a super hit.
 			obj.transform.parent = m_damage01font58.transform.parent;
 			obj.transform.localScale = Vector3.one;
@@ -98,7 +98,7 @@ public class UIPanelEffect : MonoBehaviour
 				m_arrDamage01.Add( content );
 			}
 		}
-		float x = (int)GameRuns.Instance.m_gameMode == 0 ? 187.0f : 70.0f;
+		float x = GameRuns.Instance.m_gameMode == GameDefine.eGameMode.Normal ? 187.0f : 70.0f;
 		content.gameObject.transform.localPosition = new Vector3( x, 210.0f, -10.0f );
 		// Super hits are drawn at 1.3 times size; the scale is set on every use because the clone
 		// may come from the pool.
@@ -121,7 +121,7 @@ public class UIPanelEffect : MonoBehaviour
 		}
 		if( content == null ) 
 		{
-			GameObject obj = Instantiate( m_obGoldGet ) as GameObject;
+			GameObject obj = Instantiate( m_obGoldGet );
 			obj.transform.parent = m_obGoldGet.transform.parent;
 			obj.transform.localScale = Vector3.one;
 			content = obj.GetComponent< GEffectContent >();
@@ -157,7 +157,7 @@ public class UIPanelEffect : MonoBehaviour
 				// returns to the pool.
 				if( obj.m_anim[obj.m_anim.clip.name].normalizedTime >= 1.0f )
 				{
-					obj.gameObject.gameObject.SetActive( false );
+					obj.gameObject.SetActive( false );
 				}
 			}
 		}
@@ -171,7 +171,7 @@ public class UIPanelEffect : MonoBehaviour
 			{
 				if( obj.m_anim[obj.m_anim.clip.name].normalizedTime >= 1.0f )
 				{
-					obj.gameObject.gameObject.SetActive( false );
+					obj.gameObject.SetActive( false );
 				}
 			}
 		}
@@ -182,7 +182,7 @@ public class UIPanelEffect : MonoBehaviour
 			{
 				if( obj.m_anim[obj.m_anim.clip.name].normalizedTime >= 1.0f )
 				{
-					obj.gameObject.gameObject.SetActive( false );
+					obj.gameObject.SetActive( false );
 				}
 			}
 		}
@@ -196,7 +196,7 @@ public class UIPanelEffect : MonoBehaviour
 			{
 				if( obj.m_anim[obj.m_anim.clip.name].normalizedTime >= 1.0f )
 				{
-					obj.gameObject.gameObject.SetActive( false );
+					obj.gameObject.SetActive( false );
 				}
 			}
 		}
