@@ -46,7 +46,7 @@ public class UIPanelBasic : MonoBehaviour {
     {
         if (isClickBackSpaceKey())
         {
-            UIPanelMessageBox question = FindObjectOfType<UIPanelMessageBox>() as UIPanelMessageBox;
+            UIPanelMessageBox question = FindObjectOfType<UIPanelMessageBox>();
             if (null == question || !question.gameObject.activeSelf)
             {
                 OnOut();

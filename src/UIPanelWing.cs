@@ -56,7 +56,7 @@ public class UIPanelWing : UIPanelBasic
 		{
 			for (int i = 1; i < StaticData.WingData.Instance.GetArrWings.Count; i++)
 			{
-				GameObject ob = GameObject.Instantiate(m_content) as GameObject;
+				GameObject ob = GameObject.Instantiate(m_content);
 				ob.name = "Content" + i.ToString("D2");
 				ob.transform.parent = m_content.transform.parent;
 				ob.transform.localScale = Vector3.one;
@@ -66,8 +66,8 @@ public class UIPanelWing : UIPanelBasic
 				content.initialize(i);
 			}
 			
-			UIPanelWingContent tab = m_content.GetComponent<UIPanelWingContent>();
-			tab.initialize(0);
+			UIPanelWingContent firstContent = m_content.GetComponent<UIPanelWingContent>();
+			firstContent.initialize(0);
 		}
 		
 		m_grid.repositionNow = true;
