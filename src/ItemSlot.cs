@@ -31,10 +31,10 @@ public class ItemSlot : MonoBehaviour {
 		// the slot's display unchanged.
 		if(StaticData.ItemData.Instance.GetArrItem.ContainsKey(item.itemID))
 		{
-			StaticData.iItem temp = StaticData.ItemData.Instance.GetArrItem[item.itemID];
+			StaticData.iItem itemData = StaticData.ItemData.Instance.GetArrItem[item.itemID];
 			int nGrade = item.grade.Int;
 
-			m_texPort.mainTexture = temp.GetIcon();
+			m_texPort.mainTexture = itemData.GetIcon();
 			m_strGrade.text = nGrade.ToString();
 			// Grades up to 6 show the number label, and anything higher shows only the
 			// seventh-grade marker.
