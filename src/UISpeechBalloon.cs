@@ -47,7 +47,7 @@ public class UISpeechBalloon : MonoBehaviour
     /// </summary>
     private Dictionary<int, int> m_arrNormalSpeechPermission = new Dictionary<int, int>();
     private float m_timerNormal = 0f;
-    private bool m_isHided = false;
+    private bool m_isNextPressed = false;
 
     public static UISpeechBalloon Instance
     {
@@ -109,7 +109,7 @@ public class UISpeechBalloon : MonoBehaviour
                     m_strDescExt.text = m_current.desc;
                     // Clears a next-button press made before this line appeared so it does not
                     // skip it.
-                    m_isHided = false;
+                    m_isNextPressed = false;
                     m_texPortrait.spriteName = (m_current.talker == 0) ? "speechimg00" : "speechimg01";
                 }
             }
@@ -130,9 +130,9 @@ public class UISpeechBalloon : MonoBehaviour
                     enableNext = true;
                 }
             }
-            else if (m_obParent[1].activeSelf && m_isHided)
+            else if (m_obParent[1].activeSelf && m_isNextPressed)
             {
-                m_isHided = false;
+                m_isNextPressed = false;
                 enableNext = true;
             }
 
@@ -185,12 +185,11 @@ public class UISpeechBalloon : MonoBehaviour
         wPos.y -= (m_current.talker == 1) ? 30f : 0f;
         wPos.z = 0.0f;
 
-        // When the player is dead the balloon is shifted 190 left and 50 down; the y shift reuses
-        // the 50 s speech-time constant as a distance.
+        // When the player is dead the balloon is shifted 190 left and 50 down.
         if (GPlayer.Instance.healthPoint <= 0)
         {
             wPos.x -= 190f;
-            wPos.y -= NORMAL_SPEECH_TIME;
+            wPos.y -= 50f;
         }
 
         // Keeps the balloon from going past -240 on the left edge.
@@ -219,7 +218,7 @@ public class UISpeechBalloon : MonoBehaviour
             if (m_arrNormalSpeechPermission.ContainsKey(m_arrNormalSpeech[rand]) == true)
             {                
                 AddNormalSpeech(Localization.Get(string.Format("NormalSpeech{0:00}", m_arrNormalSpeech[rand])), false);
-                // When the chosen line is id 20 (m_stoneNo), three drops of item 3 are added two
+                // When the chosen line is id 20 (m_stoneNo), three stone drops are added two
                 // seconds later.
                 if (m_arrNormalSpeech[rand] == m_stoneNo.Int)
                 {
@@ -240,9 +239,9 @@ public class UISpeechBalloon : MonoBehaviour
         GEnemy tEnemy = GEnemy.Instance;
         if (tEnemy != null)
         {
-            GameRuns.Instance.GetDropItem.Add(3);
-            GameRuns.Instance.GetDropItem.Add(3);
-            GameRuns.Instance.GetDropItem.Add(3);          
+            GameRuns.Instance.GetDropItem.Add((int)GameDefine.eItemType.Stone);
+            GameRuns.Instance.GetDropItem.Add((int)GameDefine.eItemType.Stone);
+            GameRuns.Instance.GetDropItem.Add((int)GameDefine.eItemType.Stone);          
         }
     }
 
@@ -285,7 +284,7 @@ public class UISpeechBalloon : MonoBehaviour
 
         // An Evolution or Tutorial line still on screen is never interrupted by another external
         // sequence.
-        if (m_current.timer > 0f && m_current.type > 0) return;
+        if (m_current.timer > 0f && m_current.type > eType.Normal) return;
         
         m_timerNormal = 0f;
         m_arrSpeech.Clear();
@@ -317,6 +316,6 @@ public class UISpeechBalloon : MonoBehaviour
 
     private void onClickNext(GameObject go)
     {
-        m_isHided = true;
+        m_isNextPressed = true;
     }
 }
