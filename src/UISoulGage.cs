@@ -77,71 +77,71 @@ public class UISoulGage : MonoBehaviour
     /// </summary>
     private void SetSoulIcon()
     {
-        int eType = 0;
+        int soulType = 0;
         // The icon suffix follows fullness: "01" when the bar is at 1 or more, "00" otherwise, so
         // calling again after filling swaps the sprite.
-        string sType = (m_progress.value >= 1.0f) ? "01" : "00";
-        StaticData.iEvolution tEVO = StaticData.EvolutionData.Instance.GetArrEvolution[GameDefine.Define._evolutionLv.Int + 1];
+        string spriteSuffix = (m_progress.value >= 1.0f) ? "01" : "00";
+        StaticData.iEvolution nextEvolution = StaticData.EvolutionData.Instance.GetArrEvolution[GameDefine.Define._evolutionLv.Int + 1];
         if (m_slot == 0)
         {            
-            m_maxcount = tEVO.Soul1Cost;
+            m_maxcount = nextEvolution.Soul1Cost;
             // Soul types in the table start at 1; the sprite name and colour switch use it
             // 0-based, e.g. type 3 gives "item_soul02_00".
-            eType = tEVO.Soul1Type - 1;
-            m_sprIcon.spriteName = string.Format("item_soul{0:00}_{1}", eType, sType);
+            soulType = nextEvolution.Soul1Type - 1;
+            m_sprIcon.spriteName = string.Format("item_soul{0:00}_{1}", soulType, spriteSuffix);
         }
         else if (m_slot == 1)
         {            
-            m_maxcount = tEVO.Soul2Cost;
-            eType = tEVO.Soul2Type - 1;
-            m_sprIcon.spriteName = string.Format("item_soul{0:00}_{1}", eType, sType);
+            m_maxcount = nextEvolution.Soul2Cost;
+            soulType = nextEvolution.Soul2Type - 1;
+            m_sprIcon.spriteName = string.Format("item_soul{0:00}_{1}", soulType, spriteSuffix);
         }
         else
         {
-            m_maxcount = tEVO.Soul3Cost;
-            eType = tEVO.Soul3Type - 1;
-            m_sprIcon.spriteName = string.Format("item_soul{0:00}_{1}", eType, sType);
+            m_maxcount = nextEvolution.Soul3Cost;
+            soulType = nextEvolution.Soul3Type - 1;
+            m_sprIcon.spriteName = string.Format("item_soul{0:00}_{1}", soulType, spriteSuffix);
         }
         m_sprIcon.MakePixelPerfect();
 
         // 파티클 색상 지정
-        Color sColor = Color.white;
+        Color particleColor = Color.white;
         // Types outside 0 to 6 leave the foreground colour unchanged and the particle white.
-        switch (eType)
+        switch (soulType)
         {
             case 0:
                 m_foreground.color = new Color(205 / 255f, 36 / 255f, 36 / 255f);
-                sColor = new Color(210 / 255f, 82 / 255f, 82 / 255f);
+                particleColor = new Color(210 / 255f, 82 / 255f, 82 / 255f);
                 break;
             case 1:
                 m_foreground.color = new Color(142 / 255f, 205 / 255f, 36 / 255f);
-                sColor = new Color(23 / 255f, 255 / 255f, 0 / 255f);
+                particleColor = new Color(23 / 255f, 255 / 255f, 0 / 255f);
                 break;
             case 2:
                 m_foreground.color = new Color( 36 / 255f, 173 / 255f, 205 / 255f);
-                sColor = new Color(0 / 255f, 71 / 255f, 240 / 255f);
+                particleColor = new Color(0 / 255f, 71 / 255f, 240 / 255f);
                 break;
             case 3:
                 m_foreground.color = new Color(205 / 255f, 96 / 255f, 36 / 255f);
-                sColor = new Color(205 / 255f, 96 / 255f, 36 / 255f);
+                particleColor = new Color(205 / 255f, 96 / 255f, 36 / 255f);
                 break;
             case 4:
                 m_foreground.color = new Color(205 / 255f, 36 / 255f, 172 / 255f);
-                sColor = new Color(253 / 255f, 15 / 255f, 207 / 255f);
+                particleColor = new Color(253 / 255f, 15 / 255f, 207 / 255f);
                 break;
             case 5:
                 m_foreground.color = new Color(205 / 255f, 159 / 255f, 36 / 255f);
-                sColor = new Color(184 / 255f, 157 / 255f, 86 / 255f);
+                particleColor = new Color(184 / 255f, 157 / 255f, 86 / 255f);
                 break;
             case 6:
                 m_foreground.color = new Color( 85 / 255f, 36 / 255f, 205 / 255f);
-                sColor = new Color(73 / 255f, 10 / 255f, 230 / 255f);
+                particleColor = new Color(73 / 255f, 10 / 255f, 230 / 255f);
                 break;
         }
 
         if (m_sysParticle != null)
         {
-            m_sysParticle.startColor = sColor;
+            m_sysParticle.startColor = particleColor;
         }
     }
 	
@@ -156,7 +156,7 @@ public class UISoulGage : MonoBehaviour
         {
             m_timer = 0;
 
-            int tempsaveC = m_lastCount;
+            int previousCount = m_lastCount;
             if(m_lastCount != GameDefine.Define._seoulCount.At(m_slot))
             {
                 m_lastCount = GameDefine.Define._seoulCount.At(m_slot);
@@ -173,9 +173,9 @@ public class UISoulGage : MonoBehaviour
 
                 if(m_sysParticle != null && GameDefine.Define._enablequality)
                 {
-                    // tempsaveC is -1 only on the first refresh, so the initial fill plays no
+                    // previousCount is -1 only on the first refresh, so the initial fill plays no
                     // burst unless the gauge is already full.
-                    if (tempsaveC > -1 || m_progress.value >= 1.0f)
+                    if (previousCount > -1 || m_progress.value >= 1.0f)
                     {
                         m_sysParticle.Stop();
                         m_sysParticle.Play();
