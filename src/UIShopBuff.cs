@@ -56,7 +56,7 @@ public class UIShopBuff : MonoBehaviour
 
     void InvokeUpdateBuff()
     {
-        string [] stringArray = new string[]{
+        string [] startTimeKeys = new string[]{
             "CggI_kXHmwoQAhAP",
             "CggI_kXHmwoQAhAQ",
             "CggI_tXHmwoQAhAR"
@@ -68,32 +68,32 @@ public class UIShopBuff : MonoBehaviour
                 continue;
             }
 
-            float tm = 0f;
-            string key = stringArray[type];
+            float remainTime = 0f;
+            string key = startTimeKeys[type];
             // Type 1 lasts 1200 s, the others 600 s; with no stored start time the boost counts as
             // expired.
             int maxTime = (type == 1) ? 1200 : 600;
             if( PlayerPrefs.HasKey(key) ) {
                 TimeSpan ts = GameDefine.Define.Instance.DeltaTime(long.Parse(PlayerPrefs.GetString(key)), DateTime.Now.ToBinary());
-                tm = maxTime - (float)ts.TotalSeconds;
+                remainTime = maxTime - (float)ts.TotalSeconds;
             }
-            if( tm <= 0f ) {
+            if( remainTime <= 0f ) {
                 m_type[i] = -1;
                 m_progress[i].gameObject.SetActive(false);
-                SortBuffITem();
-                // Stops this pass, since SortBuffITem repacks the slots and refreshes them itself.
+                SortBuffItem();
+                // Stops this pass, since SortBuffItem repacks the slots and refreshes them itself.
                 break;
             }
 
             // Bar fills as time passes: 150 s left out of 600 s shows 0.75.
-            m_progress[i].value = 1f - (tm / (float)maxTime);
+            m_progress[i].value = 1f - (remainTime / (float)maxTime);
         }
     }
 
     /// <summary>
     /// Repacks active boosts into the leading slots, keeping their order, and hides the empty ones.
     /// </summary>
-    void SortBuffITem()
+    void SortBuffItem()
     {
         System.Collections.Generic.List<int> ls = new System.Collections.Generic.List<int>();
         for(int i=0; i<3; ++i) {
