@@ -47,14 +47,14 @@ public class UISkillButton : MonoBehaviour {
         m_btnSkill.SetActive(cooltimer == 0f && keeptimer == 0f);
         m_progressBar.gameObject.SetActive(!m_btnSkill.activeSelf);
         if( m_skillIndex < 4 ) {
-            int slot_index = GameDefine.Define._armyslotidnr.At(m_skillIndex);
+            int idnr = GameDefine.Define._armyslotidnr.At(m_skillIndex);
             // Skill id 0 means an empty slot: hide both the button and the bar.
-            if( slot_index == 0 ) {
+            if( idnr == 0 ) {
                 m_btnSkill.SetActive(false);
                 m_progressBar.gameObject.SetActive(false);
             }
             else {
-                m_skillData = StaticData.SkillData.Instance.GetArrSkill[slot_index - 1];
+                m_skillData = StaticData.SkillData.Instance.GetArrSkill[idnr - 1];
 
                 if( isUpdateTex ) {
                     m_texProgress.mainTexture = m_texButton.mainTexture = m_skillData.GetIcon();
@@ -118,8 +118,8 @@ public class UISkillButton : MonoBehaviour {
     /// </summary>
     public float GetKeepTimeMax()
     {
-        int index = GameDefine.Define._armyslotidnr.At(m_skillIndex);
-        int colleagueLv = GPlayer.Instance.GetLastColleagueLv(index, false);
+        int idnr = GameDefine.Define._armyslotidnr.At(m_skillIndex);
+        int colleagueLv = GPlayer.Instance.GetLastColleagueLv(idnr, false);
         int max = (m_skillData.KeepTime + (colleagueLv * m_skillData.KeepTimeUp));
 
         int abilityUp = 0;
@@ -136,8 +136,8 @@ public class UISkillButton : MonoBehaviour {
 
     public float GetCoolTimeMax()
     {
-        int index = GameDefine.Define._armyslotidnr.At(m_skillIndex);
-        int colleagueLv = GPlayer.Instance.GetLastColleagueLv(index, false);
+        int idnr = GameDefine.Define._armyslotidnr.At(m_skillIndex);
+        int colleagueLv = GPlayer.Instance.GetLastColleagueLv(idnr, false);
         int max = (m_skillData.CoolTime + (colleagueLv * m_skillData.CoolTimeUp));
         return (float)(max / 1000d);
     }
@@ -152,7 +152,7 @@ public class UISkillButton : MonoBehaviour {
             cooltm = cooltimer / GetCoolTimeMax();
         }
         else {
-            cooltm = cooltimer / 10f;
+            cooltm = cooltimer / GameDefine.Define.ACTIONSKILL_COOLTIME;
         }
         float progress = (keeptimer > 0f) ? keeptm : cooltm;
         // Capped because saved timers may exceed a maximum that has since dropped.
