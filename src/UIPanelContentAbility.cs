@@ -51,7 +51,7 @@ public class UIPanelContentAbility : MonoBehaviour {
     /// Holds the last seen seal count, stone count, or stage for ID 0, whichever this row depends
     /// on. The button is refreshed only when that value changes.
     /// </summary>
-    int m_lastSealNum;
+    int m_lastWatchedValue;
     void FixedUpdate()
     {
 
@@ -59,26 +59,26 @@ public class UIPanelContentAbility : MonoBehaviour {
         {
             if (m_data.GoldType == 0)
             {
-                if(m_lastSealNum != GameDefine.Define._sealCount.Int)
+                if(m_lastWatchedValue != GameDefine.Define._sealCount.Int)
                 {
-                    m_lastSealNum = GameDefine.Define._sealCount.Int;
+                    m_lastWatchedValue = GameDefine.Define._sealCount.Int;
                     UpdateUpgradeButton();
                 }
             }
             else
             {
-                if(m_lastSealNum != GameDefine.Define._stoneCount.Int)
+                if(m_lastWatchedValue != GameDefine.Define._stoneCount.Int)
                 {
-                    m_lastSealNum = GameDefine.Define._stoneCount.Int;
+                    m_lastWatchedValue = GameDefine.Define._stoneCount.Int;
                     UpdateUpgradeButton();
                 }
             }
         }
         else
         {
-            if(m_lastSealNum != GameDefine.Define._stage.Int)
+            if(m_lastWatchedValue != GameDefine.Define._stage.Int)
             {
-                m_lastSealNum = GameDefine.Define._stage.Int;
+                m_lastWatchedValue = GameDefine.Define._stage.Int;
                 UpdateUpgradeButton();
             }
         }
@@ -127,17 +127,17 @@ public class UIPanelContentAbility : MonoBehaviour {
         // refresh.
         if (m_data.ID == 0)
         {
-            m_lastSealNum = GameDefine.Define._stage.Int;
+            m_lastWatchedValue = GameDefine.Define._stage.Int;
         }
         else
         {
             if (m_data.GoldType == 0)
             {
-                m_lastSealNum = GameDefine.Define._sealCount.Int;
+                m_lastWatchedValue = GameDefine.Define._sealCount.Int;
             }
             else
             {
-                m_lastSealNum = GameDefine.Define._stoneCount.Int;
+                m_lastWatchedValue = GameDefine.Define._stoneCount.Int;
             }
         }
 
@@ -169,9 +169,9 @@ public class UIPanelContentAbility : MonoBehaviour {
         // the next level gives 12 points and the current level gives 10, it shows "+2".
         if (m_data.ID == 4)
         {
-            int recoverPointVar = GPlayer.Instance.GetHealthRestorePointFromAbility( GameDefine.Define._abilityLv.At(4));
-            int recoverPoint = GPlayer.Instance.GetHealthRestorePointFromAbility(GameDefine.Define._abilityLv.At(4) + 1);
-            m_strUpgradePoint.text = String.Format("+{0}", recoverPoint - recoverPointVar);
+            int curRecoverPoint = GPlayer.Instance.GetHealthRestorePointFromAbility( GameDefine.Define._abilityLv.At(4));
+            int nextRecoverPoint = GPlayer.Instance.GetHealthRestorePointFromAbility(GameDefine.Define._abilityLv.At(4) + 1);
+            m_strUpgradePoint.text = String.Format("+{0}", nextRecoverPoint - curRecoverPoint);
         }
         else
         {
@@ -307,7 +307,7 @@ public class UIPanelContentAbility : MonoBehaviour {
         {
             GoogleAnalytics.SendEvent(new string[] { "GameAction", "Ability", "GoldSpoon"});
         }
-        else if(m_data.ID == 12)
+        else if(m_data.ID == (int)GameDefine.eAbilityType.IncreaseKeepTime)
         {
             GoogleAnalytics.SendEvent(new string[] { "GameAction", "Ability", "TimePosion" });
         }
