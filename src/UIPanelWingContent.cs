@@ -43,7 +43,7 @@ public class UIPanelWingContent : MonoBehaviour
 		m_sprWing.MakePixelPerfect();
 		
 		// CostType 0 is paid in seals, and any other type shows the stone icon.
-		m_costIcon.spriteName = (m_data.CostType == 0) ? "item_seal" : "item_holystone";
+		m_costIcon.spriteName = (m_data.CostType == (int)GameDefine.eWingBuyCostType.Seal) ? "item_seal" : "item_holystone";
 		m_costIcon.MakePixelPerfect();
 		
 		UpdateButton();
@@ -72,24 +72,24 @@ public class UIPanelWingContent : MonoBehaviour
 	{
 		// Rejects the purchase if the matching currency is short. A CostType other than 0 or 1
 		// passes the check and is granted without any charge.
-		if ((m_data.CostType == 0 && GameDefine.Define._sealCount.Int < m_data.Cost.Int) ||
-			(m_data.CostType == 1 && GameDefine.Define._stoneCount.Int < m_data.Cost.Int))
+		if ((m_data.CostType == (int)GameDefine.eWingBuyCostType.Seal && GameDefine.Define._sealCount.Int < m_data.Cost.Int) ||
+			(m_data.CostType == (int)GameDefine.eWingBuyCostType.Stone && GameDefine.Define._stoneCount.Int < m_data.Cost.Int))
 		{
 			GameRuns.Instance.play_wave("click_none", false);
 			return;
 		}
 
-		string strPam = string.Empty;
+		string strCurrency = string.Empty;
 
-		if (m_data.CostType == 0)
+		if (m_data.CostType == (int)GameDefine.eWingBuyCostType.Seal)
 		{
 			GameDefine.Define._sealCount.Int -= m_data.Cost.Int;
-			strPam = "Seal";
+			strCurrency = "Seal";
 		}
-		else if (m_data.CostType == 1)
+		else if (m_data.CostType == (int)GameDefine.eWingBuyCostType.Stone)
 		{
 			GameDefine.Define._stoneCount.Int -= m_data.Cost.Int;
-			strPam = "Stone";
+			strCurrency = "Stone";
 		}
 
 		// Ownership is set after the charge, and a save follows, so the spend and the unlock are
@@ -106,7 +106,7 @@ public class UIPanelWingContent : MonoBehaviour
 		UIPanelPause.ServerSaveAsk(false);
 		GameDefine.Define.Instance.save_information(GameDefine.eSaveType.None);
 
-		GoogleAnalytics.SendEvent("BuyItem", "Wing", m_index + "-" + strPam);
+		GoogleAnalytics.SendEvent("BuyItem", "Wing", m_index + "-" + strCurrency);
 	}
 	
 	private void onClickEquip(GameObject go)
