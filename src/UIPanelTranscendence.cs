@@ -109,7 +109,7 @@ public class UIPanelTranscendence : UIPanelBasic
 					{
 						// Only the first team slot holding this companion gets the new portrait.
 						Texture t = m_data.GetIcon(GameDefine.Define._armyLv.At(m_data.ID-1) > 5);
-						GameRuns.Instance.m_panelMain.GetPanelMainList(3).SetTeamEditorPortrait(j, t);
+						GameRuns.Instance.m_panelMain.GetPanelMainList((int)UIPanelMain.eContentsType.Colleague).SetTeamEditorPortrait(j, t);
 						break;
 					}
 				}
