@@ -46,10 +46,10 @@ public class UIPanelColleagueState : UIPanelBasic
         // Above level 5, the auto-skill switch, the green name and the alternate portrait appear.
         m_btnAutoSkill.gameObject.SetActive(level > 5);
 
-        int additinalPoint = GPlayer.Instance.GetLastColleagueLvAdd();
-        if (additinalPoint > 0)
+        int additionalPoint = GPlayer.Instance.GetLastColleagueLvAdd();
+        if (additionalPoint > 0)
         {
-            m_strName.text = string.Format("-{0}- Lv{1}(+{2})", Localization.Get(data.NameCode), level, additinalPoint );
+            m_strName.text = string.Format("-{0}- Lv{1}(+{2})", Localization.Get(data.NameCode), level, additionalPoint );
         }
         else
         {
@@ -61,7 +61,7 @@ public class UIPanelColleagueState : UIPanelBasic
 
         // The bonus is added after the name and portrait are set, so those use the base level.
         // Descriptions and skill text use base plus bonus.
-        level += additinalPoint;
+        level += additionalPoint;
 
         m_strDesc.text = UIPanelContentColleague.GetDesc1(data, level) + "\n" + UIPanelContentColleague.GetDesc2(data, level);
 
