@@ -37,14 +37,14 @@ public class UIPanelStateShow : UIPanelBasic
 		// level + 1, so level 2 displays as 3.
 		m_strName.text = GameDefine.Define._abilityLv.At(0) == 0 ? Localization.Get("Title") : Localization.Get("PlayerName", GameDefine.Define._abilityLv.At(0)+1);
 		// The critical damage multiplier is shown as a rounded percent, e.g. 1.5 becomes 150.
-		int cri = Mathf.RoundToInt(player.GetLastCriticalDamagePoint()*100f);
+		int criDamage = Mathf.RoundToInt(player.GetLastCriticalDamagePoint()*100f);
 		// Attack speed is truncated rather than rounded, e.g. 112.9 shows as 112%.
-		int attT = (int)player.GetLastAttackSpeed(true);
+		int attSpeed = (int)player.GetLastAttackSpeed(true);
 		m_strAttPoint.text = Localization.Get("AttackPower")	+ ": " + player.GetLastAttackPoint(false);
 		m_strHPPoint.text = Localization.Get("HealthPoint")		+ ": " + player.GetLastHealthPoint();
-		m_strAttSpeed.text = Localization.Get("AttackSpeed") + ": " + attT.ToString() + "%";
+		m_strAttSpeed.text = Localization.Get("AttackSpeed") + ": " + attSpeed.ToString() + "%";
 		m_strCriPercent.text = Localization.Get("CriticalPoint")	+ ": " + player.GetLastCriticalPoint().ToString("F2") + "%";
-		m_strCriDamage.text = Localization.Get("CriticalPower")	+ ": " + cri.ToString() + "%";
+		m_strCriDamage.text = Localization.Get("CriticalPower")	+ ": " + criDamage.ToString() + "%";
     	m_strAutoHPRegen.text = Localization.Get("AutoRegen") + ": " + player.GetLastHealthRestorePoint();
 		m_strAVoidPercent.text = Localization.Get("AvoidPoint")	+ ": " + player.GetLastAVoidPoint() + "%";
 	}
