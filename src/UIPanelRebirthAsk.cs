@@ -43,13 +43,13 @@ public class UIPanelRebirthAsk : UIPanelBasic {
 	}
 	
 	public void Show() {
-		int _currFlow = GameDefine.Define._stage.Int + 1;
-		int _gainSeal = GPlayer.Instance.GetLastRebirthSealCount();
+		int currentFloor = GameDefine.Define._stage.Int + 1;
+		int gainSeal = GPlayer.Instance.GetLastRebirthSealCount();
 		bool isSuperFree = GameDefine.Define._superRebirthNum.Int > 0;
 
 		m_strNeedStoneNumOfSuperEvolution.text = isSuperFree == false ? "x" + m_superCost.Int : Localization.Get("FreeCost");
-		m_strCurrentFlow.text = Localization.Get("CurrentFlow", _currFlow);
-		m_strGetSealNum.text = Localization.Get("GetSeal", _gainSeal);
+		m_strCurrentFlow.text = Localization.Get("CurrentFlow", currentFloor);
+		m_strGetSealNum.text = Localization.Get("GetSeal", gainSeal);
 
 		GameDefine.Define.Instance.SetButtonEnable( m_btnSuperEvolution, GameDefine.Define._stoneCount.Int >= m_superCost.Int || isSuperFree );
 
@@ -65,12 +65,12 @@ public class UIPanelRebirthAsk : UIPanelBasic {
 
 	private void EvolutionBegin(bool isSuper) {
 		GameRuns.Instance.play_wave( "inherit", false );	// 효과음
-		GPlayer g = GPlayer.Instance;
-		g.SetAnimDirectly( GPlayer.ePleyType.None, g.GetAnimString( "idle" ) );
+		GPlayer player = GPlayer.Instance;
+		player.SetAnimDirectly( GPlayer.ePleyType.None, player.GetAnimString( "idle" ) );
 
-		UIPanelMain _panelMain = GameRuns.Instance.m_panelMain;
-		_panelMain.StopAllCoroutines();
-		_panelMain.StartCoroutine( "BeginFadeRebirth", isSuper );
+		UIPanelMain panelMain = GameRuns.Instance.m_panelMain;
+		panelMain.StopAllCoroutines();
+		panelMain.StartCoroutine( "BeginFadeRebirth", isSuper );
 	}
 
 	private void onClickSuperEvolution(GameObject go) {
