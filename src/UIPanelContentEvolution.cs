@@ -87,7 +87,7 @@ public class UIPanelContentEvolution : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Inferred: the gold to go from lv to lv + 1 is that of four coins of floor lv + 1
+	/// The gold to go from lv to lv + 1 is that of four coins of floor lv + 1
 	/// (GameRuns.GetCoinValue), so it keeps pace with the gold the floors give.
 	/// </summary>
 	static long GetLvUpCost(int lv)
