@@ -26,7 +26,7 @@ public class UIPanelContentShop : MonoBehaviour
 	private float m_timerObserve = 0.0f;
 	private float m_timerRemain = 0.0f;
 	private bool m_isHaveKey = false;
-	private int[] m_iUseNum = {100,150,200};
+	private int[] m_lvUpStoneCost = {100,150,200};
 	private int m_isChanged = -1;
 
 	private string[] m_strKey = new string[5];
@@ -72,7 +72,7 @@ public class UIPanelContentShop : MonoBehaviour
 					if(PlayerPrefs.HasKey(m_strKey[m_data.ID]))
 					{
 						TimeSpan remain = GameDefine.Define.Instance.DeltaTime(long.Parse(PlayerPrefs.GetString(m_strKey[m_data.ID])), DateTime.Now.ToBinary());
-						int reuseTime = 20*60;
+						int reuseTime = GameDefine.Define.FREEVIDEO_COOLTIME;
 						if(m_data.ID == 2)
 						{
 							if(PlayerPrefs.HasKey("CggI_kYHmwoQAhAP"))
@@ -186,7 +186,7 @@ public class UIPanelContentShop : MonoBehaviour
 		}
 		else if(m_data.ID == 5) //passve
 		{
-			long killgold = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) *1000;
+			long killgold = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) * GameDefine.Define.BUYGOLD_STOND;
 			float inCoin = GPlayer.Instance.GetLastCoinIncreaseAfterEnemyKill();
 			if(inCoin > 0)
 			{
@@ -198,8 +198,8 @@ public class UIPanelContentShop : MonoBehaviour
 		else if(m_data.ID == 6) //passve
 		{
 			int maxLv = 3;
-			int main = Mathf.Clamp(GameDefine.Define._questNumLv.Int, 1, maxLv);
-			m_strDesc.text = Localization.Get(m_data.DescCode, main);
+			int lv = Mathf.Clamp(GameDefine.Define._questNumLv.Int, 1, maxLv);
+			m_strDesc.text = Localization.Get(m_data.DescCode, lv);
 			m_strDesc.fontSize = 18;
 		}
 		else if(m_data.ID == 7) //passve
@@ -220,7 +220,7 @@ public class UIPanelContentShop : MonoBehaviour
 	/// </summary>
 	long GetVideoGold()
 	{
-		long killgold = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) *100;
+		long killgold = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) * GameDefine.Define.BUYGOLD_VIDEO;
 		float inCoin = GPlayer.Instance.GetLastCoinIncreaseAfterEnemyKill();
 		if(inCoin > 0)
 		{
@@ -355,7 +355,7 @@ public class UIPanelContentShop : MonoBehaviour
 			case 6:
 			{
 				int maxLv = 3;
-				int outnum = GameDefine.Define._questNumLv.Int >= maxLv ? 0 : m_iUseNum[GameDefine.Define._questNumLv.Int];
+				int outnum = GameDefine.Define._questNumLv.Int >= maxLv ? 0 : m_lvUpStoneCost[GameDefine.Define._questNumLv.Int];
 				enable = GameDefine.Define._questNumLv.Int < maxLv &&  GameDefine.Define._stoneCount.Int >= outnum;
 				m_strRemainBuffTime.gameObject.SetActive(false);
 				m_strStoneCost.text = GameDefine.Define._questNumLv.Int >= maxLv ? "MAX" : outnum.ToString();
@@ -364,7 +364,7 @@ public class UIPanelContentShop : MonoBehaviour
 			case 7:
 			{
 				int maxLv = 3;
-				int outnum = GameDefine.Define._itemIdleTimeLv.Int >= maxLv ? 0 : m_iUseNum[GameDefine.Define._itemIdleTimeLv.Int];
+				int outnum = GameDefine.Define._itemIdleTimeLv.Int >= maxLv ? 0 : m_lvUpStoneCost[GameDefine.Define._itemIdleTimeLv.Int];
 				enable = GameDefine.Define._itemIdleTimeLv.Int < maxLv &&  GameDefine.Define._stoneCount.Int >= outnum;
 				m_strRemainBuffTime.gameObject.SetActive(false);
 				m_strStoneCost.text = GameDefine.Define._itemIdleTimeLv.Int >= maxLv ? "MAX" : outnum.ToString();
@@ -548,7 +548,7 @@ public class UIPanelContentShop : MonoBehaviour
 
 		case 5:
 		{
-				long killgold = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) * 1000;
+				long killgold = GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) * GameDefine.Define.BUYGOLD_STOND;
 				float inCoin = GPlayer.Instance.GetLastCoinIncreaseAfterEnemyKill();
 				if(inCoin > 0)
 				{
@@ -579,7 +579,7 @@ public class UIPanelContentShop : MonoBehaviour
 				int mylv = GameDefine.Define._questNumLv.Int;
 				if(mylv < maxLv)
 				{
-					int outnum = m_iUseNum[GameDefine.Define._questNumLv.Int];
+					int outnum = m_lvUpStoneCost[GameDefine.Define._questNumLv.Int];
 					GameDefine.Define._questNumLv.Int = mylv+1;
 					GameDefine.Define._stoneCount.Int -= outnum;
 					send = true;
@@ -599,7 +599,7 @@ public class UIPanelContentShop : MonoBehaviour
 				int mylv = GameDefine.Define._itemIdleTimeLv.Int;
 				if(mylv < maxLv)
 				{
-					int outnum = m_iUseNum[GameDefine.Define._itemIdleTimeLv.Int];
+					int outnum = m_lvUpStoneCost[GameDefine.Define._itemIdleTimeLv.Int];
 					GameDefine.Define._itemIdleTimeLv.Int = mylv + 1;
 					GameDefine.Define._stoneCount.Int -= outnum;
 					send = true;
