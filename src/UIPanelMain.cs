@@ -842,42 +842,42 @@ public class UIPanelMain : MonoBehaviour
 			arrType.Add(eBuffType.ObtainGold_Percent);
 		}
 
-		int prob = 0;
+		int point = 0;
 		int attr = 0;
 		var talentType = arrType[Random.Range(0, arrType.Count)];
 		switch (talentType)
 		{
 			case eBuffType.Attack_Percent:
-				prob = Random.Range(3, 6);
-				Define.Instance.SetTalentPoint(eBuffType.Attack_Percent, prob);
+				point = Random.Range(3, 6);
+				Define.Instance.SetTalentPoint(eBuffType.Attack_Percent, point);
 				break;
 			case eBuffType.Health_Percent:
-				prob = Random.Range(3, 6);
-				Define.Instance.SetTalentPoint(eBuffType.Health_Percent, prob);
+				point = Random.Range(3, 6);
+				Define.Instance.SetTalentPoint(eBuffType.Health_Percent, point);
 				break;
 			case eBuffType.HealthRegen:
-				prob = Random.Range(1, 4);
-				Define.Instance.SetTalentPoint(eBuffType.HealthRegen, prob);
+				point = Random.Range(1, 4);
+				Define.Instance.SetTalentPoint(eBuffType.HealthRegen, point);
 				break;
 			case eBuffType.Critical_Percent:
-				prob = Random.Range(1, 3);
-				Define.Instance.SetTalentPoint(eBuffType.Critical_Percent, prob);
+				point = Random.Range(1, 3);
+				Define.Instance.SetTalentPoint(eBuffType.Critical_Percent, point);
 				break;
 			case eBuffType.Critical_Damage:
-				prob = Random.Range(3, 6);
-				Define.Instance.SetTalentPoint(eBuffType.Critical_Damage, prob);
+				point = Random.Range(3, 6);
+				Define.Instance.SetTalentPoint(eBuffType.Critical_Damage, point);
 				break;
 			case eBuffType.AttackSpeed:
-				prob = Random.Range(2, 5);
-				Define.Instance.SetTalentPoint(eBuffType.AttackSpeed, prob);
+				point = Random.Range(2, 5);
+				Define.Instance.SetTalentPoint(eBuffType.AttackSpeed, point);
 				break;
 			case eBuffType.Avoid_Percent:
-				prob = Random.Range(1, 3);
-				Define.Instance.SetTalentPoint(eBuffType.Avoid_Percent, prob);
+				point = Random.Range(1, 3);
+				Define.Instance.SetTalentPoint(eBuffType.Avoid_Percent, point);
 				break;
 			case eBuffType.ObtainGold_Percent:
-				prob = Random.Range(2, 5);
-				Define.Instance.SetTalentPoint(eBuffType.ObtainGold_Percent, prob);
+				point = Random.Range(2, 5);
+				Define.Instance.SetTalentPoint(eBuffType.ObtainGold_Percent, point);
 				break;
 		}
 
@@ -885,7 +885,7 @@ public class UIPanelMain : MonoBehaviour
 		// Packs the talent as type in the high 16 bits and value in the low 16 bits. GetTalentDesc
 		// unpacks it the same way. For example, type 2 with value 4 becomes 0x20004. When no
 		// talent is rolled, it stays 0 from the reset.
-		UIPanelForeground._TalentPoint = (attr << 16) | prob;
+		UIPanelForeground._TalentPoint = (attr << 16) | point;
 	}
 
 	/// <summary>
@@ -1283,33 +1283,33 @@ public class UIPanelMain : MonoBehaviour
 	{
 		string result = Localization.Get("Talent") + ": ";
 
-		int prob = UIPanelForeground._TalentPoint & 0xffff;
+		int point = UIPanelForeground._TalentPoint & 0xffff;
 		int attr = (UIPanelForeground._TalentPoint >> 16);
 		switch ((eBuffType) attr)
 		{
 			case eBuffType.Attack_Percent:
-				result += string.Format("+{0} {1}%", Localization.Get("AttackPower"), prob);
+				result += string.Format("+{0} {1}%", Localization.Get("AttackPower"), point);
 				break;
 			case eBuffType.Health_Percent:
-				result += string.Format("+{0} {1}%", Localization.Get("HealthPoint"), prob);
+				result += string.Format("+{0} {1}%", Localization.Get("HealthPoint"), point);
 				break;
 			case eBuffType.HealthRegen:
-				result += string.Format("+{0} {1}", Localization.Get("AutoRegen"), prob);
+				result += string.Format("+{0} {1}", Localization.Get("AutoRegen"), point);
 				break;
 			case eBuffType.Critical_Percent:
-				result += string.Format("+{0} {1}%", Localization.Get("CriticalPoint"), prob);
+				result += string.Format("+{0} {1}%", Localization.Get("CriticalPoint"), point);
 				break;
 			case eBuffType.Critical_Damage:
-				result += string.Format("+{0} {1}%", Localization.Get("CriticalPower"), prob);
+				result += string.Format("+{0} {1}%", Localization.Get("CriticalPower"), point);
 				break;
 			case eBuffType.AttackSpeed:
-				result += string.Format("+{0} {1}%", Localization.Get("AttackSpeed"), prob);
+				result += string.Format("+{0} {1}%", Localization.Get("AttackSpeed"), point);
 				break;
 			case eBuffType.Avoid_Percent:
-				result += string.Format("+{0} {1}%", Localization.Get("AvoidPoint"), prob);
+				result += string.Format("+{0} {1}%", Localization.Get("AvoidPoint"), point);
 				break;
 			case eBuffType.ObtainGold_Percent:
-				result += string.Format("+{0} {1}%", Localization.Get("ObtainGoldKill"), prob);
+				result += string.Format("+{0} {1}%", Localization.Get("ObtainGoldKill"), point);
 				break;
 		}
 
