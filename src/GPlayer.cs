@@ -963,7 +963,7 @@ public class GPlayer : GClient
 	///<summary>
 	///회피율 포인트 반환 (0-100)
 	///</summary>
-	public int GetLastAVoidPoint()
+	public int GetLastAvoidPoint()
 	{
 		int ret = 0;		
 		
@@ -1094,7 +1094,7 @@ public class GPlayer : GClient
 		
 		GameRuns.Instance.play_wave( "damage00" , false );		
 		
-		int avoidPoint = GetLastAVoidPoint();
+		int avoidPoint = GetLastAvoidPoint();
 		// Range(0,100) is 0..99, so an avoid value of 100 or more dodges every hit.
 		if( UnityEngine.Random.Range(0,100) < avoidPoint ) {
 			GameRuns.Instance.CreateGameObject( "Prefabs/Missef" , Instance.GetPosition() , Vector3.one );

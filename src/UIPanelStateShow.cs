@@ -46,7 +46,7 @@ public class UIPanelStateShow : UIPanelBasic
 		m_strCriPercent.text = Localization.Get("CriticalPoint")	+ ": " + player.GetLastCriticalPoint().ToString("F2") + "%";
 		m_strCriDamage.text = Localization.Get("CriticalPower")	+ ": " + criDamage.ToString() + "%";
     	m_strAutoHPRegen.text = Localization.Get("AutoRegen") + ": " + player.GetLastHealthRestorePoint();
-		m_strAVoidPercent.text = Localization.Get("AvoidPoint")	+ ": " + player.GetLastAVoidPoint() + "%";
+		m_strAVoidPercent.text = Localization.Get("AvoidPoint")	+ ": " + player.GetLastAvoidPoint() + "%";
 	}
 
 	private void onClickExit(GameObject go)
