@@ -60,7 +60,7 @@ static class SceneValues
 		("UIPanelForeground", "m_strRebirth", Inside("m_obRebirth"), "UIPanelForeground.cs:51-58 the banner's labels show with it"),
 		("UIPanelForeground", "m_strGeneration", Inside("m_obRebirth"), "UIPanelForeground.cs:52"),
 		("UIPanelForeground", "m_strTalent", Inside("m_obRebirth"), "UIPanelForeground.cs:55-58"),
-		("OnceAnimation", "m_useMemPool", Engine.Empty, "OnceAnimation.cs:64-68 a pool is set only by its user (GPlayer.cs:1302); an effect prefab has none"),
+		("OnceAnimation", "m_useMemPool", Engine.Empty, "OnceAnimation.cs:64-68 a pool is set only by its user (GPlayer.cs:1293); an effect prefab has none"),
 		("OnceAnimation", "m_obFollowObject", Engine.Empty, "OnceAnimation.cs:80 a followed object is set only by its user (GPlayer.cs:179); an effect prefab has none"),
 	};
 
@@ -104,7 +104,7 @@ static class SceneValues
 		return (widget, i) => widget.transform.SetParent(widget.transform.parent.Find(name), false);
 	}
 
-	// Group k of the soul gauges holds k+1 gauges, slots 0..k (inferred: UIPanelMain.cs:225-227 shows group k for k+1 souls).
+	// Group k of the soul gauges holds k+1 gauges, slots 0..k: UIPanelMain.cs:225-227 shows group k for k+1 souls.
 	static void SoulGages(GameObject group, int k)
 	{
 		Type gauge = Engine.FindType("UISoulGage");
@@ -122,7 +122,7 @@ static class SceneValues
 	// One-shot effects that their makers only place: each prefab plays its OnceAnimation once and removes itself (OnceAnimation.cs:60-64).
 	static readonly (string prefab, string why)[] Effects =
 	{
-		("Herodamage", "GPlayer.cs:1161"), ("Missef", "GPlayer.cs:1109"), ("Missef2x", "SkillManager.cs:317"),
+		("Herodamage", "GPlayer.cs:1152"), ("Missef", "GPlayer.cs:1100"), ("Missef2x", "SkillManager.cs:317"),
 		("Army01SkillEft", "SkillManager.cs:321"), ("BuffEft", "SkillManager.cs:346-367"), ("Army00skill", "GColleague.cs:445"),
 	};
 
