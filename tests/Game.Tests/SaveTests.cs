@@ -65,7 +65,7 @@ public class SaveTests
 		int calls = 0;
 		bool success = true;
 		string data = "";
-		server.ReqLogin(string.Empty, (int)Define._OSType, Define._AppName, string.Empty, 271, (ok, code, response) =>
+		server.ReqLogin(string.Empty, (int)Define._OSType, Define._AppName, string.Empty, Define.BUILD_VERSION, (ok, code, response) =>
 		{
 			calls++;
 			success = ok;
