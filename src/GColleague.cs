@@ -521,7 +521,7 @@ public class GColleague : GClient
 
     int armyIdx = m_data.ID - 1;
     string efPath = string.Format("Prefabs/Army{0:00}ef", armyIdx);
-    if(GameDefine.Define._armyLv.At(armyIdx) > 5)
+    if(GameDefine.Define._armyLv.At(armyIdx) > GameDefine.Define.MAX_ARMYLV)
     {
       // Above level 5 only these unit indexes switch to the "Armyx" projectile prefab.
       if(armyIdx == 0 || armyIdx == 5 || armyIdx == 8 ||  armyIdx == 10 ||  armyIdx == 13)

@@ -44,7 +44,7 @@ public class UIPanelColleagueState : UIPanelBasic
         // table below uses the same offset.
         int level = GameDefine.Define._armyLv.At(data.ID - 1);
         // Above level 5, the auto-skill switch, the green name and the alternate portrait appear.
-        m_btnAutoSkill.gameObject.SetActive(level > 5);
+        m_btnAutoSkill.gameObject.SetActive(level > GameDefine.Define.MAX_ARMYLV);
 
         int additionalPoint = GPlayer.Instance.GetLastColleagueLvAdd();
         if (additionalPoint > 0)
@@ -55,9 +55,9 @@ public class UIPanelColleagueState : UIPanelBasic
         {
             m_strName.text = Localization.Get(data.NameCode) + " Lv " + level;
         }
-        m_strName.color = level > 5 ? Color.green : Color.white;
+        m_strName.color = level > GameDefine.Define.MAX_ARMYLV ? Color.green : Color.white;
 
-        m_texPortrait.mainTexture = data.GetIcon(level > 5);
+        m_texPortrait.mainTexture = data.GetIcon(level > GameDefine.Define.MAX_ARMYLV);
 
         // The bonus is added after the name and portrait are set, so those use the base level.
         // Descriptions and skill text use base plus bonus.

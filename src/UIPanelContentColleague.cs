@@ -218,10 +218,10 @@ public class UIPanelContentColleague : MonoBehaviour
 		int baseLv = GameDefine.Define._armyLv.At(data.ID-1);
 		int addLv = GPlayer.Instance.GetLastColleagueLvAdd();
 		
-		m_texPortrait.mainTexture = m_data.GetIcon(baseLv > 5);
+		m_texPortrait.mainTexture = m_data.GetIcon(baseLv > GameDefine.Define.MAX_ARMYLV);
 		if( addLv > 0 ) m_strName.text = string.Format("-{0}- Lv{1}(+{2})", Localization.Get(m_data.NameCode), baseLv, addLv);
 		else m_strName.text = string.Format("-{0}- Lv{1}", Localization.Get(m_data.NameCode), baseLv);
-		m_strName.color = (baseLv > 5 ? Color.green : Color.white);
+		m_strName.color = (baseLv > GameDefine.Define.MAX_ARMYLV ? Color.green : Color.white);
 		m_strDesc1.text = GetDesc1(m_data, baseLv + addLv);
 		m_strDesc2.text = GetDesc2(m_data, baseLv + addLv);
 		
@@ -235,7 +235,7 @@ public class UIPanelContentColleague : MonoBehaviour
 		m_btnOutMember.SetActive(!m_btnGetMember.activeSelf);
 		
 		// Transcendence is offered only at exactly level 5, and it replaces the upgrade button.
-		m_btnTranscendent.SetActive(baseLv == 5);
+		m_btnTranscendent.SetActive(baseLv == GameDefine.Define.MAX_ARMYLV);
 		m_btnUpgrade.SetActive(!m_btnTranscendent.activeSelf);
 		
 		if( m_btnTranscendent.activeSelf ) GameDefine.Define.Instance.SetButtonEnable(m_btnTranscendent, GameDefine.Define._stoneCount.Int >= 300);
@@ -476,7 +476,7 @@ public class UIPanelContentColleague : MonoBehaviour
 	        for (int i = 0; i < GameDefine.Define._armyLv.GetSize(); ++i)
 	        {
 				// Counts every colleague at level 5 or higher and reports that total.
-				if( GameDefine.Define._armyLv.At(i) >= 5 ) count++;
+				if( GameDefine.Define._armyLv.At(i) >= GameDefine.Define.MAX_ARMYLV ) count++;
 			}
 			if( count > 0 ) AchievementManager.Instance.IncrementAchievement("ACHIEVEMENT_ID_PLACEHOLDER", count);
 

@@ -64,7 +64,7 @@ public class UIPanelTranscendence : UIPanelBasic
 		int count = 0;
 		for (int i = 0; i < GameDefine.Define._armyLv.GetSize(); i++)
 		{
-			if (GameDefine.Define._armyLv.At(i) > 5)
+			if (GameDefine.Define._armyLv.At(i) > GameDefine.Define.MAX_ARMYLV)
 			{
 				count++;
 			}
