@@ -463,8 +463,8 @@ public class UIPanelPause : UIPanelBasic
 			{
 				// A key missing or malformed: the parser saves only at its end, so the game goes back to the local save.
 				Define.Instance.read_information();
-				Define._PID		= PlayerPrefs.GetString( "CggI_tXHmwoQAhBT", string.Empty );
-				Define._UserName	= PlayerPrefs.GetString( "CggI_tXHmwoQAhBU", string.Empty );
+				Define._PID		= PlayerPrefs.GetString( Define.KEY_PID, string.Empty );
+				Define._UserName	= PlayerPrefs.GetString( Define.KEY_USERNAME, string.Empty );
 				GameRuns.Instance.ShowOneButtonMessagebox ( Localization.Get("OK"), Localization.Get ( "CloudLoadFail" ), () => AutoFade.LoadLevel ( "GameRuns", 0.5f, 0.5f, Color.black ) );
 			}
         }
